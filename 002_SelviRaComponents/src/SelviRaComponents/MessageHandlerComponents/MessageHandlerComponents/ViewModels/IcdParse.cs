@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using SelviRa.Toolkit.ViewMdoels;
+using System.Windows;
+using SelviRa.Model.InnerModel.VariableModel;
+using SelviRa.Model.Enums.PropertyGenerator;
+using SelviRa.Model.InnerModel.Property;
+using SelviRa.Core.Helpers;
+using System.Windows.Controls;
+using SelviRa.Model.InnerModel;
+using SelviRa.Model.Enums;
+using SelviRa.Model.ExportModel;
+using SelviRa.Model.InnerModel.MsgProp;
+using SelviRa.Model.Enums.Function;
+using SelviRa.Model.ExportModel.IcdComponents;
+using SelviRa.CodeGenerator.Core;
+using Prism.Mvvm;
+using SelviRa.Model.InnerModel.IcdMsgModels;
+using SelviRa.Core;
+using SelviRa.Core.ViewModels;
+using Prism.Commands;
+using SelviRa.Model.Attributes;
+
+namespace SelviRa.MessageHandlerComponents.ViewModels
+{
+    public class IcdParse : InvokableBase
+    {
+        const string TemplateUri = "pack://application:,,,/SelviRa.MessageHandlerComponents;component/Resource/Styles/MessageHandlerComponentsStyles.xaml";
+        static ResourceDictionary templateDic;
+
+        static IcdParse()
+        {
+            templateDic = new ResourceDictionary() { Source = new Uri(TemplateUri) };
+        }
+
+        public IcdMsgViewModel Msg
+        {
+            get { return _Msg; }
+            set
+            {
+                if (value != null && _Msg != value)
+                {
+                    if (_Msg != null)
+                    {
+                        _Msg = value;
+                        RaisePropertyChanged("Msg");
+                    }
+                }
+            }
+        }
+        private IcdMsgViewModel _Msg = new IcdMsgViewModel(new IcdMsg());
+
+        private VariableInfoModel _SourceDataVariableItem;
+        public VariableInfoModel SourceDataVariableItem
+        {
+            get { return _SourceDataVariableItem; }
+            set
+            {
+                if (_SourceDataVariableItem != value && value != null)
+                    SetProperty(ref _SourceDataVariableItem, value);
+            }
+        }
+
+        private VariableInfoModel _TargetDataVariableItem;
+        public VariableInfoModel TargetDataVariableItem
+        {
+            get { return _TargetDataVariableItem;}
+            set
+            {
+                if (_TargetDataVariableItem != value && value != null)
+                    SetProperty(ref _TargetDataVariableItem, value);
+            }
+        }
+
+        public IcdParse() : base()
+        {
+            ViewTemplate = templateDic["ViewTemplate"] as ControlTemplate;
+            ComplexSettingTemplate = templateDic["IcdParseComplexSettingTemplate"] as ControlTemplate;
+            SettingTemplate = templateDic["IcdParseComplexSettingTemplate"] as ControlTemplate;
+
+            Width = 150;
+            ComponentStyle = Core.Helpers.ComponentViewStyle.CircleStyle;
+            IsLink = true;
+            IsResize = true;
+            IsShowBorder = true;
+        }
+
+        public override ElementModel ExportProperties(ElementModel dataModel = null)
+        {
+            var exportProp = new IcdParseModel();
+            base.ExportProperties(exportProp);
+
+            exportProp.MsgStruct = Msg.MsgStruct.MsgDataInfo;
+            exportProp.SourceVarGuid = SourceDataVariableItem?.Guid;
+            exportProp.TargetVarGuid = TargetDataVariableItem?.Guid;
+
+            return exportProp;
+        }
+
+        public override List<Interfaces.ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
+        {
+            var resourceService = new ResourceService(DataModel);
+            return new List<Interfaces.ICodeResourceService>() { resourceService };
+        }
+
+        public class ResourceService : Interfaces.IPyCodeResourceService
+        {
+            IcdParseModel dataModel;
+            /// <summary>
+            /// 构造 IcdParse 组件资源配置器
+            /// </summary>
+            /// <param name="DataModel">组件导出数据</param>
+            public ResourceService(ElementModel DataModel)
+            {
+                dataModel = new IcdParseModel();
+                foreach (var p in ((Dictionary<string, Object>)DataModel).Keys)
+                {
+                    ObjHelper.SetProperty(dataModel, p, ((Dictionary<string, Object>)DataModel)[p]);
+                }
+                dataModel.MsgStruct = ObjHelper.GetProperty<MsgDataInfo>(DataModel, "MsgStruct");//报文数据结构
+                dataModel.TargetVarGuid = ObjHelper.GetProperty<string>(DataModel, "TargetVarGuid");//解析指向的数据结构变量GUID
+                dataModel.SourceVarGuid = ObjHelper.GetProperty<string>(DataModel, "SourceVarGuid");//解析出哪个报文的Bytes数据
+
+                this.ImportCodeSnippet = CodeGeneratorCoreHelper.GenMsgDataInfoDefineCode(this.dataModel.MsgStruct) + "\r\n";
+                this.ImportCodeSnippet += CodeGeneratorCoreHelper.GenVariableResourceModel(this.dataModel.MsgStruct) + "\r\n";
+
+            }
+            public string ImportCodeSnippet { get; set; }
+            public List<Model.CodeGeneratorModels.LibResource> DependentLibs
+            {
+                get
+                {
+                    return null;
+                }
+            }
+            public List<VariableInfoModel> InternalVariables
+            {
+                get
+                {
+                    return null;
+                }
+            }
+            public string GetImportCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
+            {
+                return this.ImportCodeSnippet;
+            }
+
+            public string GetLogicCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
+            {
+                return CodeGeneratorCoreHelper.GetDecodeCodes(dataModel.MsgStruct, 
+                                                              dataModel.SourceVarGuid,
+                                                              dataModel.TargetVarGuid)??"";
+            }
+
+        }
+    }
+}

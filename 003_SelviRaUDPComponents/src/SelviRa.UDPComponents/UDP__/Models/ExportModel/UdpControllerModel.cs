@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using SelviRa.Core.Attributes;
+using SelviRa.Core.Helpers;
+using SelviRa.Core.Interfaces;
+using SelviRa.Core.ViewModels;
+using SelviRa.Model.ExportModel;
+using SelviRa.Model.InnerModel;
+using SelviRa.Model.InnerModel.ControllerMsgModels;
+using SelviRa.Model.InnerModel.VariableModel;
+using SelviRa.Model.ProjectFileManagerModel;
+using SelviRa.UDPComponents.ViewModels;
+using static SelviRa.Core.Resources.GlobalResource.VariableNameMgmtModels;
+
+namespace SelviRa.UDPComponents.Models.ExportModel
+{
+    public class UdpControllerModel : ElementModel
+    {
+        public List<MsgUDP> sendMsgs { get; set; }
+        public List<MsgUDP> recvMsgs { get; set; }
+    }
+}

@@ -1,0 +1,422 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Xml;
+using SelviRa.Core.Helpers;
+using SelviRa.Interfaces;
+using SelviRa.Interfaces.CodeGenerator;
+using SelviRa.Interfaces.ComponentInterface;
+using SelviRa.Model.Attributes;
+using SelviRa.Model.CodeGeneratorModels;
+using SelviRa.Model.Enums;
+using SelviRa.Model.ExportModel;
+using SelviRa.Model.ExportModel.ControllerComponents.GarnoNexController;
+using SelviRa.Model.InnerModel;
+using SelviRa.Model.InnerModel.ControllerMsgModels;
+using SelviRa.Model.InnerModel.VariableModel;
+using SelviRa.Toolkit.Interfaces;
+using SelviRa.Toolkit.ViewMdoels;
+using SelviRa.Toolkit.Windows;
+using HandyControl.Controls;
+using Newtonsoft.Json;
+using Prism.Commands;
+
+namespace SelviRa.DranoLix.ViewModels
+{
+    internal class ParameterModel
+    {
+        public string PropertyName { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class GarnoNexController : ControllerBase
+    {
+        private const string TemplateUri = "pack://application:,,,/SelviRa.DranoLix;component/Resource/Styles/DranoLixStyles.xaml";
+        private static ResourceDictionary templateDic;
+
+        static GarnoNexController()
+        {
+            templateDic = new ResourceDictionary { Source = new Uri(TemplateUri) };
+        }
+
+        public VarInputMode InputMode { get { return _inputMode; } set { SetProperty(ref _inputMode, value); } }
+        /// <summary>
+        /// 加载消息
+        /// </summary>
+        public List<DdsTopicMessage> LoadDdsTopicMessages = new List<DdsTopicMessage>();
+
+        public string GarnonexIP { get { return _garnonexIP; } set { SetProperty(ref _garnonexIP, value); } }
+
+        public string SelectedTopicPath { get { return _SelectedTopicPath; } set { SetProperty(ref _SelectedTopicPath, value); } }
+        public string SelectedFcicdPath { get { return _SelectedFcicdPath; } set { SetProperty(ref _SelectedFcicdPath, value); } }
+        public string SelectedCopyPath { get { return _SelectedCopyPath; } set { SetProperty(ref _SelectedCopyPath, value); } }
+
+        public int ConvertCurrentType = 0;
+        public string sendParameter = "";
+        public string recvParameter = "";
+
+        private VarInputMode _inputMode = VarInputMode.UserInput;
+
+        private string _garnonexIP = "127.0.0.1";
+        private string _SelectedTopicPath = "";
+        private string _SelectedFcicdPath = "";
+
+        private string _SelectedCopyPath = "";
+
+        public GarnoNexController()
+        {
+            Init();
+        }
+        public GarnoNexController(ComponentModel ComponentModel)
+        {
+            Init();
+            InitDefaultData(ComponentModel);
+            List<ParameterModel> jsonObject = JsonHelper.DeserializeObject<List<ParameterModel>>(this.Parameter);
+
+            if (jsonObject != null)
+            {
+                if (!string.IsNullOrEmpty(jsonObject[0].Value))
+                {
+                    this.GarnonexIP = jsonObject[0].Value;
+                }
+                if (!string.IsNullOrEmpty(jsonObject[1].Value))
+                {
+                    this.SelectedFcicdPath = jsonObject[1].Value;
+                }
+                if (!string.IsNullOrEmpty(jsonObject[2].Value))
+                {
+                    this.SelectedTopicPath = jsonObject[2].Value;
+                }
+                if (jsonObject.Count() >= 4 && !string.IsNullOrEmpty(jsonObject[3].Value))
+                {
+                    this.SelectedCopyPath = jsonObject[3].Value;
+                }
+
+                LoadFile();
+            }
+        }
+
+        private void Init()
+        {
+            this.ViewTemplate = templateDic["GarnoNexControllerViewTemplate"] as ControlTemplate;
+            this.SettingTemplate = templateDic["GarnoNexControllerSettingTemplate"] as ControlTemplate;
+
+            //相关控制器的默认参数
+            Width = 100;
+            Height = 125;
+            IsResize = false;//屏蔽设计图中的设定组件大小
+
+        }
+
+        /// <summary>
+        /// 加载文件
+        /// </summary>
+        public void LoadFile()
+        {
+            bool flag = true;
+            if (string.IsNullOrEmpty(SelectedFcicdPath))
+            {
+                Growl.Error("未选择Fcicd.xml文件");
+                flag = false;
+            }
+            if (string.IsNullOrEmpty(SelectedTopicPath))
+            {
+                Growl.Error("未选择topic.csv文件");
+                flag = false;
+            }
+            if (flag)
+            {
+                string absFcicdPath = ProjectHelper.Instance.GetProjectNodeFullPath(SelectedFcicdPath);
+                string absTopicPath = ProjectHelper.Instance.GetProjectNodeFullPath(SelectedTopicPath);
+                string absCopyPath = ProjectHelper.Instance.GetProjectNodeFullPath(SelectedCopyPath);
+                bool flag1 = true;
+                //判断文件是否存在
+                if (File.Exists(absFcicdPath) == false)
+                {
+                    Growl.Error("资源中不存在Fcicd.xml文件");
+                    flag1 = false;
+                }
+                if (File.Exists(absTopicPath) == false)
+                {
+                    Growl.Error("资源中不存在topic.csv文件");
+                    flag1 = false;
+                }
+                if (flag1)
+                {
+                    XmlDocument xmlDoc = new XmlDocument();
+                    try
+                    {
+                        xmlDoc.Load(absFcicdPath);
+                        XmlNodeList nodeList = xmlDoc.SelectSingleNode("/root")?.SelectNodes("object");
+                        if (nodeList != null)
+                        {
+                            LoadDdsTopicMessages = StaticLoadDdsTopicHelper.LoadFcIcd(absFcicdPath, absTopicPath);
+                        }
+                        else
+                        {
+                            LoadDdsTopicMessages.Clear();
+                            List<MsgDataInfo> msgDataInfos = ReadXmlHelper.LoadIcdFromXml(absFcicdPath, "");
+                            TopicCsvFileInfo topicCsvFileInfo = ReadXlsHelper.LoadTopicInfo(absTopicPath);
+                            var topicCopyDic = ReadXlsHelper.LoadTopicCopyInfo(absCopyPath);
+                            foreach (var msgDataInfo in msgDataInfos)
+                            {
+                                var TempName = msgDataInfo.Name.Split('_');
+                                if (TempName.Count() > 0)
+                                {
+                                    if (topicCsvFileInfo.DeviceName2DeviceNumberDic.ContainsKey(TempName[0]))
+                                    {
+                                        msgDataInfo.Name = topicCsvFileInfo.DeviceName2DeviceNumberDic[TempName[0]] + "-" + msgDataInfo.Name;
+                                    }
+                                }
+                                if (topicCopyDic.TryGetValue(msgDataInfo.Name, out List<TopicCopyInfo> CopyList))
+                                {
+                                    foreach (var item in CopyList)
+                                    {
+                                        SignalInMsg circleMsg = new SignalInMsg();
+                                        circleMsg.EncodingMode = EncodingMode.NonCodingType;
+                                        circleMsg.ArrayLength = item.CircleCount;
+                                        circleMsg.Name = msgDataInfo.Mark;
+                                        MsgDataInfo MsgData = new MsgDataInfo();
+                                        for (int i = 0; i < item.CircleCount; i++)
+                                        {
+                                            SignalInMsg sg = new SignalInMsg();
+                                            sg.EncodingMode = EncodingMode.Container;
+                                            sg.Name = msgDataInfo.Mark + '_' + i;
+                                            var temp = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msgDataInfo.SignalInMsgs));
+                                            foreach (SignalInMsg item1 in temp)
+                                            {
+                                                item1.Guid = Guid.NewGuid().ToString().Replace("-", "");
+                                            }
+                                            sg.SignalInMsgs.AddRange(temp);
+                                            circleMsg.SignalInMsgs.Add(sg);
+                                        }
+                                        circleMsg.BitLength = msgDataInfo.GetBitLength() * item.CircleCount;
+                                        msgDataInfo.SignalInMsgs.Clear();
+                                        msgDataInfo.SignalInMsgs.Add(circleMsg);
+                                    }
+                                }
+                                DdsTopicMessage ddsTopicMessage = new DdsTopicMessage();
+                                ddsTopicMessage.MsgDataInfo = msgDataInfo;
+                                ddsTopicMessage.TopicName = msgDataInfo.Name;
+                                if (topicCsvFileInfo.topicName2messageNumberDic.ContainsKey(msgDataInfo.Name))
+                                {
+                                    ddsTopicMessage.BlockCode = topicCsvFileInfo.topicName2messageNumberDic[msgDataInfo.Name];
+                                }
+                                LoadDdsTopicMessages.Add(ddsTopicMessage);
+
+                            }
+                        }
+
+
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    Growl.Success("读取资源文件成功");
+                }
+            }
+        }
+
+        public override object GetAttribute(string AttributeName)
+        {
+            switch (AttributeName)
+            {
+                case "GarnonexIP": return GarnonexIP;
+                case "ConvertCurrentType": return ConvertCurrentType;
+                case "SelectedFcicdPath": return SelectedFcicdPath;
+                case "SelectedTopicPath": return SelectedTopicPath;
+                case "LoadDdsTopicMessages": return LoadDdsTopicMessages;
+                default: return null;
+            }
+        }
+
+        DelegateCommand<Window> _OkCommand;
+        [CloneParameter(CloneMode.Special)]
+        [JsonIgnore]//不允许Json转换，因为不需要
+        public DelegateCommand<Window> OkCommand
+        {
+            get
+            {
+                return _OkCommand ?? (_OkCommand = new DelegateCommand<Window>((wins) =>
+                {
+                    LoadFile();
+                    base.RefreshNotification();
+                    if (wins is SettingView)
+                    {
+                        wins.Close();
+                    }
+                }));
+            }
+        }
+
+        DelegateCommand<Window> _CancelCommand;
+        [CloneParameter(CloneMode.Special)]
+        [JsonIgnore]//不允许Json转换，因为不需要
+        public DelegateCommand<Window> CancelCommand
+        {
+            get
+            {
+                return _CancelCommand ?? (_CancelCommand = new DelegateCommand<Window>((wins) =>
+                {
+                    if (wins is SettingView)
+                    {
+                        wins.Close();
+                    }
+                }));
+            }
+        }
+        public override ElementModel ExportProperties(ElementModel dataModel = null)
+        {
+            GarnonexControllerModel ComponentModel = new GarnonexControllerModel();
+            base.ExportProperties(ComponentModel);
+            ComponentModel.recvParameter = this.recvParameter;
+            ComponentModel.sendParameter = this.sendParameter;
+            return ComponentModel;
+        }
+
+        #region 资源引用
+        public class ResourceService : IPyCodeResourceService, IGetImportCodeSnippet, IGetLibResourceModel, IControllerComponent, IGetInternalVariable
+        {
+            public int ReadConvertConfig()
+            {
+                int ConvertCurrentType = 0;
+                try
+                {
+                    var lines = File.ReadAllLines("DdsConvertGarnonexConfig.txt");
+                    var TempCurrentStr = lines[3].ToString().Split(new char[] { '=' })[1];
+                    ConvertCurrentType = int.Parse(TempCurrentStr.Trim(' '));
+                }
+                catch (Exception)
+                {
+
+                }
+                return ConvertCurrentType;
+            }
+            public string ImportCodeSnippet { get; set; }
+            public string GetImportCodeSnippet(ICodeManagementService varManageService)
+            {
+                return ImportCodeSnippet;
+            }
+            public List<IHandleExecuteComponent> GetHandles()
+            {
+                return new List<IHandleExecuteComponent>();
+            }
+            public List<LibResourceModel> LibResourceModels { get; set; } = new List<LibResourceModel>();
+
+            public List<VariableInfoModel> InternalVariables { get; set; } = new List<VariableInfoModel>();
+            public List<LibResource> DependentLibs { get; set; } = new List<LibResource>();
+        }
+        public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
+        {
+            var Component = new GarnonexControllerModel();
+            foreach (var key in ((Dictionary<string, object>)DataModel).Keys)
+            {
+                ObjHelper.SetProperty(Component, key, ((Dictionary<string, object>)DataModel)[key]);
+            }
+            Component.recvParameter = ObjHelper.GetProperty<string>(DataModel, nameof(Component.recvParameter));
+            Component.sendParameter = ObjHelper.GetProperty<string>(DataModel, nameof(Component.sendParameter));
+            #region 添加资源
+            List<ICodeResourceService> codeResourceServices = new List<ICodeResourceService>();
+            //添加库引用
+
+            LibResourceModel DDSController = new LibResourceModel(
+                LibTypeEnum.ApplicationDefined
+                , "DDSController"
+                , ImportTypeEnum.ImportAs
+                , this.AssemblyName
+                , "WINDHOVER_DdsController");
+            LibResourceModel garnonexController = new LibResourceModel(
+                            LibTypeEnum.ApplicationDefined
+                            , "GarnonexControlCommand"
+                            , ImportTypeEnum.ImportAs
+                            , this.AssemblyName
+                            , "WINDHOVER_GarnonexController");
+
+            ResourceService codeResourceService = new ResourceService();
+            codeResourceService.LibResourceModels.Add(DDSController);
+            codeResourceService.LibResourceModels.Add(garnonexController);
+
+
+            codeResourceService.DependentLibs.Add(new PythonLibResource(DDSController));
+            codeResourceService.DependentLibs.Add(new PythonLibResource(garnonexController));
+
+            //Convert的变量通过控制器输出
+            if (codeResourceService.ReadConvertConfig() == (int)ConvertCurrent.Garnonex)
+            {
+                var List = codeResourceService.InternalVariables;
+                var Model = new VariableInfoModel
+                {
+                    Guid = Component.Guid,
+                    VariableType = VariableType.Object,
+                    VariableName = "Dds控制器",
+                    VariableValue = "WINDHOVER_DdsController.DDSController(" + Component.recvParameter + "," + Component.sendParameter + ")"
+
+                };
+                List.Add(Model);
+            }
+
+
+            codeResourceServices.Add(codeResourceService);
+            #endregion
+            return codeResourceServices;
+        }
+
+        public override List<VariableInfoModel> GetVariables(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
+        {
+            List<VariableInfoModel> varModels = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
+            if (isBuiltIncomponent)
+            {
+                List<string> recv = new List<string>();
+                List<string> send = new List<string>();
+
+                if (LogicDesign != null)
+                {
+                    //Garnonex的输入输出服务
+                    var ListItem = this.LogicDesign.TotalInvItems.Where(w => w.RelevanceControllerGuid == Guid);
+                    if (ListItem != null)
+                    {
+                        foreach (var item in ListItem)
+                        {
+                            if (item.Type == "GarnoNexStart")
+                            {
+                                var Names = item.GetAttribute("SeleteTopicNameList") as List<string>;
+                                foreach (var item1 in Names)
+                                {
+                                    //str添加引号
+                                    send.Add("'" + item1 + "'");
+                                }
+                            }
+                        }
+                    }
+                }
+
+                #region 导入规格书
+                sendParameter = "[" + string.Join(",", recv) + "]";
+                recvParameter = "[" + string.Join(",", send) + "]";
+                #endregion
+            }
+            return varModels;
+        }
+
+        public override string CheckError(string ErrorText = null)
+        {
+            this.ErrorText = "";
+
+            if (string.IsNullOrEmpty(SelectedFcicdPath))
+            {
+                this.ErrorText = "未选择Fcicd.xml文件";
+            }
+            if (string.IsNullOrEmpty(SelectedTopicPath))
+            {
+                this.ErrorText = "未选择topic.csv文件";
+            }
+
+            return base.CheckError(this.ErrorText);
+
+        }
+        #endregion
+    }
+}

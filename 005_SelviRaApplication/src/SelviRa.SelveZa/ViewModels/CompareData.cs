@@ -1,0 +1,578 @@
+using SelviRa.CodeGenerator.Core;
+using SelviRa.Core.Models.Project;
+using SelviRa.Core.Models.Project.Mechanism;
+using SelviRa.Core.Helpers;
+using SelviRa.Core.Models;
+using SelviRa.SelveZa.GenSignCode;
+using SelviRa.SelveZa.Helper;
+using SelviRa.SelveZa.Models.ExportModel;
+using SelviRa.Interfaces;
+using SelviRa.Interfaces.CodeGenerator;
+using SelviRa.Interfaces.ComponentInterface;
+using SelviRa.Interfaces.ComponentInterface.ResourceClass;
+using SelviRa.Interfaces.Core;
+using SelviRa.Model.CodeGeneratorModels;
+using SelviRa.Model.Enums;
+using SelviRa.Model.ExportModel;
+using SelviRa.Model.InnerModel;
+using SelviRa.Model.InnerModel.VariableModel;
+using SelviRa.Toolkit.ViewMdoels;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Prism.Mvvm;
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Data;
+using SelviRa.Model.Attributes;
+
+namespace SelviRa.SelveZa.ViewModels
+{
+    class CompareData : InvokableBase
+    {
+        public CompareData()
+        {
+            ViewTemplate = templateDic["ViewTemplate"] as ControlTemplate;
+            SettingTemplate = templateDic["CompareDataSettingTemplate"] as ControlTemplate;
+            ComponentStyle = ComponentViewStyle.SquareSmallStyle;
+            IsResize = false;
+            GetVariablesName();
+
+
+            if (File.Exists(".\\fcicd.xml") && File.Exists(".\\topic.csv") && File.Exists(".\\Topic_Signal.csv"))
+            {
+                msgDataInfos = ReadXmlHelper.LoadIcdFromXml(".\\fcicd.xml", "");
+                TopicCsvFileInfo topicCsvFileInfo = ReadXlsHelper.LoadTopicInfo(".\\topic.csv");
+                foreach (var msgDataInfo in msgDataInfos)
+                {
+                    var list = msgDataInfo.Name.Split("_".ToCharArray());
+                    if (list.Count() > 0)
+                    {
+                        if (topicCsvFileInfo.DeviceName2DeviceNumberDic.ContainsKey(list[0]))
+                        {
+                            msgDataInfo.Name = topicCsvFileInfo.DeviceName2DeviceNumberDic[list[0]]+"-"+ msgDataInfo.Name;
+                        }
+                    }
+                }
+                topicDatas = ReadXlsHelper.LoadTopic_SignalInfo(".\\Topic_Signal.csv");
+                GenArray();
+                TopicDic.Clear();
+                foreach (var item in topicDatas)
+                {
+                    if (msgDataInfos.Where(x => x.Name == item.TopicName).FirstOrDefault()!=null)
+                    {
+                        item.TopicGuid = msgDataInfos.Where(x => x.Name == item.TopicName).FirstOrDefault().Guid;
+                        if (!TopicDic.ContainsKey(item.TopicGuid))
+                        {
+                            TopicDic[item.TopicGuid] = item.TopicGuid;
+                        }
+                    }
+                }
+            }
+        }
+        public void GenArray()
+        {
+            try
+            {
+                Dictionary<string, List<TopicCopyInfo>> dics = ReadXlsHelper.LoadTopicCopyInfo(".\\copy.csv");
+                foreach (var msg in msgDataInfos)
+                {
+                    List<TopicCopyInfo> list;
+                    dics.TryGetValue(msg.Name, out list);
+                    if (list != null)
+                    {
+                        foreach (var copy in list)
+                        {
+                            SignalInMsg signalInMsg = new SignalInMsg();
+                            signalInMsg.EncodingMode = EncodingMode.Array;
+                            signalInMsg.ArrayLength = copy.CircleCount;
+                            signalInMsg.Name = msg.Mark;
+                            for (int i = 0; i < copy.CircleCount; i++)
+                            {
+                                SignalInMsg childSignalInMsg = new SignalInMsg();
+                                childSignalInMsg.EncodingMode = EncodingMode.Custom;
+                                childSignalInMsg.Name = msg.Mark + "_" + i;
+                                List<SignalInMsg> SignalInMsgs = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msg.SignalInMsgs));
+                                foreach (var item in SignalInMsgs)
+                                {
+                                    item.Guid = Guid.NewGuid().ToString().Replace("-", "");
+                                }
+                                childSignalInMsg.SignalInMsgs.AddRange(SignalInMsgs);
+                                signalInMsg.SignalInMsgs.Add(childSignalInMsg);
+                            }
+                            signalInMsg.BitLength = msg.GetBitLength() * copy.CircleCount;
+                            msg.SignalInMsgs.Clear();
+                            msg.SignalInMsgs.Add(signalInMsg);
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                return;
+            }
+        }
+        public void GetVariablesName()
+        {
+            varNames.Clear();
+            List<VariableInfoModel> variableInfoModels = EditorStudioViewModel.Instance.GetVariables();
+            foreach (var item in variableInfoModels)
+            {
+                varNames.Add(item.VariableName);
+            }
+        }
+        private const string TemplateUri = @"pack://application:,,,/SelviRa.SelveZa;component/Resource/Styles/SelveZaStyles.xaml";
+        private static ResourceDictionary templateDic;
+        static CompareData()
+        {
+            templateDic = new ResourceDictionary() { Source = new Uri(TemplateUri) };
+        }
+        [JsonIgnore]
+        public List<MsgDataInfo> msgDataInfos = new List<MsgDataInfo>();
+        [JsonIgnore]
+        public List<TopicData> topicDatas;
+        [JsonIgnore]
+        public Dictionary<string, string> TopicDic = new Dictionary<string, string>();
+        [JsonIgnore]
+        public List<string> varNames = new List<string>();
+        public string HistoryVarName = "";
+        public string ResultHistoryVarName = "";
+
+        private VariableInfoModel _InputVariableItem;
+        private VariableInfoModel _ListVariableItem;
+        private VariableInfoModel _ResultVariableItem;
+
+        public VariableInfoModel InputVariableItem
+        {
+            get
+            {
+                return _InputVariableItem;
+            }
+
+            set
+            {
+                SetProperty(ref _InputVariableItem, value);
+            }
+        }
+        public VariableInfoModel ListVariableItem
+        {
+            get
+            {
+                return _ListVariableItem;
+            }
+
+            set
+            {
+                SetProperty(ref _ListVariableItem, value);
+            }
+        }
+        [CloneParameter(CloneMode.Altogether)]
+        public VariableInfoModel ResultVariableItem
+        {
+            get
+            {
+                if (_ResultVariableItem == null)
+                {
+                    _ResultVariableItem = GetVariables().First();
+                }
+                return _ResultVariableItem;
+            }
+
+            set
+            {
+                SetProperty(ref _ResultVariableItem, value);
+            }
+        }
+
+        public string GetVarNewName(string name, ref string HistoryVarName)
+        {
+            if (string.IsNullOrEmpty(HistoryVarName))
+            {
+                int num = 0;
+                if (!varNames.Contains(name))
+                {
+                    name = name ?? "";
+                }
+                else
+                {
+                    string oldName = name;
+                    while (varNames.Contains(name))
+                    {
+                        num++;
+                        name = string.Format("{0}_{1}", oldName, num);
+                    }
+                }
+                HistoryVarName = name;
+            }
+            return HistoryVarName;
+        }
+
+        public override List<VariableInfoModel> GetVariables(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
+        {
+            List<VariableInfoModel> Variables = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
+            if (isBuiltIncomponent)
+            {
+                //内置
+                Variables.Add(new VariableInfoModel()
+                {
+                    Guid = NewInterneVariableGuid(2),
+                    VariableName = GetVarNewName("比对结果", ref ResultHistoryVarName),
+                    VariableValue = "",
+                    VariableType = Model.Enums.VariableType.Common,
+                    Region = Region,
+                    VariableSource = VariableSourceEnum.BuiltIn,
+                    FatherId = FatherId,
+                    Description = DisplayName
+                });
+            }
+
+            return Variables;
+        }
+
+        public override List<StructureInfoModel> GetStructures(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
+        {
+            List<StructureInfoModel> Structures = base.GetStructures(IsSelfBuilt, isBuiltIncomponent);
+
+            if (isBuiltIncomponent)
+            {
+                foreach (MsgDataInfo msgDataInfo in msgDataInfos)
+                {
+                    if (TopicDic.ContainsKey(msgDataInfo.Guid))
+                        Structures.AddRange(CodeGeneratorCoreHelper.GenStructureInfoModels(CodeGeneratorCoreHelper.MsgDataInfoConvertToSignalInMsg(msgDataInfo)));
+                }
+            }
+            return Structures;
+        }
+
+        public override ElementModel ExportProperties(ElementModel dataModel = null)
+        {
+            CompareDataModel CompareDataModel = new CompareDataModel();
+
+            base.ExportProperties(CompareDataModel);
+            CompareDataModel.InputVarGuid = InputVariableItem?.Guid;
+            CompareDataModel.ListVarGuid = ListVariableItem?.Guid;
+            CompareDataModel.ResultVarGuid = ResultVariableItem?.Guid;
+            CompareDataModel.topicDatas = topicDatas;
+            CompareDataModel.msgDataInfos = msgDataInfos;
+            CompareDataModel.TopicDic = TopicDic;
+            return CompareDataModel;
+        }
+        public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
+        {
+            List<ICodeResourceService> list = new List<ICodeResourceService>();
+
+            ResourceService resourceService = new ResourceService(DataModel);
+
+            list.Add(resourceService);
+
+            return list;
+        }
+
+        public class ResourceService : IPyCodeResourceService
+        {
+            public List<LibResourceModel> LibResourceModels { get; set; } = new List<LibResourceModel>();
+            public List<LibResource> DependentLibs { get; set; } = new List<LibResource>();
+
+            private CompareDataModel dataModel;
+            private string tabSig = CodeSnippetSpaceStringHelper.tabSig;
+
+            private string InputVar = "";
+            private string ListVar = "";
+            private string ResultVar = "";
+
+            public ResourceService(ElementModel DataModel)
+            {
+                dataModel = new CompareDataModel();
+                foreach (var item in DataModel.Keys)
+                {
+                    ObjHelper.SetProperty(dataModel, item, DataModel[item]);
+                }
+                LibResourceModel model = new LibResourceModel(LibTypeEnum.BuiltIn, "copy", ImportTypeEnum.Import);
+                LibResourceModels.Add(model);
+                DependentLibs.Add(new PythonLibResource(model));
+                foreach (var item in dataModel.msgDataInfos)
+                {
+                    if (dataModel.TopicDic.ContainsKey(item.Guid))
+                    {
+                        ImportCodeSnippet += CodeGeneratorCoreHelper.GenMsgDataInfoDefineCode(item) + "\r\n";
+                        ImportCodeSnippet += CodeGeneratorCoreHelper.GetIcdVarName(item.Guid) + " = " + CodeGeneratorCoreHelper.GetClassName(item.Guid) + "()" + "\r\n"; ;
+                    }
+                }
+            }
+            public string ImportCodeSnippet { get; set; }
+            public List<VariableInfoModel> InternalVariables => new List<VariableInfoModel>();
+
+            public BlockResourceModel GetBlockResourceModel(ICodeManagementService varManageService)
+            {
+                if (varManageService == null)
+                {
+                    return new BlockResourceModel(dataModel.Guid, dataModel.Name, null);
+                }
+                string LogicCodeSnippet = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
+                return new BlockResourceModel(dataModel.Guid, dataModel.Name, LogicCodeSnippet);
+            }
+
+            public string GetImportCodeSnippet(ICodeManagementService varManageService)
+            {
+                return ImportCodeSnippet;
+            }
+
+            public string GetResultStr()
+            {
+                string str = "if(";
+                for (int i = 0; i < 9; i++)
+                {
+                    str += string.Format("TmpResult{0} == True and ", i);
+                }
+                str = str.TrimEnd("and ".ToCharArray());
+                str += "):";
+                return str;
+            }
+
+            public string GetLogicCodeSnippet(ICodeManagementService varManageService)
+            {
+                InputVar += varManageService.GetVarName(dataModel.InputVarGuid);
+                ListVar += varManageService.GetVarName(dataModel.ListVarGuid);
+                ResultVar += varManageService.GetVarName(dataModel.ResultVarGuid);
+                string CodeSnippet1 = "";
+                string ResultStr = GetResultStr();
+                string CodeSnippet2 = "";
+                string CodeSnippet3 = "";
+                CodeSnippet1 += getValueStr("teshudian", "信息类型", "s_0002", varManageService, 0);
+                CodeSnippet1 += getValueStr("teshudian", "接收平台站号", "s_0003", varManageService, 1);
+                CodeSnippet1 += getValueStr("teshudian", "到达时间", "s_0004", varManageService, 2);
+                CodeSnippet1 += getValueStr("teshudian", "报文流水号", "s_0005", varManageService, 3);
+                CodeSnippet1 += getValueStr("teshudian", "特殊点类型", "s_0006", varManageService, 4);
+                CodeSnippet1 += getValueStr("teshudian", "经度", "s_0007", varManageService, 5);
+                CodeSnippet1 += getValueStr("teshudian", "纬度", "s_0008", varManageService, 6);
+                CodeSnippet1 += getValueStr("teshudian", "到达时间", "s_0009", varManageService, 7, 1);
+                CodeSnippet1 += getValueStr("teshudian", "范围", "s_0010", varManageService, 8);
+                return "if(" + InputVar + ".s_0001 == 'teshudian'):\r\n" + tabSig + ResultVar + "=False\r\n" + CodeSnippet1 + "\r\n" + tabSig + ResultStr + "\r\n" + tabSig + tabSig + ResultVar + "=True" + "\r\n" + "if(" + InputVar + ".s_0001 == 'gongji'):" + "\r\n" + tabSig + ResultVar + "=False" + "\r\n" + tabSig + CodeSnippet2 + "\r\n" + "if(" + InputVar + ".s_0001 == 'fanhang'):" + "\r\n" + tabSig + ResultVar + "=False" + "\r\n" + tabSig + CodeSnippet3 + "\r\n";
+
+            }
+            /// <summary>
+            /// 获取成员结构体变量在ICD对象中的引用形式
+            /// </summary>
+            /// <param name="objectDefine">结构体对象</param>
+            /// <param name="memberStr">内部变量名</param>
+            /// <returns></returns>
+            private string GetRealMemberStrInObjectDefine(StructureInfoModel objectDefine, string memberStr)
+            {
+                string returnStr = "";
+                int idx = 0;
+                foreach (var item in objectDefine.MemberDefines)
+                {
+                    if (item.VariableName == memberStr)
+                    {
+                        returnStr = CodeGeneratorCoreHelper.GetObjectMemberName(idx);
+                        break;
+                    }
+                    idx++;
+                }
+                return returnStr;
+            }
+            /// <summary>
+            /// 获取结构体变量中各元素的引用形式字典
+            /// </summary>
+            /// <param name="structureInfoModel"> 结构体变量 </param>
+            /// <param name="memberNamePrefix"> 结构体变量在字典中的key前缀 </param>
+            /// <param name="pyPrefixName"> 结构体变量在引用形式的前缀 </param>
+            /// <param name="allStructureInfoModels"> 所有结构体列表 </param>
+            /// <returns></returns>
+            public static Dictionary<string, string> GetAllMemberStrFromStruct(StructureInfoModel structureInfoModel, string memberNamePrefix, string pyPrefixName, List<StructureInfoModel> allStructureInfoModels)
+            {
+                Dictionary<string, string> returnDic = new Dictionary<string, string>();
+                int memberIdx = 0;
+                foreach (var item in structureInfoModel.MemberDefines)
+                {
+                    if (item.VariableType == Model.Enums.VariableType.Structure)
+                    {
+                        Dictionary<string, string> childIcdMembers = new Dictionary<string, string>();
+                        StructureInfoModel childstructureInfoModel = allStructureInfoModels.Where(x => x.Guid == item.Guid).FirstOrDefault();
+                        if (pyPrefixName == "")
+                        {
+                            childIcdMembers = GetAllMemberStrFromStruct(childstructureInfoModel, memberNamePrefix + item.VariableName, pyPrefixName + CodeGeneratorCoreHelper.GetObjectMemberName(memberIdx) + ".", allStructureInfoModels);
+                        }
+                        else
+                        {
+                            childIcdMembers = GetAllMemberStrFromStruct(childstructureInfoModel, memberNamePrefix + item.VariableName, pyPrefixName + CodeGeneratorCoreHelper.GetObjectMemberName(memberIdx) + ".", allStructureInfoModels);
+                        }
+                        returnDic = returnDic.Concat(childIcdMembers).ToDictionary(k => k.Key, v => v.Value);
+                    }
+                    else
+                    {
+                        if (pyPrefixName == "")
+                        {
+                            returnDic[memberNamePrefix + item.VariableName] = pyPrefixName + CodeGeneratorCoreHelper.GetObjectMemberName(memberIdx);
+                        }
+                        else
+                        {
+                            returnDic[memberNamePrefix + item.VariableName] = pyPrefixName + CodeGeneratorCoreHelper.GetObjectMemberName(memberIdx);
+                        }
+                    }
+                    memberIdx++;
+                }
+                return returnDic;
+            }
+            public string getValueStr(string msgType, string signalName, string idx, ICodeManagementService varManageService, int resultIdx, int sameIdx = 0, int type = 0, int arrayIdx = 0)
+            {
+                string tabSig = CodeSnippetSpaceStringHelper.tabSig;
+                string CodeSnippet = $"{tabSig}TmpResult{resultIdx}= True" + "\r\n";
+                string rtnGuid = "";
+                string topicName = "";
+                string singnalInStruct = "";
+                StructureInfoModel structureInfoModel = new StructureInfoModel();
+                string pyGet = "";
+                foreach (var item in dataModel.topicDatas)
+                {
+                    if (item.DataType == msgType && item.SingnalName == signalName && item.TopicGuid != null && item.SameIdx == sameIdx.ToString())
+                    {
+                        rtnGuid = item.TopicGuid;
+                        topicName = item.TopicName;
+                        singnalInStruct = item.SingnalInStruct;
+                        structureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == rtnGuid).First();
+                        if (singnalInStruct.Contains("."))
+                        {
+                            if (singnalInStruct.Contains("[") && singnalInStruct.Contains("]"))
+                            {
+                                type = 2;
+                            }
+                            else
+                            {
+                                type = 1;
+                            }
+                        }
+                        else
+                        {
+                            type = 0;
+
+                        }
+                        if (type == 1)
+                        {
+                            Dictionary<string, string> icdMenberstrs = GetAllMemberStrFromStruct(structureInfoModel, "", "", varManageService.GetAllStructureInfoModels());
+                            singnalInStruct = singnalInStruct.Replace(".", "");
+                            foreach (var item1 in icdMenberstrs.Keys)
+                            {
+                                if (singnalInStruct == item1)
+                                {
+                                    pyGet = icdMenberstrs[item1];
+                                }
+                            }
+                            break;
+                        }
+                        else if (type == 2)
+                        {
+                            foreach (var item1 in dataModel.msgDataInfos)
+                            {
+                                if (item1.Guid == rtnGuid)
+                                {
+                                    if (item1.SignalInMsgs.Count <= 0)
+                                    {
+                                        break;
+                                    }
+                                    string childGuid = item1.SignalInMsgs[0].SignalInMsgs[arrayIdx].Guid;
+                                    StructureInfoModel childstructureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == childGuid).First();
+                                    Dictionary<string, string> icdMenberstrs = GetAllMemberStrFromStruct(childstructureInfoModel, childstructureInfoModel.StructureName, "", varManageService.GetAllStructureInfoModels());
+                                    singnalInStruct = singnalInStruct.Replace("[N].", string.Format("_{0}", arrayIdx));
+                                    foreach (var item2 in icdMenberstrs.Keys)
+                                    {
+                                        if (singnalInStruct == item2)
+                                        {
+                                            pyGet = string.Format("s_0001.s_0001[{0}].", arrayIdx) + icdMenberstrs[item2];
+                                        }
+                                    }
+                                    break;
+                                }
+                            }
+                            break;
+                        }
+                        else
+                        {
+                            pyGet = GetRealMemberStrInObjectDefine(structureInfoModel, singnalInStruct);
+                            break;
+                        }
+                    }
+                }
+                if (topicName == "")
+                {
+                    return CodeSnippet;
+                }
+                CodeSnippet = string.Format("\r\n{0}TmpResult{1} = False" + "\r\n" + "{2}tmpMsg=copy.deepcopy({3})" + "\r\n" + "{4}for item in {5}: " +
+                    "\r\n" + "{6}{7}if(item.s_0001 == '{8}'):" + "\r\n" + "{9}{10}{11}Tmplen = len(tmpMsg) - len(item.s_0004)" +
+                    "\r\n" + "{12}{13}{14}if(Tmplen > 0):" + "\r\n" + "{15}{16}{17}{18}for num in range(Tmplen):" +
+                    "\r\n" + "{19}{20}{21}{22}{23}item.s_0004=item.s_0004+b'\\x00'" + "\r\n" + "{24}{25}{26}tmpMsg.unpack(item.s_0004[0:len(tmpMsg)])" +
+                    "\r\n" + "{27}{28}{29}if(abs({30}.{31} - tmpMsg.{32})<0.001):" + "\r\n" + "{33}{34}{35}{36}TmpResult{37} = True" +
+                    "\r\n" + "{38}{39}{40}break" + "\r\n", new object[41] { tabSig, resultIdx, tabSig, varManageService.GetIcdVarName(rtnGuid), tabSig, ListVar, tabSig, tabSig, topicName, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, InputVar, idx, pyGet, tabSig, tabSig, tabSig, tabSig, resultIdx, tabSig, tabSig, tabSig });
+                return CodeSnippet;
+            }
+
+            public string getArrayValueStr(string msgType, string signalName, string idx, ICodeManagementService varManageService, int type = 0, int ObjectIdx = 0)
+            {
+                string tabSig = CodeSnippetSpaceStringHelper.tabSig;
+                string CodeSnippet = "";
+                string rtnGuid = "";
+                string topicName = "";
+                string singnalInStruct = "";
+                string condition = "";
+                string idxTmp = idx;
+                StructureInfoModel structureInfoModel = new StructureInfoModel();
+                string pyGet = "";
+                foreach (var item in dataModel.topicDatas)
+                {
+                    if (item.DataType == msgType && item.SingnalName == signalName && item.TopicGuid != null)
+                    {
+                        rtnGuid = item.TopicGuid;
+                        topicName = item.TopicName;
+                        singnalInStruct = item.SingnalInStruct;
+                        structureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == rtnGuid).First();
+                        if (type == 2)
+                        {
+                            foreach (var item1 in dataModel.msgDataInfos)
+                            {
+                                if (item1.Guid == rtnGuid)
+                                {
+                                    if (item1.SignalInMsgs.Count <= 0)
+                                    {
+                                        break;
+                                    }
+                                    for (int i = 0; i < item1.SignalInMsgs[0].SignalInMsgs.Count; ++i)
+                                    {
+                                        string childGuid = item1.SignalInMsgs[0].SignalInMsgs[i].Guid;
+                                        StructureInfoModel childstructureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == childGuid).First();
+                                        Dictionary<string, string> icdMenberstrs = GetAllMemberStrFromStruct(childstructureInfoModel, childstructureInfoModel.StructureName, "", varManageService.GetAllStructureInfoModels());
+                                        string singnalInStruct1 = singnalInStruct.Replace("[N].", string.Format("_{0}", i));
+                                        foreach (var item2 in icdMenberstrs.Keys)
+                                        {
+                                            if (singnalInStruct1 == item2)
+                                            {
+                                                pyGet = string.Format("s_0001.s_0001[{0}].", i) + icdMenberstrs[item2];
+                                                idx = idxTmp + string.Format("[{0}].s_000{1}", i, ObjectIdx);
+                                                condition += "\r\n" + tabSig + tabSig + tabSig + "if(abs(" + InputVar + "." + idx + " - tmpMsg." + pyGet + ")>0.001):" + "\r\n" + tabSig + tabSig + tabSig + tabSig + "TmpResult =False";
+                                            }
+                                        }
+                                    }
+                                    break;
+                                }
+                            }
+                            break;
+                        }
+                        break;
+                    }
+                }
+                if (topicName == "")
+                {
+                    return CodeSnippet;
+                }
+                CodeSnippet = "\r\n" + tabSig + "tmpMsg=copy.deepcopy(" + varManageService.GetIcdVarName(rtnGuid) + ")" + "\r\n" + tabSig + "for item in " + ListVar + ": " +
+                    "\r\n" + tabSig + tabSig + "if(item.s_0001 == '" + topicName + "'):" + "\r\n" + tabSig + tabSig + tabSig + "Tmplen = len(tmpMsg) - len(item.s_0004)" +
+                    "\r\n" + tabSig + tabSig + tabSig + "if(Tmplen > 0):" + "\r\n" + tabSig + tabSig + tabSig + tabSig + "for num in range(Tmplen):" +
+                    "\r\n" + tabSig + tabSig + tabSig + tabSig + tabSig + "item.s_0004=item.s_0004+b'\\x00'" + "\r\n" + tabSig + tabSig + tabSig + "tmpMsg.unpack(item.s_0004[0:len(tmpMsg)])" +
+                    condition + "\r\n" + tabSig + tabSig + tabSig + "break" + "\r\n";
+                return CodeSnippet;
+            }
+        }
+    }
+}

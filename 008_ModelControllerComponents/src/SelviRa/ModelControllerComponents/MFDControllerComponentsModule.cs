@@ -1,0 +1,42 @@
+using SelviRa.Core.Helpers;
+using SelviRa.Model.InnerModel.Assembly;
+using Prism.Ioc;
+using Prism.Modularity;
+using Prism.Regions;
+
+namespace SelviRa.ModelControllerComponents
+{
+    [Module(ModuleName = "ModelControllerComponentsModule")]
+    public class MFDControllerComponentsModule : IModule
+    {
+        public void OnInitialized(IContainerProvider containerProvider)
+        {
+            IRegionManager regionManager = containerProvider.Resolve<IRegionManager>();
+
+            string AssemblyName = "ModelControllerAssembly";
+
+            string ModelControllerByJson = AssemblyHelper.GetAssemblyJson(AssemblyName);
+            if (!string.IsNullOrEmpty(ModelControllerByJson))
+            {
+                AssemblyModel assemblyModel = JsonHelper.DeserializeObject<AssemblyModel>(ModelControllerByJson);
+                foreach (var item in assemblyModel.Components)
+                {
+                    item.AssemblyName = AssemblyName;
+                    if (string.IsNullOrEmpty(item.FatherController))
+                    {
+                        ComponentHelper.Components.Add(item);
+                    }
+                    else
+                    {
+                        ComponentHelper.ControllerComponents.Add(item);
+                    }
+                }
+            }
+        }
+
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+
+        }
+    }
+}

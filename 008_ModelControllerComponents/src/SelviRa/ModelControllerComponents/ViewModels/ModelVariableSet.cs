@@ -1,0 +1,137 @@
+using SelviRa.Core;
+using SelviRa.Core.Helpers;
+using SelviRa.Core.ModelExtension;
+using SelviRa.Interfaces;
+using SelviRa.Interfaces.CodeGenerator;
+using SelviRa.Interfaces.ComponentInterface;
+using SelviRa.Interfaces.ComponentInterface.ResourceClass;
+using SelviRa.Model.Attributes;
+using SelviRa.Model.ExportModel;
+using SelviRa.Model.ExportModel.ControllerComponents.ModelController;
+using SelviRa.Model.InnerModel;
+using SelviRa.Model.InnerModel.VariableModel;
+using SelviRa.Toolkit.ViewMdoels;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SelviRa.ModelControllerComponents.ViewModels
+{
+    public class ModelVariableSet : InvokableBase
+    {
+        private string _SetValue = "456";
+        [CloneParameter(CloneMode.Default)]
+        public string SetValue { get => _SetValue; set { if (this.TrySetPropRedoUndo(nameof(SetValue), () => _SetValue = value, value, _SetValue)) { RaisePropertyChanged(nameof(SetValue)); } } }
+
+        /// <summary> 选中的变量GUID </summary>
+        private string _SelectedVariableGuid;
+
+        [CloneParameter(CloneMode.Default)]
+        public string SelectedVariableGuid { get => _SelectedVariableGuid; set { if (this.TrySetPropRedoUndo(nameof(SelectedVariableGuid), () => _SelectedVariableGuid = value, value, _SelectedVariableGuid)) { RaisePropertyChanged(nameof(SelectedVariableGuid)); } } }
+
+        /// <summary> 传入变量资源 </summary>
+        private string _UpdateValue;
+
+        [CloneParameter(CloneMode.Default)]
+        public string UpdateValue { get => _UpdateValue; set { if (this.TrySetPropRedoUndo(nameof(UpdateValue), () => _UpdateValue = value, value, _UpdateValue)) { RaisePropertyChanged(nameof(UpdateValue)); } } }
+
+        private List<VariableModel> _SourceVariables;
+
+        [CloneParameter(CloneMode.Deep)]
+        public List<VariableModel> SourceVariables { get => _SourceVariables; set => SetProperty(ref _SourceVariables, value); }
+
+        #region Template
+
+        private const string TemplateUri = "pack://application:,,,/SelviRa.ModelControllerComponents;component/Resource/Styles/ModelControllerComponentsStyles.xaml";
+
+        private static ResourceDictionary templateDic;
+
+        static ModelVariableSet()
+        {
+            templateDic = new ResourceDictionary() { Source = new Uri(TemplateUri) };
+        }
+        #endregion
+
+        public ModelVariableSet()
+        {
+            ViewTemplate = templateDic["ModelVariableSetViewTemplate"] as ControlTemplate;
+            SettingTemplate = templateDic["ModelVariableSetSettingTemplate"] as ControlTemplate;
+            ComponentStyle = Core.Helpers.ComponentViewStyle.Right_Left;
+        }
+
+        public override ElementModel ExportProperties(ElementModel dataModel = null)
+        {
+            ModelVariableSetModel controller = new ModelVariableSetModel();
+            ElementModel el = base.ExportProperties(controller);
+
+            controller.SelectedVariableGuid = SelectedVariableGuid;
+            controller.UpdateValue = UpdateValue;
+
+            return el;
+        }
+
+
+        public override string RelevanceControllerGuid
+        {
+            get => base.RelevanceControllerGuid;
+            set
+            {
+                base.RelevanceControllerGuid = value;
+                EditorItemBase editor = EditorStudioViewModel.Instance.GetEditorItem(RelevanceControllerGuid);
+                if (editor != null)
+                {
+                    object result = editor.GetAttribute(nameof(SourceVariables));
+                    if (result != null)
+                    {
+                        SourceVariables = result as List<VariableModel>;
+                    }
+                }
+            }
+        }
+        public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
+        {
+            List<ICodeResourceService> icodes = new List<ICodeResourceService>();
+            ResourceService service = new ResourceService(DataModel);
+            icodes.Add(service);
+            return icodes;
+        }
+
+        public class ResourceService : IPyCodeResourceService, ICodeResourceService, IHandleExecuteComponent, IExecuteComponent, IBaseComponent, IDependencies, IImportCodeSnippet, IInternalVariables, ILogicCodeSnippet
+        {
+            public int HandleID => 1;
+            private ModelVariableSetModel dataModel { get; set; }
+
+            public string ControllerGuid { get; private set; }
+
+            public ResourceService(ElementModel DataModel)
+            {
+                dataModel = new ModelVariableSetModel();
+                foreach (var i in DataModel.Keys)
+                {
+                    ObjHelper.SetProperty(dataModel, i, DataModel[i]);
+                }
+                ControllerGuid = dataModel.FatherId;
+            }
+
+            public string GenHandleCodes(ICodeManagementService codeManagement, string parameterName)
+            {
+                return GetLogicCodeSnippet(codeManagement);
+            }
+
+            public string GetLogicCodeSnippet(ICodeManagementService varManageService)
+            {
+                Dictionary<string, string> setInfo = new Dictionary<string, string>();
+                if (!string.IsNullOrEmpty(dataModel.SelectedVariableGuid))
+                {
+                    setInfo[dataModel.SelectedVariableGuid] = dataModel.UpdateValue;
+                }
+                else
+                {
+                    throw new Exception($"'{dataModel.Name}'未选择要修改的变量！");
+                }
+                return varManageService.GetSetValueCode(setInfo);
+            }
+        }
+    }
+}

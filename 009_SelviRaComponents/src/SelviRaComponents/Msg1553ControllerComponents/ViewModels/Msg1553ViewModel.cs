@@ -1,0 +1,134 @@
+using SelviRa.Core.ViewModels;
+using SelviRa.Model.InnerModel.ControllerMsgModels;
+using Prism.Mvvm;
+
+namespace SelviRa.Msg1553ControllerComponents.ViewModels
+{
+    class Msg1553ViewModel: BindableBase
+    {
+        public Msg1553 model=new Msg1553();
+        private MsgDataInfoViewModel _MsgStuct;
+
+        public Msg1553ViewModel(Msg1553 _model)
+        {
+            model = _model;
+        }
+        public Msg1553ViewModel()
+        {
+
+        }
+
+
+        public string SrcAddr
+        {
+            get { return model.srcAddr; }
+            set
+            {
+                if (value != model.srcAddr)
+                {
+                    model.srcAddr = value;
+                    RaisePropertyChanged("SrcAddr");
+                }
+            }
+        }
+
+        public int SrcSubAddr
+        {
+            get { return model.srcSubAddr; }
+            set
+            {
+                if (value != model.srcSubAddr)
+                {
+                    model.srcSubAddr = value;
+                    RaisePropertyChanged("SrcSubAddr");
+                }
+            }
+        }
+
+        public string DstAddr
+        {
+            get { return model.dstAddr; }
+            set
+            {
+                if (value != model.dstAddr)
+                {
+                    model.dstAddr = value;
+                    RaisePropertyChanged("DstAddr");
+                }
+            }
+        }
+
+        public int DstSubAddr
+        {
+            get { return model.dstSubAddr; }
+            set
+            {
+                if (value != model.dstSubAddr)
+                {
+                    model.dstSubAddr = value;
+                    RaisePropertyChanged("DstSubAddr");
+                }
+            }
+        }
+
+        public bool IsPeriod
+        {
+            get { return model.isPeriod; }
+            set
+            {
+                if (value != model.isPeriod)
+                {
+                    model.isPeriod = value;
+                    RaisePropertyChanged("IsPeriod");
+                }
+            }
+        }
+
+        public int WordCount
+        {
+            get { return model.wordCount; }
+            set
+            {
+                if (value != model.wordCount)
+                {
+                    model.wordCount = value;
+                    RaisePropertyChanged("WordCount");
+                }
+            }
+        }
+
+        public int Cycle
+        {
+            get { return model.cycle; }
+            set
+            {
+                if (value != model.cycle)
+                {
+                    model.cycle = value;
+                    RaisePropertyChanged("Cycle");
+                }
+            }
+        }
+
+        public MsgDataInfoViewModel MsgStruct
+        {
+            get 
+            {
+                if (_MsgStuct == null)
+                {
+                    _MsgStuct = new MsgDataInfoViewModel(model.msg, this);
+                }
+                return _MsgStuct;
+            }
+            set
+            {
+                if (_MsgStuct != value)
+                {
+                    _MsgStuct = value;
+                    model.msg = _MsgStuct.MsgDataInfo;
+                    RaisePropertyChanged("MsgStruct");
+                }
+            }
+        }
+    }
+}

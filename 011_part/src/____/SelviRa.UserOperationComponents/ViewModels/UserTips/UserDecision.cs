@@ -1,0 +1,192 @@
+using SelviRa.Core.Helpers;
+using SelviRa.Interfaces;
+using SelviRa.Interfaces.CodeGenerator;
+using SelviRa.Interfaces.ComponentInterface;
+using SelviRa.Interfaces.ComponentInterface.ResourceClass;
+using SelviRa.Model.CodeGeneratorModels;
+using SelviRa.Model.Enums;
+using SelviRa.Model.ExportModel;
+using SelviRa.Model.ExportModel.Nodes;
+using SelviRa.Model.InnerModel.VariableModel;
+using SelviRa.Toolkit.Interfaces;
+using SelviRa.Toolkit.ViewMdoels;
+using SelviRa.Toolkit.WpfUserControls.LogicEditorUserControl;
+using SelviRa.UserOperationComponents.Models.ExportModel;
+using SelviRa.UserOperationComponents.Utilitys;
+using Prism.Commands;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace SelviRa.UserOperationComponents.ViewModels
+{
+    public class UserDecision : InvokableBase
+    {
+        private VarInputMode _inputMode = VarInputMode.圆角;
+        public VarInputMode InputMode { get { return _inputMode; } set { SetProperty(ref _inputMode, value); } }
+
+        private VarInputMode _inputMode2 = VarInputMode.圆角;
+        public VarInputMode InputMode2 { get { return _inputMode2; } set { SetProperty(ref _inputMode2, value); } }
+
+        private const string TemplateUri = "pack://application:,,,/SelviRa.UserOperationComponents;component/Resource/Styles/UserOperationComponentsStyles.xaml";
+
+        private static ResourceDictionary templateDic = new ResourceDictionary { Source = new Uri(TemplateUri) };
+
+        public UserDecision()
+        {
+            ViewTemplate = templateDic["UserDecisionViewTemplate"] as ControlTemplate;
+            SettingTemplate = templateDic["UserDecisionSettingTemplate"] as ControlTemplate;
+            ComplexSettingTemplate = templateDic["UserDecisionSettingTemplate"] as ControlTemplate;
+            IsLink = true;
+            IsResize = false;
+            IsShowBorder = false;
+            IsUnique = false;
+
+            this.Width = 170;
+            this.Height = 95;
+            this.IsDoubleClickOpen = true;
+            this.LineSettingTemplate = templateDic["UserDecisionLineSettingTemplate"] as ControlTemplate;
+            this.DefauleLineDescribe = "True";
+            this.ShortcutTemplate = templateDic["UserDecisionShortcutTemplate"] as ControlTemplate;
+            this.EnterLineCountLimit = 3;
+            this.TargetLineCountLimit = 3;
+        }
+
+        #region Json导出
+        public override ElementModel ExportProperties(ElementModel dataModel = null)
+        {
+            var tmpDataModel = new UserDecisionModel();
+            base.ExportProperties(tmpDataModel);
+            tmpDataModel.Title = TipContext;
+            tmpDataModel.HintInfo = TipContent;
+
+            return tmpDataModel;
+        }
+        #endregion
+
+        private string _tipContext;
+
+        public string TipContext
+        {
+            get => _tipContext;
+            set => SetProperty(ref _tipContext, value);
+        }
+
+        private string _tipContent;
+
+        public string TipContent
+        {
+            get => _tipContent;
+            set => SetProperty(ref _tipContent, value);
+        }
+
+        #region 搜索
+        /// <summary>
+        /// 搜索func实现
+        /// </summary>
+        /// <param name="Keyword"></param>
+        public override bool Search(string Keyword)
+        {
+            return base.Search(Keyword);
+        }
+        #endregion
+
+        #region 连接规则
+        /// <summary>
+        /// 可连接目标检查
+        /// </summary>
+        /// <param name="item"></param>
+        /// <returns></returns>
+        public override bool CheckLinkTarget(ILogicDesignItem item)
+        {
+            return base.CheckLinkTarget(item);
+        }
+
+
+        /// <summary>
+        /// ///被动链接检查
+        /// </summary>
+        /// <param name="item"></param>
+        public override bool CheckPassiveLink(ILogicDesignItem item)
+        {
+            return base.CheckPassiveLink(item);
+        }
+        #endregion
+
+        /// <summary>
+        /// 数据同步
+        /// </summary>
+        /// <param name="DataModel"></param>
+        public override bool SynchronousData(SynchronousModel DataModel)
+        {
+            return base.SynchronousData(DataModel);
+        }
+
+        #region 组件转代码
+        /// <summary>
+        /// Json转代码
+        /// </summary>
+        /// <param name="DataModel"></param>
+        /// <returns></returns>
+        public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
+        {
+            List<ICodeResourceService> aa = new List<ICodeResourceService>();
+            ResourceService resourceService = new ResourceService(DataModel);
+            aa.Add(resourceService);
+            return aa;
+        }
+
+        public class ResourceService : IPyCodeResourceService, IGetUserDecisionBlockResourceModel, IUserDecisionExecuteComponent
+        {
+            UserDecisionModel dataModel;
+
+            public ResourceService(ElementModel DataModel)
+            {
+                dataModel = new UserDecisionModel();
+
+                foreach (string key in DataModel.Keys)
+                {
+                    ObjHelper.SetProperty(dataModel, key, DataModel[key]);
+                }
+                Title = dataModel.Title;
+                Tips = dataModel.HintInfo;
+            }
+
+            public string Title { get; set; }
+
+            public string Tips { get; set; }
+
+            public List<LibResource> DependentLibs
+            {
+                get
+                {
+                    return null;
+                }
+
+
+            }
+
+            public List<VariableInfoModel> InternalVariables => null;
+
+            public BlockResourceModel GetBlockResourceModel(ICodeManagementService varManageService)
+            {
+                return new BlockResourceModel(dataModel.Guid, dataModel.Name, null);
+            }
+
+
+            public string GetImportCodeSnippet(ICodeManagementService varManageService)
+            {
+                return "";
+            }
+
+
+            public string GetLogicCodeSnippet(ICodeManagementService varManageService)
+            {
+                return "";
+            }
+        }
+        #endregion
+    }
+}
