@@ -56,7 +56,7 @@ namespace SelviRa.SystemOperateComponents.ViewModels
                     VariableValue = "",
                     VariableType = VariableType.Int,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.Internal,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName
                 });
@@ -196,7 +196,7 @@ namespace SelviRa.SystemOperateComponents.ViewModels
                 {
                     ObjHelper.SetProperty(dataModel, key, DataModel[key]);
                 }
-                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.GIT, "time", ImportTypeEnum.Import, null, null)));
+                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.ThirdLib, "time", ImportTypeEnum.Import, null, null)));
             }
 
             public BlockResourceModel GetBlockResourceModel(ICodeManagementService varManageService)

@@ -1,0 +1,131 @@
+// 启动程序：代替宿主 IDE 做两件事——初始化各组件包的模块，再按流程文件让各元素的资源服务生成代码。
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Prism.Ioc;
+using Prism.Modularity;
+using Prism.Regions;
+using SelviRa.CodeGenerator.Core;
+using SelviRa.Core.Helpers;
+using SelviRa.Interfaces;
+using SelviRa.Interfaces.CodeGenerator;
+using SelviRa.Model.ExportModel;
+using SelviRa.Model.InnerModel.VariableModel;
+
+namespace SelviRa.Example
+{
+    /// <summary>
+    /// 流程文件：代码生成器已知的变量，以及设计图中的元素
+    /// </summary>
+    public class FlowFile
+    {
+        public List<VariableInfoModel> Variables { get; set; } = new List<VariableInfoModel>();
+
+        public List<FlowElement> Elements { get; set; } = new List<FlowElement>();
+    }
+
+    public class FlowElement
+    {
+        /// <summary>
+        /// 已登记组件的名称
+        /// </summary>
+        public string Component { get; set; }
+
+        public ElementModel Model { get; set; }
+    }
+
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            InitializeModules();
+            foreach (var group in ComponentHelper.Components.Concat(ComponentHelper.ControllerComponents).GroupBy(c => c.AssemblyName))
+            {
+                Console.WriteLine($"[{group.Key}]");
+                foreach (var component in group)
+                {
+                    var father = string.IsNullOrEmpty(component.FatherController) ? "" : $"  (控制器 {component.FatherController})";
+                    Console.WriteLine($"  {component.Name}  {component.DisplayName}{father}");
+                }
+            }
+            if (args.Length == 0)
+            {
+                return 0;
+            }
+
+            var flow = JsonConvert.DeserializeObject<FlowFile>(File.ReadAllText(args[0]));
+            var codeManagement = new CodeManagementService(flow.Variables);
+            foreach (var element in flow.Elements)
+            {
+                Console.WriteLine();
+                Console.WriteLine($"== {element.Component} {element.Model.Name} ({element.Model.Guid})");
+                foreach (var service in CreateResourceServices(element).OfType<IPyCodeResourceService>())
+                {
+                    Print(service, codeManagement);
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// 像宿主那样运行构建中每个组件包模块的 RegisterTypes 与 OnInitialized
+        /// </summary>
+        private static void InitializeModules()
+        {
+            var container = new Container();
+            container.RegisterInstance<IRegionManager>(new RegionManager());
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "SelviRa.*.dll").OrderBy(f => f))
+            {
+                foreach (var type in LoadableTypes(Assembly.LoadFrom(file)))
+                {
+                    if (typeof(IModule).IsAssignableFrom(type) && type.GetCustomAttribute<ModuleAttribute>() != null)
+                    {
+                        var module = (IModule)Activator.CreateInstance(type);
+                        module.RegisterTypes(container);
+                        module.OnInitialized(container);
+                    }
+                }
+            }
+        }
+
+        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
+
+        /// <summary>
+        /// 像组件的 GetCodeResourceServices 那样，由元素的 ElementModel 创建其资源服务
+        /// </summary>
+        private static IEnumerable<ICodeResourceService> CreateResourceServices(FlowElement element)
+        {
+            var component = ComponentHelper.Components.Concat(ComponentHelper.ControllerComponents).First(c => c.Name == element.Component);
+            var serviceType = Type.GetType(component.ClassName, true).GetNestedType("ResourceService");
+            yield return (ICodeResourceService)Activator.CreateInstance(serviceType, element.Model);
+        }
+
+        private static void Print(IPyCodeResourceService service, ICodeManagementService codeManagement)
+        {
+            foreach (var lib in service.DependentLibs ?? new List<SelviRa.Model.CodeGeneratorModels.LibResource>())
+            {
+                Console.WriteLine($"-- 依赖库: {lib.GetImportCode()}");
+            }
+            Console.WriteLine($"-- 导入代码: {service.GetImportCodeSnippet(codeManagement)}");
+            Console.WriteLine($"-- 逻辑代码:{Environment.NewLine}{service.GetLogicCodeSnippet(codeManagement)}");
+            var block = service.GetBlockResourceModel(codeManagement);
+            if (block != null)
+            {
+                Console.WriteLine($"-- 块 {block.GetType().Name} {block.Guid} {block.Name}:{Environment.NewLine}{block.Code}");
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// 替身：SelviRa 宿主 SDK 的 SelviRa.Model.ExportModel.ElementModel：组件导出的数据，按键存值；各组件的导出模型由它派生。
+using System.Collections.Generic;
+
+namespace SelviRa.Model.ExportModel
+{
+    public class ElementModel : Dictionary<string, object>
+    {
+        public string Guid
+        {
+            get => TryGetValue(nameof(Guid), out var value) ? value?.ToString() : null;
+            set => this[nameof(Guid)] = value;
+        }
+
+        public string Name
+        {
+            get => TryGetValue(nameof(Name), out var value) ? value?.ToString() : null;
+            set => this[nameof(Name)] = value;
+        }
+    }
+}
