@@ -115,17 +115,31 @@ namespace SelviRa.Example
 
         private static void Print(IPyCodeResourceService service, ICodeManagementService codeManagement)
         {
-            foreach (var lib in service.DependentLibs ?? new List<SelviRa.Model.CodeGeneratorModels.LibResource>())
+            Show("依赖库", () => string.Join(Environment.NewLine, (service.DependentLibs ?? new List<SelviRa.Model.CodeGeneratorModels.LibResource>()).Select(lib => lib.GetImportCode())));
+            Show("导入代码", () => service.GetImportCodeSnippet(codeManagement));
+            Show("逻辑代码", () => service.GetLogicCodeSnippet(codeManagement));
+            Show("块", () =>
             {
-                Console.WriteLine($"-- 依赖库: {lib.GetImportCode()}");
-            }
-            Console.WriteLine($"-- 导入代码: {service.GetImportCodeSnippet(codeManagement)}");
-            Console.WriteLine($"-- 逻辑代码:{Environment.NewLine}{service.GetLogicCodeSnippet(codeManagement)}");
-            var block = service.GetBlockResourceModel(codeManagement);
-            if (block != null)
+                var block = service.GetBlockResourceModel(codeManagement);
+                return block == null ? null : $"{block.GetType().Name} {block.Guid} {block.Name}{Environment.NewLine}{block.CodeSnippet}";
+            });
+        }
+
+        /// <summary>
+        /// 打印资源服务的一项；资源服务声明不提供的项（抛出 NotImplementedException/NotSupportedException）照此注明
+        /// </summary>
+        private static void Show(string title, Func<string> get)
+        {
+            string text;
+            try
             {
-                Console.WriteLine($"-- 块 {block.GetType().Name} {block.Guid} {block.Name}:{Environment.NewLine}{block.Code}");
+                text = get();
             }
+            catch (Exception e) when (e is NotImplementedException || e is NotSupportedException)
+            {
+                text = "(不提供)";
+            }
+            Console.WriteLine($"-- {title}:{Environment.NewLine}{text}");
         }
     }
 }

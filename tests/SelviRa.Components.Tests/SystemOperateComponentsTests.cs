@@ -16,7 +16,7 @@ namespace SelviRa.Components.Tests
 
             Assert.Equal("now=(int(round(time.time() * 1000)))", service.GetLogicCodeSnippet(code));
             var block = service.GetBlockResourceModel(code);
-            Assert.Equal(("e1", "取时间", "    now=(int(round(time.time() * 1000)))"), (block.Guid, block.Name, block.Code));
+            Assert.Equal(("e1", "取时间", "    now=(int(round(time.time() * 1000)))"), (block.Guid, block.Name, block.CodeSnippet));
             Assert.Equal("import time", service.DependentLibs.Single().GetImportCode());
         }
 
@@ -24,7 +24,7 @@ namespace SelviRa.Components.Tests
         public void GetSysTime_WithoutCodeManagerGivesBlockWithoutCode()
         {
             var block = new GetSysTime.ResourceService(Host.Element(("Guid", "e1"), ("Name", "取时间"))).GetBlockResourceModel(null);
-            Assert.Equal(("e1", "取时间", (string)null), (block.Guid, block.Name, block.Code));
+            Assert.Equal(("e1", "取时间", (string)null), (block.Guid, block.Name, block.CodeSnippet));
         }
 
         [Fact]

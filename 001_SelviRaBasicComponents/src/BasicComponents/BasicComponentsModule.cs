@@ -1,6 +1,5 @@
 using SelviRa.Core.Helpers;
 using SelviRa.Model.InnerModel.Assembly;
-using SelviRa.Model.InnerModel.MemberModel;
 using Prism.Ioc;
 using Prism.Modularity;
 using Prism.Regions;

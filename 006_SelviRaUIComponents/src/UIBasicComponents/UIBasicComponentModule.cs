@@ -6,7 +6,6 @@ using Prism.Regions;
 using SelviRa.Core.Helpers;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.Assembly;
-using SelviRa.Model.Ioc;
 
 namespace SelviRa.UIBasicComponents
 {

@@ -1,4 +1,3 @@
-using SelviRa.Model.DataSourceModel;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
 using Prism.Mvvm;

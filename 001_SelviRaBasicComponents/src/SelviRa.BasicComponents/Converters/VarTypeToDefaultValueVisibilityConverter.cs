@@ -23,7 +23,7 @@ namespace SelviRa.BasicComponents.Converters
       var variableType = (VariableType) values[0];
       #region 数组类型处理（简单默认值编辑项显示/复杂默认值编辑项显示）
 
-      if (variableType == VariableType.List)
+      if (variableType == VariableType.Array)
       {
         if (parameter?.ToString() == "Simple" && (ArrayItemType) values[1] != ArrayItemType.Object)
           return Visibility.Visible;

@@ -68,8 +68,8 @@ namespace SelviRa.BasicComponents.Models
     #endregion
 
     #region Private Fields
-    private VariableType _VariableType = VariableType.Value;
-    private VariableType _ListVariableType = VariableType.Value;
+    private VariableType _VariableType = VariableType.DynamicType;
+    private VariableType _ListVariableType = VariableType.DynamicType;
 
     #endregion
   }

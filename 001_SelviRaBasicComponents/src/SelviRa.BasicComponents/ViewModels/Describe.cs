@@ -2,14 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using SelviRa.Common.Annotations;
-using SelviRa.Common.Helpers;
 using SelviRa.Core;
 using SelviRa.Core.Helpers;
 using SelviRa.Interfaces;
 using SelviRa.Model.Attributes;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.StyleModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
 using Newtonsoft.Json;
@@ -26,7 +23,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// 内容值
         /// </summary>
         [JsonIgnore]
-        [CloneParameter(Mode: Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(Mode: Model.Attributes.CloneMode.None)]
         public FrameworkElement TextBox
         {
             get { return _TextBox; }

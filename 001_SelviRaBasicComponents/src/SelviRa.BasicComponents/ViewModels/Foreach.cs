@@ -16,7 +16,6 @@ using SelviRa.BasicComponents.Models.ExportModel;
 using CodeRes = SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using CodeInter = SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Model.CodeGeneratorModels;
-using SelviRa.Common.Extensions;
 using SelviRa.Interfaces.CodeGenerator;
 
 namespace SelviRa.BasicComponents.ViewModels
@@ -210,7 +209,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     VariableType = ArrayModel.ArrayItemType,
                     ObjectDefineGuid = ArrayModel.ObjectDefineGuid,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.BuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId, // 设置匿名变量的父亲Id
                     Description = this.DisplayName
                 });

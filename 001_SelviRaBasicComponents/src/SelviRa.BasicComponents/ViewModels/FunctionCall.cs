@@ -275,11 +275,11 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <summary>
         /// 更新通知
         /// </summary>
-        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.Null)
+        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.Default)
         {
             base.RefreshNotification(designItem, refreshType);
 
-            if (refreshType == RefreshTypes.Null)
+            if (refreshType == RefreshTypes.Default)
             {
                 if (designItem.Guid == CallComponent?.Guid)
                 {

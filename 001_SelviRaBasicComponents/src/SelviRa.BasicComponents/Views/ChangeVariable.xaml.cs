@@ -1,5 +1,4 @@
 using SelviRa.BasicComponents.Models.ExportModel;
-using SelviRa.CodeGenter.Core.CodeGenerator;
 using SelviRa.Core.Helpers;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
@@ -75,7 +74,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <summary>
         /// 变量输入的模式
         /// </summary>
-        private VarInputMode _inputMode = VarInputMode.Common;
+        private VarInputMode _inputMode = VarInputMode.Manual;
 
         public ChangeVariable()
         {
@@ -174,7 +173,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     this.ChangeVariableType = value.VariableType.ToString();
                     string VarName = value.VariableName.ToString();
                     this.DispalyContent = "${" + VarName + "}=" + this.CommonStringValue;
-                    if (this.ChangeVariableType == VariableType.Enum.ToString())
+                    if (this.ChangeVariableType == VariableType.Object.ToString())
                     {
                         this.OutSideDispalyContent = this.MemberOperateStrValues;
                     }
@@ -295,7 +294,7 @@ namespace SelviRa.BasicComponents.ViewModels
                 {
                     string VarName = InputVariableItem.VariableName.ToString();
                     this.DispalyContent = "${" + VarName + "}=" + CommonStringValue;
-                    if (this.InputVariableItem.VariableType != VariableType.Enum && this.InputVariableItem.VariableType != VariableType.Array)
+                    if (this.InputVariableItem.VariableType != VariableType.Object && this.InputVariableItem.VariableType != VariableType.Array)
                     {
                         this.OutSideDispalyContent = this.DispalyContent;
                     }
@@ -319,7 +318,7 @@ namespace SelviRa.BasicComponents.ViewModels
                 this.RaisePropertyChanged("MemberOperateStrValues");
                 if (this.InputVariableItem != null)
                 {
-                    if (InputVariableItem.VariableType == VariableType.Enum)
+                    if (InputVariableItem.VariableType == VariableType.Object)
                     {
                         this.OutSideDispalyContent = this.MemberOperateStrValues;
                     }
@@ -471,7 +470,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     StructureInfoModel objectDefine = (this.InputVariableItem != null)? EditorStudioViewModel.Instance.GetStructures().Where(x => x.Guid == this.InputVariableItem.ObjectDefineGuid).FirstOrDefault() : null;
                     MemberConfigValueViewModel memberConfigValueViewModel = new MemberConfigValueViewModel();
                     memberConfigValueViewModel.OperateTypes.Add("赋值");
-                    if (InputVariableItem.VariableType == VariableType.Enum)
+                    if (InputVariableItem.VariableType == VariableType.Object)
                     {
                         if (objectDefine != null)
                         {
@@ -637,7 +636,7 @@ namespace SelviRa.BasicComponents.ViewModels
         {
             MemberConfigValueViewModel newMemberConfigValueViewModel = new MemberConfigValueViewModel();
             newMemberConfigValueViewModel.OperateTypes.Add("赋值");
-            if (this.InputVariableItem.VariableType == VariableType.Enum)
+            if (this.InputVariableItem.VariableType == VariableType.Object)
             {
                 StructureInfoModel objectDefine = EditorStudioViewModel.Instance.GetStructures().Where(x => x.Guid == this.InputVariableItem.ObjectDefineGuid).FirstOrDefault();
                 if (objectDefine != null)
@@ -755,7 +754,7 @@ namespace SelviRa.BasicComponents.ViewModels
                 this.CommonTypeEditorViewVisibility = Visibility.Collapsed;
                 this.ObjectTypeEditorViewVisibility = Visibility.Collapsed;
             }
-            else if (ChangeVariableType == VariableType.Enum.ToString() || ChangeVariableType == VariableType.Array.ToString())
+            else if (ChangeVariableType == VariableType.Object.ToString() || ChangeVariableType == VariableType.Array.ToString())
             {
                 this.ObjectTypeEditorViewVisibility = Visibility.Visible;
                 this.CommonTypeEditorViewVisibility = Visibility.Collapsed;
@@ -828,9 +827,9 @@ namespace SelviRa.BasicComponents.ViewModels
                 string ChangeVariableType = dataModel.ChangeVariableType;
                 OperateStr += varManageService.GetVarName(dataModel.ChangeVariableGuid);
                 string VarName = varManageService.GetAllVariableInfoModels().Where(x => x.Guid == dataModel.ChangeVariableGuid).FirstOrDefault().VariableName;
-                if (ChangeVariableType == VariableType.Integer.ToString() ||
+                if (ChangeVariableType == VariableType.Int.ToString() ||
                     ChangeVariableType == VariableType.Double.ToString() ||
-                    ChangeVariableType == VariableType.Boolean.ToString() ||
+                    ChangeVariableType == VariableType.Bool.ToString() ||
                     ChangeVariableType == VariableType.Float.ToString() ||
                     ChangeVariableType == VariableType.Long.ToString() ||
                     ChangeVariableType == VariableType.BigInt.ToString() ||
@@ -847,7 +846,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     OperateStr += "=" + str;
                     LogicCodeSnippet += OperateStr;
                 }
-                if (ChangeVariableType == VariableType.Enum.ToString())
+                if (ChangeVariableType == VariableType.Object.ToString())
                 {
                     dataModel.MemberOperateStrValues = dataModel.MemberOperateStrValues.Replace("this", "${"+ VarName);
                     dataModel.MemberOperateStrValues = dataModel.MemberOperateStrValues.Replace("=", "}=");

@@ -13,7 +13,6 @@ using SelviRa.Model.Attributes;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents.GarnoNexController;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.ControllerMsgModels;
 using SelviRa.Model.InnerModel.VariableModel;
@@ -23,6 +22,9 @@ using SelviRa.Toolkit.Windows;
 using HandyControl.Controls;
 using Newtonsoft.Json;
 using Prism.Commands;
+using SelviRa.DranoLix.Models.ExportModel;
+using SelviRa.Model.InnerModel.Assembly;
+using SelviRa.SelveZa.Helper;
 
 namespace SelviRa.DranoLix.ViewModels
 {
@@ -58,7 +60,7 @@ namespace SelviRa.DranoLix.ViewModels
         public string sendParameter = "";
         public string recvParameter = "";
 
-        private VarInputMode _inputMode = VarInputMode.UserInput;
+        private VarInputMode _inputMode = VarInputMode.Manual;
 
         private string _garnonexIP = "127.0.0.1";
         private string _SelectedTopicPath = "";
@@ -176,7 +178,7 @@ namespace SelviRa.DranoLix.ViewModels
                                     foreach (var item in CopyList)
                                     {
                                         SignalInMsg circleMsg = new SignalInMsg();
-                                        circleMsg.EncodingMode = EncodingMode.NonCodingType;
+                                        circleMsg.EncodingMode = EncodingMode.Array;
                                         circleMsg.ArrayLength = item.CircleCount;
                                         circleMsg.Name = msgDataInfo.Mark;
                                         MsgDataInfo MsgData = new MsgDataInfo();
@@ -188,7 +190,7 @@ namespace SelviRa.DranoLix.ViewModels
                                             var temp = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msgDataInfo.SignalInMsgs));
                                             foreach (SignalInMsg item1 in temp)
                                             {
-                                                item1.Guid = Guid.NewGuid().ToString().Replace("-", "");
+                                                item1.Guid = System.Guid.NewGuid().ToString().Replace("-", "");
                                             }
                                             sg.SignalInMsgs.AddRange(temp);
                                             circleMsg.SignalInMsgs.Add(sg);
@@ -234,7 +236,7 @@ namespace SelviRa.DranoLix.ViewModels
         }
 
         DelegateCommand<Window> _OkCommand;
-        [CloneParameter(CloneMode.Special)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]//不允许Json转换，因为不需要
         public DelegateCommand<Window> OkCommand
         {
@@ -253,7 +255,7 @@ namespace SelviRa.DranoLix.ViewModels
         }
 
         DelegateCommand<Window> _CancelCommand;
-        [CloneParameter(CloneMode.Special)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]//不允许Json转换，因为不需要
         public DelegateCommand<Window> CancelCommand
         {
@@ -323,13 +325,13 @@ namespace SelviRa.DranoLix.ViewModels
             //添加库引用
 
             LibResourceModel DDSController = new LibResourceModel(
-                LibTypeEnum.ApplicationDefined
+                LibTypeEnum.AssemblyLib
                 , "DDSController"
                 , ImportTypeEnum.ImportAs
                 , this.AssemblyName
                 , "WINDHOVER_DdsController");
             LibResourceModel garnonexController = new LibResourceModel(
-                            LibTypeEnum.ApplicationDefined
+                            LibTypeEnum.AssemblyLib
                             , "GarnonexControlCommand"
                             , ImportTypeEnum.ImportAs
                             , this.AssemblyName

@@ -8,11 +8,11 @@ using SelviRa.Core.Helpers;
 using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents.GarnoNexController;
 using SelviRa.Model.InnerModel.ControllerMsgModels;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.ViewMdoels;
 using Newtonsoft.Json;
+using SelviRa.DranoLix.Models.ExportModel;
 
 namespace SelviRa.DranoLix.ViewModels
 {

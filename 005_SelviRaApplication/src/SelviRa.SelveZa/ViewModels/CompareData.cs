@@ -1,16 +1,11 @@
 using SelviRa.CodeGenerator.Core;
-using SelviRa.Core.Models.Project;
-using SelviRa.Core.Models.Project.Mechanism;
 using SelviRa.Core.Helpers;
-using SelviRa.Core.Models;
-using SelviRa.SelveZa.GenSignCode;
 using SelviRa.SelveZa.Helper;
 using SelviRa.SelveZa.Models.ExportModel;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
-using SelviRa.Interfaces.Core;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
@@ -93,12 +88,12 @@ namespace SelviRa.SelveZa.ViewModels
                             for (int i = 0; i < copy.CircleCount; i++)
                             {
                                 SignalInMsg childSignalInMsg = new SignalInMsg();
-                                childSignalInMsg.EncodingMode = EncodingMode.Custom;
+                                childSignalInMsg.EncodingMode = EncodingMode.Container;
                                 childSignalInMsg.Name = msg.Mark + "_" + i;
                                 List<SignalInMsg> SignalInMsgs = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msg.SignalInMsgs));
                                 foreach (var item in SignalInMsgs)
                                 {
-                                    item.Guid = Guid.NewGuid().ToString().Replace("-", "");
+                                    item.Guid = System.Guid.NewGuid().ToString().Replace("-", "");
                                 }
                                 childSignalInMsg.SignalInMsgs.AddRange(SignalInMsgs);
                                 signalInMsg.SignalInMsgs.Add(childSignalInMsg);
@@ -169,7 +164,7 @@ namespace SelviRa.SelveZa.ViewModels
                 SetProperty(ref _ListVariableItem, value);
             }
         }
-        [CloneParameter(CloneMode.Altogether)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel ResultVariableItem
         {
             get
@@ -221,9 +216,9 @@ namespace SelviRa.SelveZa.ViewModels
                     Guid = NewInterneVariableGuid(2),
                     VariableName = GetVarNewName("比对结果", ref ResultHistoryVarName),
                     VariableValue = "",
-                    VariableType = Model.Enums.VariableType.Common,
+                    VariableType = Model.Enums.VariableType.Bool,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.BuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName
                 });
@@ -290,7 +285,7 @@ namespace SelviRa.SelveZa.ViewModels
                 {
                     ObjHelper.SetProperty(dataModel, item, DataModel[item]);
                 }
-                LibResourceModel model = new LibResourceModel(LibTypeEnum.BuiltIn, "copy", ImportTypeEnum.Import);
+                LibResourceModel model = new LibResourceModel(LibTypeEnum.ThirdLib, "copy", ImportTypeEnum.Import);
                 LibResourceModels.Add(model);
                 DependentLibs.Add(new PythonLibResource(model));
                 foreach (var item in dataModel.msgDataInfos)
@@ -388,7 +383,7 @@ namespace SelviRa.SelveZa.ViewModels
                 int memberIdx = 0;
                 foreach (var item in structureInfoModel.MemberDefines)
                 {
-                    if (item.VariableType == Model.Enums.VariableType.Structure)
+                    if (item.VariableType == Model.Enums.VariableType.Object)
                     {
                         Dictionary<string, string> childIcdMembers = new Dictionary<string, string>();
                         StructureInfoModel childstructureInfoModel = allStructureInfoModels.Where(x => x.Guid == item.Guid).FirstOrDefault();

@@ -1,5 +1,4 @@
 using SelviRa.Core.Helpers;
-using SelviRa.Core.Services;
 using SelviRa.Core.ViewModels;
 using SelviRa.SelveZa.Models;
 using SelviRa.SelveZa.Models.ExportModel;
@@ -11,7 +10,6 @@ using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.ViewMdoels;
-using SelviRa.Toolkit.ViewModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -87,35 +85,35 @@ namespace SelviRa.SelveZa.ViewModels
             set { SetProperty(ref _TrackHeading, value); }
         }
 
-        private VarInputMode _inputMode = VarInputMode.InputBox;
+        private VarInputMode _inputMode = VarInputMode.Manual;
         public VarInputMode InputMode
         {
             get => _inputMode;
             set => SetProperty(ref _inputMode, value, nameof(InputMode));
         }
 
-        private VarInputMode _inputMode1 = VarInputMode.InputBox;
+        private VarInputMode _inputMode1 = VarInputMode.Manual;
         public VarInputMode InputMode1
         {
             get => _inputMode1;
             set => SetProperty(ref _inputMode1, value, nameof(InputMode1));
         }
 
-        private VarInputMode _inputMode2 = VarInputMode.InputBox;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
         public VarInputMode InputMode2
         {
             get => _inputMode2;
             set => SetProperty(ref _inputMode2, value, nameof(InputMode2));
         }
 
-        private VarInputMode _inputMode3 = VarInputMode.InputBox;
+        private VarInputMode _inputMode3 = VarInputMode.Manual;
         public VarInputMode InputMode3
         {
             get => _inputMode3;
             set => SetProperty(ref _inputMode3, value, nameof(InputMode3));
         }
 
-        private VarInputMode _inputMode4 = VarInputMode.InputBox;
+        private VarInputMode _inputMode4 = VarInputMode.Manual;
         public VarInputMode InputMode4
         {
             get => _inputMode4;
@@ -156,11 +154,11 @@ namespace SelviRa.SelveZa.ViewModels
                     Guid = NewInterneVariableGuid(1),
                     VariableName = GetVarNewName("返航机场数据", ref HistoryVarName),
                     VariableValue = "",
-                    VariableType = VariableType.Struct,
+                    VariableType = VariableType.Object,
                     ObjectDefineGuid = structures[0].Guid,
                     ObjectValues = structureObjs,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.InteriorStructureMembers,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName
                 }); ;
@@ -171,7 +169,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableValue = "",
                     VariableType = VariableType.Bool,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.InteriorStructureMembers,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName
                 });
@@ -220,26 +218,26 @@ namespace SelviRa.SelveZa.ViewModels
                     Guid = NewInterneStructureGuid(1),
                     StructureName = "机场数据结构",
                     Region = Region,
-                    VariableSource = VariableSourceEnum.InteriorStructureMembers,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName,
                     MemberDefines = new List<VariableInfoModel>()
                     {
-                        new VariableInfoModel(){ Guid=IdHelper.NewGuid(), VariableName = "数据名称",VariableType= VariableType.SString,
-                        Region=Region, VariableSource = VariableSourceEnum.InteriorStructureMembers ,FatherId=FatherId
+                        new VariableInfoModel(){ Guid=IdHelper.NewGuid(), VariableName = "数据名称",VariableType= VariableType.String,
+                        Region=Region, VariableSource = VariableSourceEnum.InnerVariable ,FatherId=FatherId
                         },
                         new VariableInfoModel(){ Guid=IdHelper.NewGuid(), VariableName = "机场ID",VariableType= VariableType.Int,
-                                            Region = Region, VariableSource = VariableSourceEnum.InteriorStructureMembers,FatherId=FatherId
+                                            Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=FatherId
                         },
                         new VariableInfoModel(){ Guid=IdHelper.NewGuid(), VariableName = "机场经度",VariableType= VariableType.Int,
-                                            Region = Region, VariableSource = VariableSourceEnum.InteriorStructureMembers,FatherId=FatherId
+                                            Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=FatherId
                         },
                         new VariableInfoModel(){ Guid=IdHelper.NewGuid(), VariableName = "机场纬度",VariableType= VariableType.Int,
-                                            Region = Region, VariableSource = VariableSourceEnum.InteriorStructureMembers,FatherId=FatherId
+                                            Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=FatherId
                         },new VariableInfoModel(){ Guid=IdHelper.NewGuid(), VariableName = "机场高度",VariableType= VariableType.Int,
-                                            Region = Region, VariableSource = VariableSourceEnum.InteriorStructureMembers,FatherId=FatherId
+                                            Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=FatherId
                         },new VariableInfoModel(){ Guid=IdHelper.NewGuid(), VariableName = "跑道航向",VariableType= VariableType.Int,
-                                            Region = Region, VariableSource = VariableSourceEnum.InteriorStructureMembers,FatherId=FatherId}
+                                            Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=FatherId}
                     }
                 };
                 structureModels.Add(StudioGuid);
@@ -260,7 +258,7 @@ namespace SelviRa.SelveZa.ViewModels
                 foreach (var item in DataModel.Keys)
                     ObjHelper.SetProperty(dataModel, item, DataModel[item]);
                 dataModel.AirPortID = ObjHelper.GetProperty<AirPorts>(DataModel, nameof(dataModel.AirPortID));
-                LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.Lib, "time");
+                LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.ThirdLib, "time");
                 LibResourceModels.Add(libResourceModel);
                 DependentLibs.Add(new PythonLibResource(libResourceModel));
             }

@@ -1,4 +1,3 @@
-using HandyControl.Tools.Extension;
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Mvvm;
@@ -17,7 +16,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SelviRa.Model.Enums;
-using SelviRa.Toolkit.Helpers;
 
 namespace SelviRa.UIBasicComponents.ViewModels
 {

@@ -38,7 +38,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
         }
 
         private double _PosX;
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public double PosX
         {
             get
@@ -52,7 +52,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
         }
 
         private double _PosY;
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public double PosY
         {
             get
@@ -65,7 +65,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
             }
         }
         private int __LineLength = 20;
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public int LineLength
         {
             get

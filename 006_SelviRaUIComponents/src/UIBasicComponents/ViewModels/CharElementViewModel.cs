@@ -23,7 +23,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
             templateDic = new ResourceDictionary() { Source = new Uri(TemplateUri) };
         }
         private int __FontSize = 16;
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public int FontSize
         {
             get
@@ -36,7 +36,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
             }
         }
         private string __Content = "test";
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public string Content
         {
             get
@@ -49,7 +49,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
             }
         }
 
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public int DigitNum
         {
             get

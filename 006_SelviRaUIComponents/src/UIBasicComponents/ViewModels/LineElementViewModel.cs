@@ -31,7 +31,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
         }
 
         private double _LineWidth =2;
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public double LineWidth
         {
             get
@@ -46,7 +46,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
 
         private int __LineLength = 200;
 
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public int LineLength
         {
             get
@@ -59,7 +59,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
             }
         }
         private int __LineType;
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.DeepClone)]
         public int LineType
         {
             get

@@ -69,7 +69,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
         }
 
         private DelegateCommand _ClickCommand;
-        [CloneParameter(SelviRa.Model.Attributes.CloneMode.Copy)]
+        [CloneParameter(SelviRa.Model.Attributes.CloneMode.None)]
         public DelegateCommand ClickCommand
         {
             get

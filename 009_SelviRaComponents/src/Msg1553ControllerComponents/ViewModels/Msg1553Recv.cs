@@ -10,7 +10,6 @@ using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.ControllerMsgModels;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.Style;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -42,7 +41,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             ViewTemplate = templateDic["Msg1553RecvViewTemplate"] as ControlTemplate;
             SettingTemplate = templateDic["Msg1553RecvComplexSettingTemplate"] as ControlTemplate;
             ComplexSettingTemplate = templateDic["Msg1553RecvComplexSettingTemplate"] as ControlTemplate;
-            TriggerType = TriggerTypeEnum.时间触发;
+            TriggerType = TriggerTypeEnum.OnlySend;
             Width = 55;
             Height = 55;
             IsResize = false;

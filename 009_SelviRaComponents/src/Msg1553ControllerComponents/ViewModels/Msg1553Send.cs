@@ -9,9 +9,6 @@ using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.ControllerMsgModels;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.Style;
-using SelviRa.Toolkit.Extensions;
-using SelviRa.Toolkit.Helpers;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.Windows;
 using Prism.Commands;
@@ -58,7 +55,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
 
 
-        [SelviRa.Model.Attributes.CloneParameter(SelviRa.Model.Attributes.CloneMode.不克隆)]
+        [SelviRa.Model.Attributes.CloneParameter(SelviRa.Model.Attributes.CloneMode.None)]
         [JsonIgnore]
         public MsgDataBindingEditorViewModel DataMsgEditorViewModel
         {
@@ -121,7 +118,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
         }
 
         private DelegateCommand<Window> _OkCommand;
-        [SelviRa.Model.Attributes.CloneParameter(SelviRa.Model.Attributes.CloneMode.不克隆)]
+        [SelviRa.Model.Attributes.CloneParameter(SelviRa.Model.Attributes.CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<Window> OkCommand
         {
@@ -158,7 +155,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
 
         private DelegateCommand<Window> _CancelCommand;
-        [SelviRa.Model.Attributes.CloneParameter(SelviRa.Model.Attributes.CloneMode.不克隆)]
+        [SelviRa.Model.Attributes.CloneParameter(SelviRa.Model.Attributes.CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<Window> CancelCommand
         {
@@ -291,7 +288,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                         n++;
                     }
                 }
-                if (dataModel.msgDataBindingEditInfo.dataType == MsgDataType.十六进制数据)
+                if (dataModel.msgDataBindingEditInfo.dataType == MsgDataType.Hex16Str)
                 {
                     code += $@"
 sendData=unhex(""{dataModel.msgDataBindingEditInfo.hexData}"")

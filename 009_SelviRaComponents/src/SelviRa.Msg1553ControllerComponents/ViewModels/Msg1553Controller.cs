@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using SelviRa.CodeGenerator.Core;
 using SelviRa.Core.Helpers;
-using SelviRa.Core.Utilities;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
@@ -105,7 +104,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
         {
             SelectMsg = e.NewValue as Msg1553ViewModel;
         }
-        [CloneParameter(CloneMode.Copy)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public ObservableCollection<Msg1553ViewModel> ConfigMsgsViewModel
         {
@@ -182,7 +181,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
         {
             base.OpenSettingView();
         }
-        [CloneParameter(CloneMode.Copy)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<object> AddMsg
         {
@@ -195,7 +194,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 return addMsg;
             }
         }
-        [CloneParameter(CloneMode.Copy)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<object> DelMsg
         {
@@ -208,7 +207,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 return delMsg;
             }
         }
-        [CloneParameter(CloneMode.Copy)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<object> Load1553NetIcdConfig
         {
@@ -222,7 +221,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             }
         }
 
-        [CloneParameter(CloneMode.Copy)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<Window> OkCommand
         {
@@ -253,7 +252,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 return _OkCommand;
             }
         }
-        [CloneParameter(CloneMode.Copy)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<Window> CancelCommand
         {
@@ -270,7 +269,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 return _CancelCommand;
             }
         }
-        [CloneParameter(CloneMode.Copy)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<object> Export1553Net
         {
@@ -469,11 +468,11 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                             Guid = ConfigMsgs[i].msg.Guid,
                             VariableName = ConfigMsgs[i].msg.Name,
                             VariableValue = "",
-                            VariableType = VariableType.ObjectName,
+                            VariableType = VariableType.Object,
                             ObjectDefineGuid = ConfigMsgs[i].msg.Guid,
                             ObjectValues = objectValues,
                             Region = this.Region,
-                            VariableSource = VariableSourceEnum.Structure,
+                            VariableSource = VariableSourceEnum.InnerVariable,
                             FatherId = this.FatherId
                         });
                     }
@@ -549,7 +548,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             dataModel.ConfigMsgs = ObjHelper.GetProperty<List<Msg1553>>(DataModel, "ConfigMsgs");
             var services = new List<ICodeResourceService>();
 
-            var lib = new LibResourceModel(LibTypeEnum.Python, "MIL1553BController", ImportTypeEnum.import, this.AssemblyName, "WINDHOVER_MIL1553BController");
+            var lib = new LibResourceModel(LibTypeEnum.AssemblyLib, "MIL1553BController", ImportTypeEnum.ImportAs, this.AssemblyName, "WINDHOVER_MIL1553BController");
             var service = new ResourceService();
             string icdCodeSnippet = "";
 
@@ -563,7 +562,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                     service.InternalVariables.Add(new VariableInfoModel()
                     {
                         Guid = CodeGeneratorCoreHelper.GenIcdGuid(item.msg.Guid),
-                        VariableType = VariableType.ObjectName,
+                        VariableType = VariableType.Object,
                         VariableValue = item.msg.Guid.GetClassName() + "() "
                     });
                 }
@@ -575,7 +574,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             service.InternalVariables.Add(new VariableInfoModel()
             {
                 Guid = dataModel.Guid,
-                VariableType = VariableType.ObjectName,
+                VariableType = VariableType.Object,
                 VariableName = "1553控制器",
                 VariableValue = $"WINDHOVER_MIL1553BController.MIL1553BController({dataModel.CardId})"
             });

@@ -38,7 +38,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
 
         private VariableInfoModel _selectedVariableItem;
 
-        private VarInputMode _inputMode = VarInputMode.Input;
+        private VarInputMode _inputMode = VarInputMode.Manual;
 
         public string FilePath
         {
@@ -49,7 +49,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
             }
         }
 
-        [CloneParameter(Model.Attributes.CloneMode.Disable, 0)]
+        [CloneParameter(Model.Attributes.CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand<Window> SelectFilePath
         {
@@ -81,7 +81,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
             }
         }
 
-        [CloneParameter(Model.Attributes.CloneMode.Disable, 0)]
+        [CloneParameter(Model.Attributes.CloneMode.DeepClone, 0)]
         public VariableInfoModel SelectedVariableItem
         {
             get
@@ -170,11 +170,11 @@ namespace SelviRa.FileOperationComponents.ViewModels
                     Guid = NewInterneVariableGuid(1),
                     VariableName = GetVarNewName("读取的garnonex数据列表",ref varHistoryVarName),
                     VariableValue = "",
-                    VariableType = VariableType.Object,
+                    VariableType = VariableType.Array,
                     ObjectDefineGuid = structures[0].Guid,
-                    ArrayItemType = VariableType.Structure,
+                    ArrayItemType = VariableType.Object,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.FixedVariable,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName
                 });
@@ -199,7 +199,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 structure.Guid = NewInterneStructureGuid(1);
                 structure.StructureName = "FC数据结构";
                 structure.Region = Region;
-                structure.VariableSource = VariableSourceEnum.FixedVariable;
+                structure.VariableSource = VariableSourceEnum.InnerVariable;
                 structure.FatherId = FatherId;
                 structure.Description = DisplayName;
                 structure.MemberDefines = new List<VariableInfoModel>();
@@ -210,7 +210,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                         VariableName = "主题名",
                         VariableType = VariableType.String,
                         Region = Region,
-                        VariableSource = VariableSourceEnum.FixedVariable,
+                        VariableSource = VariableSourceEnum.InnerVariable,
                         FatherId = FatherId
                     });
                 structure.MemberDefines.Add(
@@ -220,7 +220,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                         VariableName = "时间戳",
                         VariableType = VariableType.Int,
                         Region = Region,
-                        VariableSource = VariableSourceEnum.FixedVariable,
+                        VariableSource = VariableSourceEnum.InnerVariable,
                         FatherId = FatherId
                     });
                 structure.MemberDefines.Add(
@@ -230,7 +230,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                         VariableName = "时间",
                         VariableType = VariableType.String,
                         Region = Region,
-                        VariableSource = VariableSourceEnum.FixedVariable,
+                        VariableSource = VariableSourceEnum.InnerVariable,
                         FatherId = FatherId
                     });
                 structure.MemberDefines.Add(
@@ -238,9 +238,9 @@ namespace SelviRa.FileOperationComponents.ViewModels
                     {
                         Guid = IdHelper.NewGuid(),
                         VariableName = "数据",
-                        VariableType = VariableType.Bool,
+                        VariableType = VariableType.Bytes,
                         Region = Region,
-                        VariableSource = VariableSourceEnum.FixedVariable,
+                        VariableSource = VariableSourceEnum.InnerVariable,
                         FatherId = FatherId
                     });
                 structures.Add(structure);//声明变量列表
@@ -340,7 +340,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
 
             LibResourceModel lrm = new LibResourceModel(LibTypeEnum.AssemblyLib,
                     "MessageCommand", //代码前缀，例如对应的是import EngGan;中的EngGan
-                    ImportTypeEnum.ImportRefAssembly,
+                    ImportTypeEnum.ImportAs,
                     AssemblyName,
                     "WINDHOVER_MessageCommand");
             o.DependentLibs.Add(new PythonLibResource(lrm));
@@ -365,14 +365,14 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 }
                 dataModel.FilePath = ObjHelper.GetProperty<string>(DataModel, "FilePath");
 
-                LibResourceModel json = new LibResourceModel(LibTypeEnum.CSharpLib,
+                LibResourceModel json = new LibResourceModel(LibTypeEnum.ThirdLib,
                     "json", //代码前缀，例如对应的是import EngGan;中的EngGan
-                    ImportTypeEnum.ImportNamespace,
+                    ImportTypeEnum.Import,
                     null,
                     null);
-                LibResourceModel io = new LibResourceModel(LibTypeEnum.CSharpLib,
+                LibResourceModel io = new LibResourceModel(LibTypeEnum.ThirdLib,
                     "io", //代码前缀，例如对应的是import EngGan;中的EngGan
-                    ImportTypeEnum.ImportNamespace,
+                    ImportTypeEnum.Import,
                     null,
                     null);
                 this.LibResourceModels.Add(json);

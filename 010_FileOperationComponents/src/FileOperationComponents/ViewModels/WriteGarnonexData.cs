@@ -42,7 +42,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
             }
         }
 
-        private VarInputMode _inputMode = VarInputMode.Input;
+        private VarInputMode _inputMode = VarInputMode.Manual;
         public VarInputMode InputMode
         {
             get
@@ -67,7 +67,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
 
         private DelegateCommand<Window> _SelectFilePath;
 
-        [CloneParameter(Model.Attributes.CloneMode.Disable, 0)]
+        [CloneParameter(Model.Attributes.CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand<Window> SelectFilePath
         {
@@ -190,7 +190,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
 
             LibResourceModel lrm = new LibResourceModel(LibTypeEnum.AssemblyLib,
                     "MessageCommand", //代码前缀，例如对应的是import EngGan;中的EngGan
-                    ImportTypeEnum.ImportRefAssembly,
+                    ImportTypeEnum.ImportAs,
                     AssemblyName,
                     "WINDHOVER_MessageCommand");
             o.DependentLibs.Add(new PythonLibResource(lrm));
@@ -215,14 +215,14 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 dataModel.FilePath = ObjHelper.GetProperty<string>(DataModel, "FilePath");
                 dataModel.VariableGuid = ObjHelper.GetProperty<string>(DataModel, "VariableGuid");
 
-                LibResourceModel lrm1 = new LibResourceModel(LibTypeEnum.CSharpLib,
+                LibResourceModel lrm1 = new LibResourceModel(LibTypeEnum.ThirdLib,
                     "json", //代码前缀，例如对应的是import EngGan;中的EngGan
-                    ImportTypeEnum.ImportNamespace,
+                    ImportTypeEnum.Import,
                     null,
                     null);
-                LibResourceModel lrm2 = new LibResourceModel(LibTypeEnum.CSharpLib,
+                LibResourceModel lrm2 = new LibResourceModel(LibTypeEnum.ThirdLib,
                     "io", //代码前缀，例如对应的是import EngGan;中的EngGan
-                    ImportTypeEnum.ImportNamespace,
+                    ImportTypeEnum.Import,
                     null,
                     null);
                 this.LibResourceModels.Add(lrm1);

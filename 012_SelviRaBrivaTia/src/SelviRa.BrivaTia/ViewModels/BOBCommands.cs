@@ -13,17 +13,13 @@ using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents;
-using SelviRa.Model.ExportModel.ControllerComponents.BoBController;
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Mvvm;
-using SelviRa.Core.Interfaces;
 using SelviRa.Model.Attributes;
-using SelviRa.Model.ProjModel;
-using SelviRa.Toolkit.Attributes;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
+using SelviRa.BrivaTia.Models.ExportModel;
 using Encoding = System.Text.Encoding;
 
 namespace SelviRa.BrivaTia.ViewModels

@@ -11,17 +11,13 @@ using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents;
-using SelviRa.Model.ExportModel.ControllerComponents.BoBController;
 
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Mvvm;
-using SelviRa.Core.Interfaces;
 using SelviRa.Model.Attributes;
-using SelviRa.Model.ProjModel;
-using SelviRa.Toolkit.Attributes;
 using SelviRa.Toolkit.ViewMdoels;
+using SelviRa.BrivaTia.Models.ExportModel;
 
 namespace SelviRa.BrivaTia.ViewModels
 {
@@ -126,7 +122,7 @@ namespace SelviRa.BrivaTia.ViewModels
                 ObjHelper.SetProperty(ControllerModel, propertie, DataModel[propertie]);
             }
             List<ICodeResourceService> resources = new List<ICodeResourceService>();
-            var resource = new LibResourceModel(LibTypeEnum.Model, $"BOBController", ImportTypeEnum.From, AssemblyName, "WINDHOVER_BOBController");
+            var resource = new LibResourceModel(LibTypeEnum.AssemblyLib, $"BOBController", ImportTypeEnum.ImportAs, AssemblyName, "WINDHOVER_BOBController");
 
             var resourceService = new ResourceService();
             resourceService.LibResourceModels.Add(resource);
@@ -136,7 +132,7 @@ namespace SelviRa.BrivaTia.ViewModels
             var internalVariable = new SelviRa.Model.InnerModel.VariableModel.VariableInfoModel
             {
                 Guid = ControllerModel.Guid,
-                VariableType = VariableType.ObjectVariableType,
+                VariableType = VariableType.Object,
                 VariableName = "BOB控制器",
                 VariableValue = $"WINDHOVER_BOBController.BOBController({(int)ControllerModel.VectorHardwareType},{(int)ControllerModel.HwIndex})"
             };

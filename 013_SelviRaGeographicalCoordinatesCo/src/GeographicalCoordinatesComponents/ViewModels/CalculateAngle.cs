@@ -3,7 +3,6 @@ using SelviRa.Model.Attributes;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
-using SelviRa.Model.InnerModel.Position;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
@@ -36,13 +35,13 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
         private string _Point2LatExpression = "";
 
-        private VarInputMode _inputMode1 = VarInputMode.输入;
+        private VarInputMode _inputMode1 = VarInputMode.Manual;
 
-        private VarInputMode _inputMode2 = VarInputMode.输入;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
 
-        private VarInputMode _inputMode3 = VarInputMode.输入;
+        private VarInputMode _inputMode3 = VarInputMode.Manual;
 
-        private VarInputMode _inputMode4 = VarInputMode.输入;
+        private VarInputMode _inputMode4 = VarInputMode.Manual;
         public string Point1LonExpression
         {
             get => _Point1LonExpression;
@@ -147,9 +146,9 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                     Guid = NewInterneVariableGuid(),
                     VariableName = GetVarNewName("计算的地理坐标角度值"),
                     VariableValue = "",
-                    VariableType = VariableType.任意,
+                    VariableType = VariableType.DynamicType,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.局部变量,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                     Description = this.DisplayName
                 });
@@ -265,9 +264,9 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 {
                     ObjHelper.SetProperty(_calculateangleModel, key, elementModel[key]);
                 }
-                LibResourceModels.Add(new LibResourceModel(LibTypeEnum.第三方模块, "math", ImportTypeEnum.Import, null, null));
+                LibResourceModels.Add(new LibResourceModel(LibTypeEnum.ThirdLib, "math", ImportTypeEnum.Import, null, null));
 
-                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.第三方模块, "math", ImportTypeEnum.Import, null, null)));
+                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.ThirdLib, "math", ImportTypeEnum.Import, null, null)));
 
             }
 

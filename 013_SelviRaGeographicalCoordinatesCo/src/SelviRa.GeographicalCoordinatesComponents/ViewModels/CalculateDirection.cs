@@ -271,8 +271,8 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 {
                     _dataModel.SetProperty(key, elementModel[key]);
                 }
-                LibResourceModels.Add(new LibResourceModel(LibTypeEnum.Import, "math"));
-                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.Import, "math")));//math
+                LibResourceModels.Add(new LibResourceModel(LibTypeEnum.ThirdLib, "math"));
+                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.ThirdLib, "math")));//math
 
 
 

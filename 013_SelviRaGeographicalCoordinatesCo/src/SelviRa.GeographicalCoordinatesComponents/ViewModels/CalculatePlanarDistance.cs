@@ -34,7 +34,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         static ResourceDictionary templateDic;
 
 
-        private VarInputMode _inputMode1 = VarInputMode.Expression;
+        private VarInputMode _inputMode1 = VarInputMode.Manual;
         public VarInputMode InputMode1
         {
             get
@@ -46,7 +46,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 SetProperty(ref _inputMode1, value);
             }
         }
-        private VarInputMode _inputMode2 = VarInputMode.Expression;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
         public VarInputMode InputMode2
         {
             get
@@ -58,7 +58,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 SetProperty(ref _inputMode2, value);
             }
         }
-        private VarInputMode _inputMode3 = VarInputMode.Expression;
+        private VarInputMode _inputMode3 = VarInputMode.Manual;
         public VarInputMode InputMode3
         {
             get
@@ -70,7 +70,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 SetProperty(ref _inputMode3, value);
             }
         }
-        private VarInputMode _inputMode4 = VarInputMode.Expression;
+        private VarInputMode _inputMode4 = VarInputMode.Manual;
         public VarInputMode InputMode4
         {
             get
@@ -195,7 +195,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
             List<VarInfo> var = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if (isBuiltIncomponent)
             {
-                var.Add(new VarInfo { Guid = NewInterneVariableGuid(1), VariableName = GetVarNewName($"计算的地理坐标距离"), VariableValue = "", VariableType = VariableType.DynamicType, Region = Region, VariableSource = VariableSourceEnum.BuiltIn,FatherId=this.FatherId,Description=this.DisplayName });
+                var.Add(new VarInfo { Guid = NewInterneVariableGuid(1), VariableName = GetVarNewName($"计算的地理坐标距离"), VariableValue = "", VariableType = VariableType.DynamicType, Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=this.FatherId,Description=this.DisplayName });
 
 
 
@@ -358,7 +358,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 {
                     ObjHelper.SetProperty(_dataModel, key, elementModel[key]);
                 }
-                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.Python, "math")));
+                DependentLibs.Add(new PythonLibResource(new LibResourceModel(LibTypeEnum.ThirdLib, "math")));
             }
 
             /// <summary>

@@ -1,4 +1,7 @@
-// 替身：SelviRa 宿主 SDK 的 SelviRa.Interfaces.CodeGenerator：代码生成器交给各组件资源服务的代码管理服务，及块的代码模型。
+// 替身：SelviRa 宿主 SDK 的 SelviRa.Interfaces.CodeGenerator：代码生成器交给各组件资源服务的代码管理服务。
+using System.Collections.Generic;
+using SelviRa.Model.InnerModel.VariableModel;
+
 namespace SelviRa.Interfaces.CodeGenerator
 {
     public interface ICodeManagementService
@@ -12,24 +15,59 @@ namespace SelviRa.Interfaces.CodeGenerator
         /// 把代码的每一行缩进 level 级
         /// </summary>
         string Indent(string code, int level = 1);
-    }
 
-    /// <summary>
-    /// 一个块的代码
-    /// </summary>
-    public class BlockResourceModel
-    {
-        public BlockResourceModel(string guid, string name, string code = null)
-        {
-            Guid = guid;
-            Name = name;
-            Code = code;
-        }
+        /// <summary>
+        /// level 级缩进的空白
+        /// </summary>
+        string GetTabSig(int level);
 
-        public string Guid { get; set; }
+        /// <summary>
+        /// 函数定义（按组件 Guid）在脚本中的函数名
+        /// </summary>
+        string GetFuncName(string guid);
 
-        public string Name { get; set; }
+        /// <summary>
+        /// 结束组件的退出代码
+        /// </summary>
+        string GetExitCode(string guid);
 
-        public string Code { get; set; }
+        List<VariableInfoModel> GetAllVariableInfoModels();
+
+        List<StructureInfoModel> GetAllStructureInfoModels();
+
+        /// <summary>
+        /// 结构体（按 Guid）在脚本中的类名
+        /// </summary>
+        string GetObjectClassName(string structGuid);
+
+        /// <summary>
+        /// 报文（按报文 Guid）的编解码对象的变量名
+        /// </summary>
+        string GetIcdVarName(string msgGuid);
+
+        /// <summary>
+        /// 报文（按报文 Guid）的解码方法
+        /// </summary>
+        string GetIcdUnpackMethodName(string msgGuid);
+
+        /// <summary>
+        /// 给变量（按 Guid）赋值并通知运行时
+        /// </summary>
+        string GetSetValueCode(Dictionary<string, string> guidToValue);
+
+        /// <summary>
+        /// 运行时弹窗，参数为消息字典变量，返回用户的回应
+        /// </summary>
+        string GetPopupMsgFuncCode(string msgDictVar);
+
+        /// <summary>
+        /// 运行时提示（不等待）
+        /// </summary>
+        string GetShowTipsFuncCode(string msgDictVar);
+
+        /// <summary>
+        /// 运行时请用户输入变量值
+        /// </summary>
+        string GetInputRequestFuncCode(string msgDictVar);
     }
 }

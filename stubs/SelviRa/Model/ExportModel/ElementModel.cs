@@ -16,5 +16,23 @@ namespace SelviRa.Model.ExportModel
             get => TryGetValue(nameof(Name), out var value) ? value?.ToString() : null;
             set => this[nameof(Name)] = value;
         }
+
+        /// <summary>
+        /// 组件自带的 Python 代码
+        /// </summary>
+        public string PythonCode
+        {
+            get => TryGetValue(nameof(PythonCode), out var value) ? value?.ToString() : null;
+            set => this[nameof(PythonCode)] = value;
+        }
+
+        /// <summary>
+        /// 所属控制器（或父项）的 Guid
+        /// </summary>
+        public string FatherId
+        {
+            get => TryGetValue(nameof(FatherId), out var value) ? value?.ToString() : null;
+            set => this[nameof(FatherId)] = value;
+        }
     }
 }

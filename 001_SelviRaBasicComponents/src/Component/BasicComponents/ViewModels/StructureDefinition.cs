@@ -20,7 +20,6 @@ using System.Windows.Media;
 using SelviRa.BasicComponents.Models.ExportModel;
 using SelviRa.Model.Attributes;
 using SelviRa.Model.Enums;
-using SelviRa.Model.InnerModel.OperationRectorModel;
 using GuiLabs.Undo;
 using Prism.Commands;
 using Prism.Mvvm;
@@ -49,7 +48,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
             IsShowBorder = false;
             IsUnique = false;
-            Region = ComponentRegion.Public;
+            Region = ComponentRegion.Global;
         }
 
 
@@ -66,7 +65,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <summary>
         /// 二级界面树形菜单选中项
         /// </summary>
-        [CloneParameter(CloneMode.Init)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public VariableInfoModel SelectedValue
         {
@@ -105,7 +104,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         private DelegateCommand<object> _AddStructureModelCommand;
 
-        [CloneParameter(CloneMode.Init)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<object> AddStructureModelCommand =>
             _AddStructureModelCommand ?? (_AddStructureModelCommand = new DelegateCommand<object>(ExecuteAddStructureModelCommand));
@@ -169,7 +168,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         private DelegateCommand<string> _DeleteStructureModelCommand;
 
-        [CloneParameter(CloneMode.Init)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<string> DeleteStructureModelCommand =>
             _DeleteStructureModelCommand ?? (_DeleteStructureModelCommand = new DelegateCommand<string>(ExecuteDeleteStructureModelCommand));
@@ -184,7 +183,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         public override bool DeleteItemCheckTarget(ILogicDesignItem deleteItem)
         {
-            if (deleteItem.Type.Equals(ComponentType.ComplexComponent.ToString()) && MemberDefines != null)
+            if (deleteItem.Type.Equals(ComponentType.Structure.ToString()) && MemberDefines != null)
                 foreach (var define in MemberDefines)
                     if (define.ObjectDefineGuid == deleteItem.Guid)
                         ActionManager.Instance.SetProperty(define, "ObjectDefineGuid", null, define.ObjectDefineGuid, false);
@@ -222,7 +221,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     Guid = Guid,
                     StructureName = DisplayName,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.BuiltIn,
+                    VariableSource = VariableSourceEnum.Definite,
                     FatherId = FatherId,
                 };
                 model.MemberDefines = new List<VariableInfoModel>();

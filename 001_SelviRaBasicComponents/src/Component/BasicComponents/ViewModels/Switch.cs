@@ -5,7 +5,6 @@ using SelviRa.Core.Helpers;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
-using SelviRa.Interfaces.ServiceInterface;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Model.ExportModel;

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.InnerModel.CodeModel;
 using SelviRa.Model.InnerModel.VariableModel;
 
 namespace SelviRa.BasicComponents.Models.ExportModel

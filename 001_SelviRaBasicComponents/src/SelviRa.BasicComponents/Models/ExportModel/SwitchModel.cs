@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.InnerModel.CodeModel;
 using SelviRa.Model.InnerModel.VariableModel;
 // ReSharper disable HeuristicUnreachableCode
 #pragma warning disable 162

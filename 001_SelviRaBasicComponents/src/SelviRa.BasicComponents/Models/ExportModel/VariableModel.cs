@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.InnerModel.CodeModel;
 using SelviRa.Model.InnerModel.VariableModel;
 
 namespace SelviRa.BasicComponents.Models.ExportModel

@@ -1,6 +1,5 @@
 using SelviRa.BasicComponents.Models;
 using SelviRa.Common;
-using SelviRa.Core.Interfaces;
 using SelviRa.Interfaces;
 using SelviRa.Model.Attributes;
 using SelviRa.Model.Enums;
@@ -24,8 +23,6 @@ using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using SelviRa.Model.CodeGeneratorModels;
-using SelviRa.Model.EngineMessage.ResponseModel;
-using SelviRa.Model.InnerModel.FileManagement;
 using SelviRa.Model.InnerModel.VariableModel;
 using ParameterModel = SelviRa.BasicComponents.Models.ExportModel.ParameterModel;
 
@@ -75,7 +72,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <summary>
         /// 选中项
         /// </summary>
-        [CloneParameter(CloneMode.NonCloning)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public ParameterInternalModel SelectedValue
         {
@@ -104,7 +101,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         private DelegateCommand _AddStructureModelCommand;
 
-        [CloneParameter(CloneMode.NonCloning)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand AddStructureModelCommand
         {
@@ -126,7 +123,7 @@ namespace SelviRa.BasicComponents.ViewModels
         }
 
         private DelegateCommand<string> _DeleteStructureModelCommand;
-        [CloneParameter(CloneMode.NonCloning)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<string> DeleteStructureModelCommand
         {
@@ -300,7 +297,7 @@ namespace SelviRa.BasicComponents.ViewModels
             return list;
         }
 
-        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.None)
+        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.Default)
         {
             base.RefreshNotification(designItem, refreshType);
             switch (refreshType)

@@ -18,7 +18,6 @@ using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
 using SelviRa.UDPComponents.Models.ExportModel;
-using SelviRa.UDPComponents.Properties;
 using Newtonsoft.Json;
 using Prism.Regions;
 using System.Windows;

@@ -23,7 +23,6 @@ using SelviRa.UDPComponents.Models.ExportModel;
 using Forms = System.Windows.Forms;
 using SelviRa.Toolkit.Windows;
 using System.IO;
-using SelviRa.UDPComponents.Models.ImportModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Prism.Commands;
@@ -102,7 +101,7 @@ namespace SelviRa.UDPComponents.ViewModels
         }
 
         private ObservableCollection<MsgUDPViewModel> sendMsgViewModel;
-        [JsonIgnore,CloneParameter(Model.Attributes.CloneMode.Ignore)]
+        [JsonIgnore,CloneParameter(Model.Attributes.CloneMode.None)]
         public ObservableCollection<MsgUDPViewModel> SendMsgViewModel
         {
             get
@@ -129,7 +128,7 @@ namespace SelviRa.UDPComponents.ViewModels
         }
 
         private ObservableCollection<MsgUDPViewModel> recvMsgViewModel;
-        [JsonIgnore, CloneParameter(Model.Attributes.CloneMode.Ignore)]
+        [JsonIgnore, CloneParameter(Model.Attributes.CloneMode.None)]
         public ObservableCollection<MsgUDPViewModel> RecvMsgViewModel
         {
             get
@@ -211,7 +210,7 @@ namespace SelviRa.UDPComponents.ViewModels
 
         private DelegateCommand<object> addMsg;
 
-        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.Ignore)]
+        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.None)]
         public DelegateCommand<object> AddMsg
         {
             get
@@ -221,7 +220,7 @@ namespace SelviRa.UDPComponents.ViewModels
         }
         private DelegateCommand<object> delMsg;
 
-        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.Ignore)]
+        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.None)]
         public DelegateCommand<object> DelMsg
         {
             get
@@ -230,7 +229,7 @@ namespace SelviRa.UDPComponents.ViewModels
             }
         }
         private DelegateCommand<object> switchMsgIO;
-        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.Ignore)]
+        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.None)]
         public DelegateCommand<object> SwitchMsgIO
         {
             get
@@ -239,7 +238,7 @@ namespace SelviRa.UDPComponents.ViewModels
             }
         }
         private DelegateCommand<object> importUDPNet;
-        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.Ignore)]
+        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.None)]
         public DelegateCommand<object> ImportUDPNet
         {
             get
@@ -248,7 +247,7 @@ namespace SelviRa.UDPComponents.ViewModels
             }
         }
         private DelegateCommand<object> exportUDPNet;
-        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.Ignore)]
+        [JsonIgnore, Model.Attributes.CloneParameter(Model.Attributes.CloneMode.None)]
         public DelegateCommand<object> ExportUDPNet
         {
             get
@@ -259,7 +258,7 @@ namespace SelviRa.UDPComponents.ViewModels
 
         private DelegateCommand<Window> _OkCommand;
 
-        [JsonIgnore, CloneParameter(CloneMode.Ignore)]
+        [JsonIgnore, CloneParameter(CloneMode.None)]
         public DelegateCommand<Window> OkCommand
         {
             get
@@ -318,7 +317,7 @@ namespace SelviRa.UDPComponents.ViewModels
 
         private DelegateCommand<Window> _CancelCommand;
 
-        [JsonIgnore, CloneParameter(CloneMode.Ignore)]
+        [JsonIgnore, CloneParameter(CloneMode.None)]
         public DelegateCommand<Window> CancelCommand
         {
             get
@@ -564,7 +563,7 @@ namespace SelviRa.UDPComponents.ViewModels
 
             structureInfoModel.StructureName = msgDataInfo.Name + "(UDP)";
             structureInfoModel.Region = this.Region;
-            structureInfoModel.VariableSource = VariableSourceEnum.Component;
+            structureInfoModel.VariableSource = VariableSourceEnum.InnerVariable;
             structureInfoModel.FatherId = this.FatherId;
             structureInfoModel.MemberDefines = new List<VariableInfoModel>();
             foreach (var item in msgDataInfo.SignalInMsgs)
@@ -574,7 +573,7 @@ namespace SelviRa.UDPComponents.ViewModels
                     Guid = IdHelper.NewGuid(),
                     VariableName = item.Name,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.Component,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId
                 });
             }
@@ -600,11 +599,11 @@ namespace SelviRa.UDPComponents.ViewModels
                             Guid = sendMsgs[i].msg.Guid,
                             VariableName = sendMsgs[i].msg.Name,
                             VariableValue = "",
-                            VariableType = VariableType.结构体型,
+                            VariableType = VariableType.Object,
                             ObjectDefineGuid = sendMsgs[i].msg.Guid,
                             ObjectValues = strus,
                             Region = this.Region,
-                            VariableSource = VariableSourceEnum.Component,
+                            VariableSource = VariableSourceEnum.InnerVariable,
                             FatherId = this.FatherId
                         });
                     }
@@ -620,11 +619,11 @@ namespace SelviRa.UDPComponents.ViewModels
                             Guid = recvMsgs[i].msg.Guid,
                             VariableName = recvMsgs[i].msg.Name,
                             VariableValue = "",
-                            VariableType = VariableType.结构体型,
+                            VariableType = VariableType.Object,
                             ObjectDefineGuid = recvMsgs[i].msg.Guid,
                             ObjectValues = strus,
                             Region = this.Region,
-                            VariableSource = VariableSourceEnum.Component,
+                            VariableSource = VariableSourceEnum.InnerVariable,
                             FatherId = this.FatherId
                         });
                     }
@@ -746,7 +745,7 @@ namespace SelviRa.UDPComponents.ViewModels
             udpcDatamodel.sendMsgs = DataModel.GetProperty<List<MsgUDP>>("sendMsgs");
             udpcDatamodel.recvMsgs = DataModel.GetProperty<List<MsgUDP>>("recvMsgs");
             List<ICodeResourceService> result = new List<ICodeResourceService>();
-            LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.Window, "UDPController", ImportTypeEnum.Code, this.AssemblyName, "WINDHOVER_UDPController");
+            LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.AssemblyLib, "UDPController", ImportTypeEnum.ImportAs, this.AssemblyName, "WINDHOVER_UDPController");
             
             var service = new ResourceService();
             string codeSnippet = "";
@@ -759,7 +758,7 @@ namespace SelviRa.UDPComponents.ViewModels
                     service.InternalVariables.Add(new VariableInfoModel()
                     {
                         Guid = code.msg.Guid.GenIcdGuid(),
-                        VariableType = VariableType.结构体型,
+                        VariableType = VariableType.Object,
                         VariableValue = code.msg.Guid.GetClassName() + "() "
                     });
                 }
@@ -773,7 +772,7 @@ namespace SelviRa.UDPComponents.ViewModels
                     service.InternalVariables.Add(new VariableInfoModel()
                     {
                         Guid = code.msg.Guid.GenIcdGuid(),
-                        VariableType = VariableType.结构体型,
+                        VariableType = VariableType.Object,
                         VariableValue = code.msg.Guid.GetClassName() + "() "
                     });
                 }
@@ -788,7 +787,7 @@ namespace SelviRa.UDPComponents.ViewModels
             service.InternalVariables.Add(new VariableInfoModel()
             {
                 Guid = udpcDatamodel.Guid,
-                VariableType = VariableType.结构体型,
+                VariableType = VariableType.Object,
                 VariableName = "UDP控制器",
                 VariableValue = "WINDHOVER_UDPController.UDPController()"
             });

@@ -1,5 +1,4 @@
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.ExportModel.ControllerComponents.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,11 +14,10 @@ using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Core.Helpers;
 using SelviRa.Model.CodeGeneratorModels;
-using SelviRa.Model.ExportModel.ControllerComponents.GarnoNexController;
 using SelviRa.Interfaces;
 using SelviRa.Model.ExportModel;
-using SelviRa.Core.Interfaces;
 using System.IO;
+using SelviRa.DranoLix.Models.ExportModel;
 
 namespace SelviRa.DranoLix.ViewModels
 {
@@ -43,7 +41,7 @@ namespace SelviRa.DranoLix.ViewModels
         /// <summary>
         ///  存储用户选择的变量（用户点击了对应的变量，在运行时只会出现出现这个变量的参数）
         /// </summary>
-        [CloneParameter(CloneMode.Reference)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel SelectedVariableItem
         {
             get
@@ -63,7 +61,7 @@ namespace SelviRa.DranoLix.ViewModels
         /// <summary>
         ///  存储结果变量
         /// </summary>
-        [CloneParameter(CloneMode.Reference)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel ResultVariableItem
         {
             get
@@ -127,7 +125,7 @@ namespace SelviRa.DranoLix.ViewModels
                     ObjectDefineGuid = structures[0].Guid,
                     ArrayItemType = SelviRa.Model.Enums.VariableType.Object,
                     Region = Region,
-                    VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName
                 });
@@ -139,7 +137,7 @@ namespace SelviRa.DranoLix.ViewModels
                     VariableValue = "",
                     VariableType = SelviRa.Model.Enums.VariableType.Bool,
                     Region = Region,
-                    VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = "采集的实时FC数据有无主题结果"
                 });
@@ -159,14 +157,14 @@ namespace SelviRa.DranoLix.ViewModels
                 vairableStructure.Guid = NewInterneStructureGuid(1);
                 vairableStructure.StructureName = "采集的实时的FC数据结构";
                 vairableStructure.Region = Region;
-                vairableStructure.VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InComponent;
+                vairableStructure.VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable;
                 vairableStructure.FatherId = FatherId;
                 vairableStructure.Description = DisplayName;
                 vairableStructure.MemberDefines = new List<VariableInfoModel>();
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "主题名", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InComponent, FatherId = FatherId });
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间戳", VariableType = SelviRa.Model.Enums.VariableType.Int32, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InComponent, FatherId = FatherId });
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InComponent, FatherId = FatherId });
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "数据", VariableType = SelviRa.Model.Enums.VariableType.ByteArray, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InComponent, FatherId = FatherId });
+                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "主题名", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
+                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间戳", VariableType = SelviRa.Model.Enums.VariableType.Int, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
+                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
+                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "数据", VariableType = SelviRa.Model.Enums.VariableType.Bytes, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
                 structures.Add(vairableStructure);
             }
             return structures;

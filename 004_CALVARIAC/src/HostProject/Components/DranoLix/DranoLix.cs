@@ -2,13 +2,9 @@ using SelviRa.Core.Helpers;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
-using SelviRa.Interfaces.ToParse;
 using SelviRa.Model.Attributes;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents.GarnoNexController;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Toolkit.Commands;
-using SelviRa.Toolkit.ValueConversions;
 using SelviRa.Toolkit.ViewMdoels;
 using Newtonsoft.Json;
 using Prism.Commands;
@@ -18,6 +14,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using SelviRa.DranoLix.Models.ExportModel;
 
 namespace SelviRa.DranoLix.ViewModels
 {
@@ -36,7 +33,7 @@ namespace SelviRa.DranoLix.ViewModels
 
         private VariableInfoModel _selectedVariableItem;
 
-        [CloneParameter(CloneMode.Share)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel SelectedVariableItem
         {
             get
@@ -54,7 +51,7 @@ namespace SelviRa.DranoLix.ViewModels
             }
         }
         VariableInfoModel _ResultVariableItem;
-        [CloneParameter(CloneMode.Share)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel ResultVariableItem
         {
             get
@@ -118,7 +115,7 @@ namespace SelviRa.DranoLix.ViewModels
                     ObjectDefineGuid = FCDataDefine[0].Guid,
                     ArrayItemType = Model.Enums.VariableType.Object,
                     Region = Region,
-                    VariableSource = Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = DisplayName
                 });
@@ -127,9 +124,9 @@ namespace SelviRa.DranoLix.ViewModels
                     Guid = NewInterneVariableGuid(2),
                     VariableName = GetVarNewName("采集的FC数据有无主题结果", ref MatchResultHistoryVarName),
                     VariableValue = "",
-                    VariableType = Model.Enums.VariableType.BooleanValueType,
+                    VariableType = Model.Enums.VariableType.Bool,
                     Region = Region,
-                    VariableSource = Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = "采集的FC数据有无主题结果"
                 });
@@ -146,7 +143,7 @@ namespace SelviRa.DranoLix.ViewModels
                 FCDataDefine.Guid = NewInterneStructureGuid(1);
                 FCDataDefine.StructureName = "FC数据结构";
                 FCDataDefine.Region = Region;
-                FCDataDefine.VariableSource = Model.Enums.VariableSourceEnum.InComponent;
+                FCDataDefine.VariableSource = Model.Enums.VariableSourceEnum.InnerVariable;
                 FCDataDefine.FatherId = FatherId;
                 FCDataDefine.Description = DisplayName;
                 FCDataDefine.MemberDefines = new List<VariableInfoModel>();
@@ -154,36 +151,36 @@ namespace SelviRa.DranoLix.ViewModels
                 {
                     Guid = IdHelper.NewGuid(),
                     VariableName = "主题名",
-                    VariableType = Model.Enums.VariableType.StringValueType,
+                    VariableType = Model.Enums.VariableType.String,
                     Region = Region,
-                    VariableSource = Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                 });
                 FCDataDefine.MemberDefines.Add(new VariableInfoModel
                 {
                     Guid = IdHelper.NewGuid(),
                     VariableName = "时间戳",
-                    VariableType = Model.Enums.VariableType.IntegerValueType,
+                    VariableType = Model.Enums.VariableType.Int,
                     Region = Region,
-                    VariableSource = Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                 });
                 FCDataDefine.MemberDefines.Add(new VariableInfoModel
                 {
                     Guid = IdHelper.NewGuid(),
                     VariableName = "时间",
-                    VariableType = Model.Enums.VariableType.StringValueType,
+                    VariableType = Model.Enums.VariableType.String,
                     Region = Region,
-                    VariableSource = Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                 });
                 FCDataDefine.MemberDefines.Add(new VariableInfoModel
                 {
                     Guid = IdHelper.NewGuid(),
                     VariableName = "数据",
-                    VariableType = Model.Enums.VariableType.Dictionary,
+                    VariableType = Model.Enums.VariableType.Bytes,
                     Region = Region,
-                    VariableSource = Model.Enums.VariableSourceEnum.InComponent,
+                    VariableSource = Model.Enums.VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                 });
                 structures.Add(FCDataDefine);

@@ -1,11 +1,8 @@
-using SelviRa.CodeGenter.Core.Models;
-using SelviRa.CodeGenter.Core.ViewModels;
 using SelviRa.Core;
 using SelviRa.Core.Helpers;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
-using SelviRa.Interfaces.Dialog;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
@@ -20,9 +17,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using SelviRa.SelveZa.Models.InnerModel;
 using SelviRa.SelveZa.Models.ExportModel;
-using SelviRa.SelveZa.Services;
 
 namespace SelviRa.SelveZa.ViewModels
 {
@@ -108,35 +103,35 @@ namespace SelviRa.SelveZa.ViewModels
         #endregion
 
         #region 输入方式
-        private VarInputMode _inputMode = VarInputMode.Variable;
+        private VarInputMode _inputMode = VarInputMode.Manual;
         public VarInputMode InputMode 
         {
             get { return _inputMode; }
             set {SetProperty(ref _inputMode, value); }
         }
 
-        private VarInputMode _inputMode1 = VarInputMode.Variable;
+        private VarInputMode _inputMode1 = VarInputMode.Manual;
         public VarInputMode InputMode1
         {
             get { return _inputMode1; }
             set { SetProperty(ref _inputMode1, value); }
         }
 
-        private VarInputMode _inputMode2 = VarInputMode.Variable;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
         public VarInputMode InputMode2
         {
             get { return _inputMode2; }
             set { SetProperty(ref _inputMode2, value); }
         }
 
-        private VarInputMode _inputMode3 = VarInputMode.Variable;
+        private VarInputMode _inputMode3 = VarInputMode.Manual;
         public VarInputMode InputMode3
         {
             get { return _inputMode3; }
             set { SetProperty(ref _inputMode3, value); }
         }
 
-        private VarInputMode _inputMode4 = VarInputMode.Variable;
+        private VarInputMode _inputMode4 = VarInputMode.Manual;
         public VarInputMode InputMode4
         {
             get { return _inputMode4; }
@@ -201,11 +196,11 @@ namespace SelviRa.SelveZa.ViewModels
                     Guid = NewInterneVariableGuid(1),
                     VariableName = GetVarNewName("攻击目标数据"),
                     VariableValue = "",
-                    VariableType = VariableType.Structure,
+                    VariableType = VariableType.Object,
                     ObjectDefineGuid = structureInfoModels[0].Guid,
                     ObjectValues = structureInfoModels1,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.ComponentBuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                     Description = this.DisplayName
                 });
@@ -224,7 +219,7 @@ namespace SelviRa.SelveZa.ViewModels
                 structureInfoModel.Guid = NewInterneStructureGuid(1);
                 structureInfoModel.StructureName = "攻击目标数据结构";
                 structureInfoModel.Region = this.Region;
-                structureInfoModel.VariableSource = VariableSourceEnum.ComponentBuiltIn;
+                structureInfoModel.VariableSource = VariableSourceEnum.InnerVariable;
                 structureInfoModel.FatherId = this.FatherId;
                 structureInfoModel.Description = this.DisplayName;
                 structureInfoModel.MemberDefines = new List<VariableInfoModel>();
@@ -234,7 +229,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableName = "数据名称",
                     VariableType = VariableType.String,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.ComponentBuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                 });
                 structureInfoModel.MemberDefines.Add(new VariableInfoModel()
@@ -243,7 +238,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableName = "目标经度",
                     VariableType = VariableType.Double,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.ComponentBuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                 });
                 structureInfoModel.MemberDefines.Add(new VariableInfoModel()
@@ -252,7 +247,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableName = "目标纬度",
                     VariableType = VariableType.Double,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.ComponentBuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                 });
                 structureInfoModel.MemberDefines.Add(new VariableInfoModel()
@@ -261,7 +256,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableName = "目标高度",
                     VariableType = VariableType.Double,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.ComponentBuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                 });
                 structureInfoModel.MemberDefines.Add(new VariableInfoModel()
@@ -270,7 +265,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableName = "目标速度",
                     VariableType = VariableType.Double,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.ComponentBuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                 });
                 structureInfoModel.MemberDefines.Add(new VariableInfoModel()
@@ -279,7 +274,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableName = "目标航向",
                     VariableType = VariableType.Double,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.ComponentBuiltIn,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                 });
                 structureInfoModels.Add(structureInfoModel);
@@ -335,7 +330,7 @@ namespace SelviRa.SelveZa.ViewModels
                 {
                     ObjHelper.SetProperty(dataModel, key, DataModel[key]);
                 }
-                LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.PyLib, "time", ImportTypeEnum.import);
+                LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.ThirdLib, "time", ImportTypeEnum.Import);
                 LibResourceModels.Add(libResourceModel);
                 DependentLibs.Add(new PythonLibResource(libResourceModel));
 
@@ -353,7 +348,7 @@ namespace SelviRa.SelveZa.ViewModels
                     return new BlockResourceModel(dataModel.Guid, dataModel.Name, null);
                 }
                 //根据组件生成必要的代码依赖资源
-                string code = ((IToolService)varManageService).Indent(GetLogicCodeSnippet(varManageService), 1);
+                string code = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
                 return new BlockResourceModel(dataModel.Guid, dataModel.Name, code);
             }
 

@@ -7,9 +7,7 @@ using SelviRa.Core.Helpers;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.Extends;
 using SelviRa.Model.InnerModel;
-using SelviRa.Model.InnerModel.DataType.ArrayType;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
@@ -18,11 +16,9 @@ using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
 using Newtonsoft.Json;
-using System.Runtime.InteropServices.WindowsRuntime;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using System.Windows.Media.Effects;
 using Prism.Mvvm;
-using SelviRa.Core.MVVM;
 using SelviRa.BytesComponents.Models.ExportModel;
 using SelviRa.Model.Attributes;
 
@@ -55,7 +51,7 @@ namespace SelviRa.BytesComponents.ViewModels
         /// <summary>
         ///     输出变量
         /// </summary>
-        [CloneParameter(CloneMode.Internal)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel OutputVariableItem
         {
             get
@@ -94,7 +90,7 @@ namespace SelviRa.BytesComponents.ViewModels
                     VariableValue = "",
                     VariableType = VariableType.String,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.Temporary,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = this.DisplayName
                 });
@@ -250,7 +246,7 @@ namespace SelviRa.BytesComponents.ViewModels
         {
             var list = new List<ICodeResourceService>();
             var setMailContentServiceProvider = new ResourceService(DataModel);
-            var pythonPackage = new LibResourceModel(LibTypeEnum.Python, "BytesOperate", ImportTypeEnum.Module, AssemblyName, "WINDHOVER_BytesOperate");
+            var pythonPackage = new LibResourceModel(LibTypeEnum.AssemblyLib, "BytesOperate", ImportTypeEnum.ImportAs, AssemblyName, "WINDHOVER_BytesOperate");
             setMailContentServiceProvider.LibResourceModels.Add(pythonPackage);
             setMailContentServiceProvider.DependentLibs.Add(new PythonLibResource(pythonPackage));
             list.Add(setMailContentServiceProvider);

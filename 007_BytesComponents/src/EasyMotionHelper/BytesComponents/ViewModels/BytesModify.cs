@@ -6,9 +6,7 @@ using SelviRa.Core.Helpers;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.Extends;
 using SelviRa.Model.InnerModel;
-using SelviRa.Model.InnerModel.DataType.ArrayType;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
@@ -17,11 +15,9 @@ using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
 using Newtonsoft.Json;
-using System.Runtime.InteropServices.WindowsRuntime;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using System.Windows.Media.Effects;
 using Prism.Mvvm;
-using SelviRa.Core.MVVM;
 using SelviRa.BytesComponents.Models.ExportModel;
 
 namespace SelviRa.BytesComponents.ViewModels
@@ -35,7 +31,7 @@ namespace SelviRa.BytesComponents.ViewModels
 
 
 
-        private VarInputMode _inputMode = VarInputMode.Static;
+        private VarInputMode _inputMode = VarInputMode.Manual;
 
         private VariableInfoModel _InputVariableItem;
 
@@ -216,7 +212,7 @@ namespace SelviRa.BytesComponents.ViewModels
         {
             var list = new List<ICodeResourceService>();
             var setMailContentServiceProvider = new ResourceService(DataModel);
-            var pythonPackage = new LibResourceModel(LibTypeEnum.Python, "BytesOperate", ImportTypeEnum.Module, AssemblyName, "WINDHOVER_BytesOperate");
+            var pythonPackage = new LibResourceModel(LibTypeEnum.AssemblyLib, "BytesOperate", ImportTypeEnum.ImportAs, AssemblyName, "WINDHOVER_BytesOperate");
             setMailContentServiceProvider.LibResourceModels.Add(pythonPackage);
             setMailContentServiceProvider.DependentLibs.Add(new PythonLibResource(pythonPackage));
             list.Add(setMailContentServiceProvider);

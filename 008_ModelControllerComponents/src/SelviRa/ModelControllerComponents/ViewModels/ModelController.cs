@@ -7,15 +7,16 @@ using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using SelviRa.Model.Attributes;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents.ModelController;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.ParameterModel;
 using SelviRa.Toolkit.ViewMdoels;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using SelviRa.BasicComponents.Models.ExportModel;
+using SelviRa.ModelControllerComponents.Models.ExportModel;
+using SelviRa.Model.InnerModel.Assembly;
 
 namespace SelviRa.ModelControllerComponents.ViewModels
 {
@@ -24,21 +25,21 @@ namespace SelviRa.ModelControllerComponents.ViewModels
         #region Props
 
         private string _SelectedPath;
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public string SelectedPath { get => _SelectedPath; set { if (this.TrySetPropRedoUndo(nameof(SelectedPath), () => _SelectedPath = value, value, _SelectedPath)) { RaisePropertyChanged(nameof(SelectedPath)); } } }
 
         /// <summary> Ip地址 </summary>
         private string _Ip = "127.0.0.1";
 
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public string Ip { get => _Ip; set { if (this.TrySetPropRedoUndo(nameof(Ip), () => _Ip = value, value, _Ip)) { RaisePropertyChanged(nameof(Ip)); } } }
 
         /// <summary> Ip端口 </summary>
         private int _Port = 56;
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public int Port { get => _Port; set { if (this.TrySetPropRedoUndo(nameof(Port), () => _Port = value, value, _Port)) { RaisePropertyChanged(nameof(Port)); } } }
 
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public List<VariableModel> SourceVariables { get; set; } = new List<VariableModel>();
 
         #endregion

@@ -7,7 +7,6 @@ using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using SelviRa.Model.Attributes;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents.ModelController;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.ViewMdoels;
@@ -15,18 +14,20 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using SelviRa.BasicComponents.Models.ExportModel;
+using SelviRa.ModelControllerComponents.Models.ExportModel;
 
 namespace SelviRa.ModelControllerComponents.ViewModels
 {
     public class ModelVariableGet : InvokableBase
     {
         private List<VariableModel> _SourceVariables;
-        [CloneParameter(CloneMode.Deep)]
+        [CloneParameter(CloneMode.DeepClone)]
         public List<VariableModel> SourceVariables { get => _SourceVariables; set => SetProperty(ref _SourceVariables, value); }
 
         /// <summary> 选中的变量GUID </summary>
         private string _SelectedVariableGuid;
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public string SelectedVariableGuid { get => _SelectedVariableGuid; set { if (this.TrySetPropRedoUndo(nameof(SelectedVariableGuid), () => _SelectedVariableGuid = value, value, _SelectedVariableGuid)) { RaisePropertyChanged(nameof(SelectedVariableGuid)); } } }
 
         /// <summary> 设置什么变量 </summary>

@@ -7,7 +7,6 @@ using SelviRa.Interfaces.ComponentInterface;
 using SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using SelviRa.Model.Attributes;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.ControllerComponents.ModelController;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.ViewMdoels;
@@ -15,30 +14,32 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using SelviRa.BasicComponents.Models.ExportModel;
+using SelviRa.ModelControllerComponents.Models.ExportModel;
 
 namespace SelviRa.ModelControllerComponents.ViewModels
 {
     public class ModelVariableSet : InvokableBase
     {
         private string _SetValue = "456";
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public string SetValue { get => _SetValue; set { if (this.TrySetPropRedoUndo(nameof(SetValue), () => _SetValue = value, value, _SetValue)) { RaisePropertyChanged(nameof(SetValue)); } } }
 
         /// <summary> 选中的变量GUID </summary>
         private string _SelectedVariableGuid;
 
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public string SelectedVariableGuid { get => _SelectedVariableGuid; set { if (this.TrySetPropRedoUndo(nameof(SelectedVariableGuid), () => _SelectedVariableGuid = value, value, _SelectedVariableGuid)) { RaisePropertyChanged(nameof(SelectedVariableGuid)); } } }
 
         /// <summary> 传入变量资源 </summary>
         private string _UpdateValue;
 
-        [CloneParameter(CloneMode.Default)]
+        [CloneParameter(CloneMode.DeepClone)]
         public string UpdateValue { get => _UpdateValue; set { if (this.TrySetPropRedoUndo(nameof(UpdateValue), () => _UpdateValue = value, value, _UpdateValue)) { RaisePropertyChanged(nameof(UpdateValue)); } } }
 
         private List<VariableModel> _SourceVariables;
 
-        [CloneParameter(CloneMode.Deep)]
+        [CloneParameter(CloneMode.DeepClone)]
         public List<VariableModel> SourceVariables { get => _SourceVariables; set => SetProperty(ref _SourceVariables, value); }
 
         #region Template

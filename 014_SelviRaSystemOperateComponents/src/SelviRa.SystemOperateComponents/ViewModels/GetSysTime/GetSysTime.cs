@@ -27,7 +27,7 @@ namespace SelviRa.SystemOperateComponents.ViewModels
         static ResourceDictionary templateDic;
         private VariableInfoModel _OutputVariableItem;
 
-        [CloneParameter(CloneMode.Self)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel OutputVariableItem
         {
             get

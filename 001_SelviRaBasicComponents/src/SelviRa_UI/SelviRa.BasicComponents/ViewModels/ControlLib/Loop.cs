@@ -38,7 +38,7 @@ namespace SelviRa.BasicComponents.ViewModels
             IsUnique = false;
             IsDoubleClickOpen = false;
         }
-        public override void RefreshNotification(EditorItemBase designItem, SelviRa.Model.Enums.RefreshTypes refreshType = Model.Enums.RefreshTypes.Add)
+        public override void RefreshNotification(EditorItemBase designItem, SelviRa.Model.Enums.RefreshTypes refreshType = Model.Enums.RefreshTypes.Default)
         {
             base.RefreshNotification(designItem, refreshType);
         }

@@ -14,8 +14,6 @@ using System.Windows;
 using System.Windows.Media;
 using SelviRa.Model.ExportModel;
 using SelviRa.BasicComponents.Models.ExportModel;
-using SelviRa.Model.InnerModel.DesignProperty;
-using SelviRa.Toolkit.DataViewModels;
 
 namespace SelviRa.BasicComponents.ViewModels
 {

@@ -1,6 +1,5 @@
 using SelviRa.BasicComponents.Models.ExportModel;
 using SelviRa.Core;
-using SelviRa.Core.Attributes;
 using SelviRa.Core.Helpers;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;

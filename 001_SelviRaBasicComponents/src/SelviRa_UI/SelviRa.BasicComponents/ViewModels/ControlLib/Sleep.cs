@@ -27,7 +27,7 @@ namespace SelviRa.BasicComponents.ViewModels
         {
             templateDic = new System.Windows.ResourceDictionary { Source = new Uri(TemplateUri) };
         }
-        private SelviRa.Model.Enums.VarInputMode _inputMode = VarInputMode.Constant;
+        private SelviRa.Model.Enums.VarInputMode _inputMode = VarInputMode.Manual;
         public SelviRa.Model.Enums.VarInputMode InputMode
         {
             get
@@ -142,7 +142,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     ObjHelper.SetProperty(dataModel, key, DataModel[key]);
                 }
                 dataModel.SleepTime = ObjHelper.GetProperty<string>(DataModel, "SleepTime");
-                var lib = new LibResourceModel(LibTypeEnum.python, "time", ImportTypeEnum.import_all);
+                var lib = new LibResourceModel(LibTypeEnum.ThirdLib, "time", ImportTypeEnum.Import);
                 LibResourceModels.Add(lib);
                 DependentLibs.Add(new PythonLibResource(lib));
             }

@@ -3,7 +3,6 @@ using Prism.Modularity;
 using Prism.Regions;
 using SelviRa.Model.InnerModel.Assembly;
 using SelviRa.Core.Helpers;
-using SelviRa.MessageHandlerComponents.Views;
 
 namespace SelviRa.MessageHandlerComponents
 {

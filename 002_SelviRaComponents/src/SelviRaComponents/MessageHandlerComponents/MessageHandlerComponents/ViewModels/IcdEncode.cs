@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using SelviRa.Toolkit.ViewMdoels;
 using System.Windows;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.Enums.PropertyGenerator;
-using SelviRa.Model.InnerModel.Property;
 using SelviRa.Core.Helpers;
 using System.Windows.Controls;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.InnerModel.MsgProp;
-using SelviRa.Model.Enums.Function;
-using SelviRa.Model.ExportModel.IcdComponents;
 using SelviRa.CodeGenerator.Core;
 using Prism.Mvvm;
 using SelviRa.Model.InnerModel.IcdMsgModels;
@@ -21,6 +16,7 @@ using SelviRa.Core.ViewModels;
 using Prism.Commands;
 using SelviRa.Model.Attributes;
 using Newtonsoft.Json;
+using SelviRa.MessageHandlerComponents.Models.ExportModel;
 
 namespace SelviRa.MessageHandlerComponents.ViewModels
 {

@@ -4,16 +4,11 @@ using System.Linq;
 using SelviRa.Toolkit.ViewMdoels;
 using System.Windows;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.Enums.PropertyGenerator;
-using SelviRa.Model.InnerModel.Property;
 using SelviRa.Core.Helpers;
 using System.Windows.Controls;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.InnerModel.MsgProp;
-using SelviRa.Model.Enums.Function;
-using SelviRa.Model.ExportModel.IcdComponents;
 using SelviRa.CodeGenerator.Core;
 using Prism.Mvvm;
 using SelviRa.Model.InnerModel.IcdMsgModels;
@@ -46,7 +41,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             }
         }
 
-        [CloneParameter(CloneMode.GUID)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel MatchResultVariableItem
         {
             get
@@ -61,7 +56,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
         }
         private VariableInfoModel _MatchResultVariableItem;
 
-        [CloneParameter(CloneMode.GUID)]
+        [CloneParameter(CloneMode.DeepClone)]
         public VariableInfoModel SelListVariableItem
         {
             get
@@ -107,7 +102,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     VariableValue = "",
                     VariableType = VariableType.Bool,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.InnerAsignSet,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                     Description = "检查结果"
                 });
@@ -117,10 +112,10 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     Guid = NewInterneVariableGuid(2),
                     VariableName = GetVarNewName("错误消息列表", ref SelListHistoryVarName),
                     VariableValue = "",
-                    VariableType = VariableType.List,
+                    VariableType = VariableType.Array,
                     ArrayItemType = VariableType.String,
                     Region = this.Region,
-                    VariableSource = VariableSourceEnum.InnerAsignSet,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                     Description = "错误消息列表"
                 });

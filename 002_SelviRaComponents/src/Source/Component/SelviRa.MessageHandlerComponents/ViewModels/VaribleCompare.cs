@@ -17,6 +17,7 @@ using SelviRa.Interfaces;
 using SelviRa.Model.Enums;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.InnerModel;
+using SelviRa.MessageHandlerComponents.Models.ExportModel;
 
 namespace SelviRa.MessageHandlerComponents.ViewModels
 {
@@ -255,7 +256,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                             var objectDefines = this.LogicDesign.GetStructures();
                             var objectDefineA = objectDefines.Where(x => x.Guid == ListAVariableItem.ObjectDefineGuid).FirstOrDefault();
                             var objectDefineB = objectDefines.Where(x => x.Guid == ListBVariableItem.ObjectDefineGuid).FirstOrDefault();
-                            if (ListAVariableItem.VariableType == VariableType.ObjectColletion && ListBVariableItem.VariableType == VariableType.ObjectColletion && objectDefineA != null && objectDefineB != null)
+                            if (ListAVariableItem.VariableType == VariableType.Array && ListBVariableItem.VariableType == VariableType.Array && objectDefineA != null && objectDefineB != null)
                             {
                                 Dictionary<string,string> SigListA = GetObjectAllMemberName(objectDefineA, "");
                                 Dictionary<string, string> SigListB = GetObjectAllMemberName(objectDefineB, "");
@@ -366,7 +367,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     VariableValue = "",
                     VariableType = VariableType.Bool,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.Internal,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = "对比结果"
                 });
@@ -375,11 +376,11 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     Guid = NewInterneVariableGuid(2),
                     VariableName = GetVarNewName("匹配列表", ref MatchListHistoryVarName),
                     VariableValue = "",
-                    VariableType = VariableType.ObjectColletion,
+                    VariableType = VariableType.Array,
                     ObjectDefineGuid = structures[0].Guid,
                     ArrayItemType = VariableType.Object,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.Internal,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = "匹配列表"
                 });
@@ -388,11 +389,11 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     Guid = NewInterneVariableGuid(3),
                     VariableName = GetVarNewName("不匹配列表", ref NoMatchListHistoryVarName),
                     VariableValue = "",
-                    VariableType = VariableType.ObjectColletion,
+                    VariableType = VariableType.Array,
                     ObjectDefineGuid = structures[0].Guid,
                     ArrayItemType = VariableType.Object,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.Internal,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId,
                     Description = "不匹配列表"
                 });
@@ -411,7 +412,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                 SaveStructguid = structure.Guid;
                 structure.StructureName = "变量对比保存数据的结构";
                 structure.Region = Region;
-                structure.VariableSource = VariableSourceEnum.Internal;
+                structure.VariableSource = VariableSourceEnum.InnerVariable;
                 structure.FatherId = FatherId;
                 structure.Description = DisplayName;
                 structure.MemberDefines = new List<VariableInfoModel>();
@@ -422,7 +423,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     VariableType = VariableType.Object,
                     ObjectDefineGuid = VariableListAObjectDefineGuid,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.Internal,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId
                 });
                 structure.MemberDefines.Add(new VariableInfoModel()
@@ -432,7 +433,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     VariableType = VariableType.Object,
                     ObjectDefineGuid = VariableListBObjectDefineGuid,
                     Region = Region,
-                    VariableSource = VariableSourceEnum.Internal,
+                    VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = FatherId
                 });
                 structures.Add(structure);

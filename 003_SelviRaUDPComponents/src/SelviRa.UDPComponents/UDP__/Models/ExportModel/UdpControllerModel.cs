@@ -1,15 +1,11 @@
 using System.Collections.Generic;
-using SelviRa.Core.Attributes;
 using SelviRa.Core.Helpers;
-using SelviRa.Core.Interfaces;
 using SelviRa.Core.ViewModels;
 using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.ControllerMsgModels;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.ProjectFileManagerModel;
 using SelviRa.UDPComponents.ViewModels;
-using static SelviRa.Core.Resources.GlobalResource.VariableNameMgmtModels;
 
 namespace SelviRa.UDPComponents.Models.ExportModel
 {

@@ -1,14 +1,10 @@
-using SelviRa.Core.Attributes;
 using SelviRa.Core.Helpers;
-using SelviRa.Core.Interfaces;
 using SelviRa.Core.ViewModels;
 using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.ControllerMsgModels;
 using SelviRa.Model.InnerModel.VariableModel;
-using SelviRa.Model.ProjectFileManagerModel;
 using SelviRa.UDPComponents.ViewModels;
-using static SelviRa.Core.Resources.GlobalResource.VariableNameMgmtModels;
 
 namespace SelviRa.UDPComponents.Models.ExportModel
 {

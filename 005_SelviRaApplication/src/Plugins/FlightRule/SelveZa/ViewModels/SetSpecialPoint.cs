@@ -18,7 +18,6 @@ using SelviRa.Model.InnerModel.VariableModel;
 using Prism.Commands;
 using Prism.Mvvm;
 using SelviRa.Toolkit.ViewMdoels;
-using SelviRa.Toolkit.Controls;
 
 namespace SelviRa.SelveZa.ViewModels
 {
@@ -143,13 +142,13 @@ namespace SelviRa.SelveZa.ViewModels
             get => _AirportAlt;
             set => SetProperty(ref _AirportAlt, value);
         }
-        private VarInputMode _inputMode1 = VarInputMode.Specify;
+        private VarInputMode _inputMode1 = VarInputMode.Manual;
         public VarInputMode InputMode1
         {
             get => _inputMode1;
             set => SetProperty(ref _inputMode1, value);
         }
-        private VarInputMode _inputMode2 = VarInputMode.Specify;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
 
         public VarInputMode InputMode2
         {
@@ -157,59 +156,59 @@ namespace SelviRa.SelveZa.ViewModels
             set => SetProperty(ref _inputMode2, value);
         }
 
-        private VarInputMode _inputMode3 = VarInputMode.Specify;
+        private VarInputMode _inputMode3 = VarInputMode.Manual;
         public VarInputMode InputMode3
         {
             get => _inputMode3;
             set => SetProperty(ref _inputMode3, value);
         }
 
-        private VarInputMode _inputMode4 = VarInputMode.Specify;
+        private VarInputMode _inputMode4 = VarInputMode.Manual;
         public VarInputMode InputMode4
         {
             get => _inputMode4;
             set => SetProperty(ref _inputMode4, value);
         }
 
-        private VarInputMode _inputMode5 = VarInputMode.Specify;
+        private VarInputMode _inputMode5 = VarInputMode.Manual;
         public VarInputMode InputMode5
         {
             get => _inputMode5;
             set => SetProperty(ref _inputMode5, value);
         }
 
-        private VarInputMode _inputMode6 = VarInputMode.Specify;
+        private VarInputMode _inputMode6 = VarInputMode.Manual;
         public VarInputMode InputMode6
         {
             get => _inputMode6;
             set => SetProperty(ref _inputMode6, value);
         }
 
-        private VarInputMode _inputMode7 = VarInputMode.Specify;
+        private VarInputMode _inputMode7 = VarInputMode.Manual;
         public VarInputMode InputMode7
         {
             get => _inputMode7;
             set => SetProperty(ref _inputMode7, value);
         }
-        private VarInputMode _inputMode8 = VarInputMode.Specify;
+        private VarInputMode _inputMode8 = VarInputMode.Manual;
         public VarInputMode InputMode8
         {
             get => _inputMode8;
             set => SetProperty(ref _inputMode8, value);
         }
-        private VarInputMode _inputMode9 = VarInputMode.Specify;
+        private VarInputMode _inputMode9 = VarInputMode.Manual;
         public VarInputMode InputMode9
         {
             get => _inputMode9;
             set => SetProperty(ref _inputMode9, value);
         }
-        private VarInputMode _inputMode10 = VarInputMode.Specify;
+        private VarInputMode _inputMode10 = VarInputMode.Manual;
         public VarInputMode InputMode10
         {
             get => _inputMode10;
             set => SetProperty(ref _inputMode10, value);
         }
-        private VarInputMode _inputMode11 = VarInputMode.Specify;
+        private VarInputMode _inputMode11 = VarInputMode.Manual;
         public VarInputMode InputMode11
         {
             get => _inputMode11;
@@ -235,7 +234,7 @@ namespace SelviRa.SelveZa.ViewModels
         }
 
         private DelegateCommand<object> _AddArrivePointCommand;
-        [CloneParameter(CloneMode.Create, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand<object> AddArrivePointCommand => _AddArrivePointCommand ?? (_AddArrivePointCommand = new DelegateCommand<object>(ExecuteAddStructureModelCommand));
 
@@ -266,7 +265,7 @@ namespace SelviRa.SelveZa.ViewModels
 
         private DelegateCommand<string> _DeleteArrivePointCommand;
 
-        [CloneParameter(CloneMode.Create, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand<string> DeleteArrivePointCommand => _DeleteArrivePointCommand ?? (_DeleteArrivePointCommand = new DelegateCommand<string>(ExecuteDeleteStructureModelCommand));
         public void ExecuteDeleteStructureModelCommand(string Guid)
@@ -315,7 +314,7 @@ namespace SelviRa.SelveZa.ViewModels
                     Guid = this.NewInterneVariableGuid(1),
                     VariableName = GetVarNewName("特殊点数据"),
                     VariableValue = "",
-                    VariableType = VariableType.CustomClass,
+                    VariableType = VariableType.Object,
                     ObjectDefineGuid= Structures[2].Guid,
                     ObjectValues= point,
                     Region = this.Region,
@@ -562,7 +561,7 @@ namespace SelviRa.SelveZa.ViewModels
                     this.dataModel.SetProperty(key, DataModel[key]);
                 }
 
-                var timeLib = new LibResourceModel(LibTypeEnum.Python, "time", ImportTypeEnum.ImportLib);
+                var timeLib = new LibResourceModel(LibTypeEnum.ThirdLib, "time", ImportTypeEnum.Import);
 
                 LibResourceModels.Add(timeLib);
                 DependentLibs.Add(new PythonLibResource(timeLib));
@@ -678,13 +677,13 @@ namespace SelviRa.SelveZa.Models
             get => _ArriveAlt;
             set => SetProperty(ref _ArriveAlt, value);
         }
-        private VarInputMode _inputMode1 = VarInputMode.Specify;
+        private VarInputMode _inputMode1 = VarInputMode.Manual;
         public VarInputMode InputMode1
         {
             get => _inputMode1;
             set => SetProperty(ref _inputMode1, value);
         }
-        private VarInputMode _inputMode2 = VarInputMode.Specify;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
 
         public VarInputMode InputMode2
         {
@@ -692,7 +691,7 @@ namespace SelviRa.SelveZa.Models
             set => SetProperty(ref _inputMode2, value);
         }
 
-        private VarInputMode _inputMode3 = VarInputMode.Specify;
+        private VarInputMode _inputMode3 = VarInputMode.Manual;
         public VarInputMode InputMode3
         {
             get => _inputMode3;

@@ -1,5 +1,4 @@
 using SelviRa.SelveZa.Helper;
-using SelviRa.Interfaces.Helper;
 using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
 using Prism.Regions;

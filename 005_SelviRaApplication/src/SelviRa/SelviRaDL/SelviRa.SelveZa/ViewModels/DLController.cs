@@ -1,4 +1,3 @@
-using SelviRa.CodeGenter.Core.ViewModels;
 using SelviRa.Core;
 using SelviRa.Core.Helpers;
 using SelviRa.Interfaces.CodeGenerator;
@@ -16,10 +15,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using SelviRa.SelveZa.Models.InnerModel;
 using SelviRa.SelveZa.Models.ExportModel;
 using SelviRa.Model;
-using SelviRa.CodeGenter.Core.Models;
 
 namespace SelviRa.SelveZa.ViewModels
 {
@@ -49,7 +46,7 @@ namespace SelviRa.SelveZa.ViewModels
             set { SetProperty(ref _IP , value); }
         }
 
-        private VarInputMode _inputMode = VarInputMode.Variable;
+        private VarInputMode _inputMode = VarInputMode.Manual;
         public VarInputMode InputMode
         {
             get { return _inputMode; }
@@ -79,7 +76,7 @@ namespace SelviRa.SelveZa.ViewModels
                 {
                     ObjHelper.SetProperty(dataModel, key, DataModel[key]);
                 }
-                LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.PyLib, "time", ImportTypeEnum.import);
+                LibResourceModel libResourceModel = new LibResourceModel(LibTypeEnum.ThirdLib, "time", ImportTypeEnum.Import);
                 LibResourceModels.Add(libResourceModel);
                 DependentLibs.Add(new PythonLibResource(libResourceModel));
 

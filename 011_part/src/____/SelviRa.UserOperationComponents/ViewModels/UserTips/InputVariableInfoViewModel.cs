@@ -2,7 +2,6 @@ using SelviRa.Model.Enums;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.ViewMdoels;
-using SelviRa.UserOperationComponents.Models.Config;
 using Prism.Commands;
 using System;
 using System.Windows.Controls;
@@ -58,7 +57,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
 
         public int GetVariableTypeByGuid(string guid)
         {
-            SelviRa.Model.Enums.VariableType rtnType = SelviRa.Model.Enums.VariableType.Null;
+            SelviRa.Model.Enums.VariableType rtnType = SelviRa.Model.Enums.VariableType.None;
             foreach (VariableInfoModel item in EditorStudioViewModel.Instance.GetVariables(true, true))
             {
                 if (item.Guid == guid)

@@ -7,12 +7,10 @@ using SelviRa.Model.Attributes;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.Nodes;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
-using SelviRa.Toolkit.WpfUserControls.LogicEditorUserControl;
 using SelviRa.UserOperationComponents.Models.ExportModel;
 using SelviRa.UserOperationComponents.Utilitys;
 using Newtonsoft.Json;
@@ -31,10 +29,10 @@ namespace SelviRa.UserOperationComponents.ViewModels
 {
     public class UserInput : InvokableBase
     {
-        private VarInputMode _inputMode = VarInputMode.圆角;
+        private VarInputMode _inputMode = VarInputMode.Manual;
         public VarInputMode InputMode { get { return _inputMode; } set { SetProperty(ref _inputMode, value); } }
 
-        private VarInputMode _inputMode2 = VarInputMode.圆角;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
         public VarInputMode InputMode2 { get { return _inputMode2; } set { SetProperty(ref _inputMode2, value); } }
 
         private const string TemplateUri = "pack://application:,,,/SelviRa.UserOperationComponents;component/Resource/Styles/UserOperationComponentsStyles.xaml";
@@ -136,7 +134,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
 
         private DelegateCommand _newEnumMeanningItem;
 
-        [CloneParameter(CloneMode.Ignore)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand NewEnumMeanningItem => _newEnumMeanningItem ?? (_newEnumMeanningItem = new DelegateCommand(AddMsgFunc));
 
@@ -149,7 +147,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
 
         private DelegateCommand<DataGrid> _deleteEnumMeanningItem;
 
-        [CloneParameter(CloneMode.Ignore)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand<DataGrid> DeleteEnumMeanningItem => _deleteEnumMeanningItem ?? (_deleteEnumMeanningItem = new DelegateCommand<DataGrid>(Msg =>
         {
@@ -172,7 +170,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
 
         private ObservableCollection<InputVariableInfoViewModel> _ObservableInputVariableInfos;
 
-        [CloneParameter(CloneMode.Ignore)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public ObservableCollection<InputVariableInfoViewModel> ObservableInputVariableInfos
         {

@@ -6,11 +6,9 @@ using SelviRa.Interfaces.ComponentInterface.ResourceClass;
 using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
-using SelviRa.Model.ExportModel.Nodes;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
-using SelviRa.Toolkit.WpfUserControls.LogicEditorUserControl;
 using SelviRa.UserOperationComponents.Models.ExportModel;
 using SelviRa.UserOperationComponents.Utilitys;
 using Prism.Commands;
@@ -19,15 +17,16 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using SelviRa.Model.InnerModel;
 
 namespace SelviRa.UserOperationComponents.ViewModels
 {
     public class UserTips : InvokableBase
     {
-        private VarInputMode _inputMode = VarInputMode.圆角;
+        private VarInputMode _inputMode = VarInputMode.Manual;
         public VarInputMode InputMode { get { return _inputMode; } set { SetProperty(ref _inputMode, value); } }
 
-        private VarInputMode _inputMode2 = VarInputMode.圆角;
+        private VarInputMode _inputMode2 = VarInputMode.Manual;
         public VarInputMode InputMode2 { get { return _inputMode2; } set { SetProperty(ref _inputMode2, value); } }
 
         private const string TemplateUri = "pack://application:,,,/SelviRa.UserOperationComponents;component/Resource/Styles/UserOperationComponentsStyles.xaml";

@@ -1,6 +1,5 @@
 using SelviRa.Core.Helpers;
 using SelviRa.Model.Attributes;
-using SelviRa.Model.Interfaces;
 using SelviRa.Toolkit.Interfaces;
 using GuiLabs.Undo;
 using Newtonsoft.Json;
@@ -24,14 +23,14 @@ namespace SelviRa.BasicComponents.Models
         /// 父级
         /// </summary>
         [JsonIgnore]
-        [CloneParameter(CloneMode.Exclude)]
+        [CloneParameter(CloneMode.None)]
         public ILogicDesignItem Father { get; set; }
 
         /// <summary>
         /// 检查可否添加撤销重做为真实为真
         /// </summary>
         [JsonIgnore]
-        [CloneParameter(CloneMode.Exclude)]
+        [CloneParameter(CloneMode.None)]
         public virtual bool CanRecordRedoUndo { get => !ActionManager.Instance.ActionIsExecuting && Father != null && Father.CanRecordRedoUndo; }
 
         /// <summary>
@@ -47,7 +46,7 @@ namespace SelviRa.BasicComponents.Models
             get => _Name;
             set
             {
-                if(this.TrySetPropRedoUndo(() => _Name = value, value, _Name, nameof(Name)))
+                if(this.TrySetPropRedoUndo(nameof(Name), () => _Name = value, value, _Name))
                 {
                     RaisePropertyChanged();
                 }
@@ -63,7 +62,7 @@ namespace SelviRa.BasicComponents.Models
             get => _ObjectDefineGuid;
             set
             {
-                if(this.TrySetPropRedoUndo(() => _ObjectDefineGuid = value, value, _ObjectDefineGuid, nameof(ObjectDefineGuid)))
+                if(this.TrySetPropRedoUndo(nameof(ObjectDefineGuid), () => _ObjectDefineGuid = value, value, _ObjectDefineGuid))
                 {
                     RaisePropertyChanged();
                 }

@@ -1,12 +1,9 @@
 using SelviRa.BasicComponents.Models.ExportModel;
-using SelviRa.BasicComponents.ViewModels.Resources;
 using SelviRa.Common.Controls;
-using SelviRa.Common.Helpers;
 using SelviRa.Common.Models;
 using SelviRa.Core;
 using SelviRa.Core.Helpers;
 using SelviRa.Core.ModelExtension;
-using SelviRa.Core.ViewMdoel;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
@@ -16,14 +13,11 @@ using SelviRa.Model.CodeGeneratorModels;
 using SelviRa.Model.Enums;
 using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
-using SelviRa.Model.InnerModel.SelectModel;
 using SelviRa.Model.InnerModel.TreeNode;
 using SelviRa.Model.InnerModel.VariableModel;
 using SelviRa.Toolkit.Interfaces;
 using SelviRa.Toolkit.ViewMdoels;
 using GuiLabs.Undo;
-using HandyControl.Expression.Shapes;
-using HandyControl.Tools;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Prism.Commands;
@@ -69,7 +63,7 @@ namespace SelviRa.BasicComponents.ViewModels
             IsUnique = false;
             Width = 80;
             Height = 85;
-            VariableType = VariableType.Number;
+            VariableType = VariableType.Int;
             Region = ComponentRegion.Global;
             List<ExcelGridRow> rows = new List<ExcelGridRow>();
             for(int i = 0; i < 5; i++)
@@ -91,10 +85,10 @@ namespace SelviRa.BasicComponents.ViewModels
             }
             set
             {
-                if(this.TrySetPropRedoUndo(() => _VariableType = value, value, _VariableType))
+                if(this.TrySetPropRedoUndo(nameof(VariableType), () => _VariableType = value, value, _VariableType))
                 {
                     RaisePropertyChanged();
-                    if(_VariableType == VariableType.Structure)
+                    if(_VariableType == VariableType.Object)
                     {
                         VariableValue = "";
                     }
@@ -113,10 +107,10 @@ namespace SelviRa.BasicComponents.ViewModels
             }
             set
             {
-                if(this.TrySetPropRedoUndo(() => _ArrayItemType = value, value, _ArrayItemType))
+                if(this.TrySetPropRedoUndo(nameof(ArrayItemType), () => _ArrayItemType = value, value, _ArrayItemType))
                 {
                     RaisePropertyChanged();
-                    if(_ArrayItemType == ArrayItemType.Structure)
+                    if(_ArrayItemType == ArrayItemType.Object)
                     {
                         VariableValue = "";
                     }
@@ -140,7 +134,7 @@ namespace SelviRa.BasicComponents.ViewModels
         {
             get
             {
-                if(!(VariableType == VariableType.Structure || ArrayItemType == ArrayItemType.Structure))
+                if(!(VariableType == VariableType.Object || ArrayItemType == ArrayItemType.Object))
                 {
                     return null;
                 }
@@ -148,7 +142,7 @@ namespace SelviRa.BasicComponents.ViewModels
             }
             set
             {
-                if(this.TrySetPropRedoUndo(() => _ObjectDefineGuid = value, value, _ObjectDefineGuid))
+                if(this.TrySetPropRedoUndo(nameof(ObjectDefineGuid), () => _ObjectDefineGuid = value, value, _ObjectDefineGuid))
                 {
                     RaisePropertyChanged();
                 }
@@ -181,12 +175,12 @@ namespace SelviRa.BasicComponents.ViewModels
             }
             set
             {
-                if(VariableType == VariableType.Structure || ArrayItemType == ArrayItemType.Structure)
+                if(VariableType == VariableType.Object || ArrayItemType == ArrayItemType.Object)
                 {
                     _VariableValue = "";
                     return;
                 }
-                if(this.TrySetPropRedoUndo(() => _VariableValue = value, value, _VariableValue))
+                if(this.TrySetPropRedoUndo(nameof(VariableValue), () => _VariableValue = value, value, _VariableValue))
                 {
                     RaisePropertyChanged();
                 }
@@ -219,7 +213,7 @@ namespace SelviRa.BasicComponents.ViewModels
             }
             set
             {
-                if(this.TrySetPropRedoUndo(() => _remark = value, value, _remark))
+                if(this.TrySetPropRedoUndo(nameof(Remark), () => _remark = value, value, _remark))
                 {
                     RaisePropertyChanged();
                 }
@@ -261,7 +255,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <summary>
         /// 上传图片命令
         /// </summary>
-        [CloneParameter(CloneMode.Exclude)]
+        [CloneParameter(CloneMode.None)]
         [JsonIgnore]
         public DelegateCommand UploadImage => uploadImage ?? (uploadImage = new DelegateCommand(UploadImageFunc));
         /// <summary>
@@ -359,12 +353,12 @@ namespace SelviRa.BasicComponents.ViewModels
                     VariableValue = VariableValue,
                     ObjectValues = ObjectValues,
                     ObjectDefineGuid = ObjectDefineGuid,
-                    ArrayItemType = ArrayItemType,
+                    ArrayItemType = ArrayItemType == ArrayItemType.Object ? VariableType.Object : VariableType.DynamicType,
                     Region = this.Region,
                     VariableSource = VariableSourceEnum.Definite,
                     FatherId = FatherId
                 };
-                if(VariableType == VariableType.Int)
+                if(VariableType == VariableType.Array)
                 {
                     if(!string.IsNullOrEmpty(variable.VariableValue?.ToString()))
                     {
@@ -429,12 +423,12 @@ namespace SelviRa.BasicComponents.ViewModels
             }
         }
 
-        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.Add)
+        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.Default)
         {
             base.RefreshNotification(designItem, refreshType);
-            if(refreshType == RefreshTypes.Add && NeedRefreshVariable(designItem.Guid))
+            if(refreshType == RefreshTypes.Default && NeedRefreshVariable(designItem.Guid))
             {
-                if(VariableType == VariableType.Structure && ObjectValues.Count > 0)
+                if(VariableType == VariableType.Object && ObjectValues.Count > 0)
                 {
                     var temp = EditorStudioViewModel.Instance.GetStructures(true, true).FirstOrDefault(o => o.Guid == ObjectDefineGuid);
                     if(temp == null)
@@ -445,7 +439,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     var value = ObjectValues.FirstOrDefault();
                     EditorStudioViewModel.Instance.RefreshObjectVariable(value, temp);
                 }
-                if(VariableType == VariableType.Int && ArrayItemType == ArrayItemType.Structure)
+                if(VariableType == VariableType.Array && ArrayItemType == ArrayItemType.Object)
                 {
                     var temp = EditorStudioViewModel.Instance.GetStructures(true, true).FirstOrDefault(o => o.Guid == ObjectDefineGuid);
                     if(temp == null)
@@ -463,7 +457,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         private bool NeedRefreshVariable(string structGuid)
         {
-            return (VariableType == VariableType.Structure || (VariableType == VariableType.Int && ArrayItemType == ArrayItemType.Structure)) && EditorStudioViewModel.Instance.NeedRefreshVariable(ObjectValues.FirstOrDefault(), structGuid);
+            return (VariableType == VariableType.Object || (VariableType == VariableType.Array && ArrayItemType == ArrayItemType.Object)) && EditorStudioViewModel.Instance.NeedRefreshVariable(ObjectValues.FirstOrDefault(), structGuid);
         }
 
         public override Model.ExportModel.ElementModel ExportProperties(Model.ExportModel.ElementModel dataModel = null)
@@ -472,7 +466,7 @@ namespace SelviRa.BasicComponents.ViewModels
             base.ExportProperties(model);
             model.ObjectDefineGuid = ObjectDefineGuid;
             model.VariableType = VariableType;
-            model.ArrayItemType = ArrayItemType;
+            model.ArrayItemType = ArrayItemType == ArrayItemType.Object ? VariableType.Object : VariableType.DynamicType;
             model.VariableValue = VariableValue;
             if(VariableType == VariableType.Table)
             {

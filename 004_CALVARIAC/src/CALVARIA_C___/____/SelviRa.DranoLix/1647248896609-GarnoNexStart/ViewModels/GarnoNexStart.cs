@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Prism.Commands;
 using SelviRa.Core.Helpers;
-using SelviRa.Core.Interfaces;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Interfaces.ComponentInterface;
@@ -22,7 +21,6 @@ using System.Reflection;
 using System.Collections.ObjectModel;
 using SelviRa.Model.InnerModel.ControllerMsgModels;
 using Newtonsoft.Json;
-using SelviRa.Model.ExportModel.ControllerComponents.GarnoNexController;
 using SelviRa.DranoLix.Models.ExportModel;
 using static SelviRa.DranoLix.ViewModels.GarnoNexStart;
 
@@ -74,7 +72,7 @@ namespace SelviRa.DranoLix.ViewModels
         /// <summary>
         /// Garnonex的解析器配置信息
         /// </summary>
-        [CloneParameter(CloneMode.Clone, 0)]
+        [CloneParameter(CloneMode.DeepClone, 0)]
         public GarnoNexAnalysisorConfig GarnoNexAnalysisorConfig = new GarnoNexAnalysisorConfig
         {
             AutoTestAnalysisorOp = AutoTestAnalysisorOp.Executable,
@@ -212,7 +210,7 @@ namespace SelviRa.DranoLix.ViewModels
         /// <summary>
         /// 用于显示的itemsource集合
         /// </summary>
-        [CloneParameter(CloneMode.Clone, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public ObservableCollection<FilterConiditionDisplayViewModel> DisplayFilterConiditions
         {
@@ -281,11 +279,11 @@ namespace SelviRa.DranoLix.ViewModels
             }
         }
 
-        [CloneParameter(CloneMode.Clone, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public List<FilterConiditionDisplayViewModel> AllFilterConiditionsList = new List<FilterConiditionDisplayViewModel>();
 
-        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.Simple)
+        public override void RefreshNotification(EditorItemBase designItem, RefreshTypes refreshType = RefreshTypes.Default)
         {
             base.RefreshNotification(designItem, refreshType);
 
@@ -293,7 +291,7 @@ namespace SelviRa.DranoLix.ViewModels
 
             if (designItem.Guid == RelevanceControllerGuid)
             {
-                if (refreshType == RefreshTypes.Simple)
+                if (refreshType == RefreshTypes.Default)
                 {
                     openSetting();
 
@@ -389,7 +387,7 @@ namespace SelviRa.DranoLix.ViewModels
         /// <summary>
         /// OK按钮命令，保存选集合后关闭
         /// </summary>
-        [CloneParameter(CloneMode.Clone, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand<Window> OkCommand
         {
@@ -413,7 +411,7 @@ namespace SelviRa.DranoLix.ViewModels
         }
         private DelegateCommand<Window> _ok = null;
 
-        [CloneParameter(CloneMode.Clone, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand ClearFilterStrCommand
         {
@@ -434,7 +432,7 @@ namespace SelviRa.DranoLix.ViewModels
         /// <summary>
         /// CANCEL按钮命令，关闭窗口
         /// </summary>
-        [CloneParameter(CloneMode.Clone, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand<Window> CancelCommand
         {
@@ -455,7 +453,7 @@ namespace SelviRa.DranoLix.ViewModels
             }
         }
         private DelegateCommand<Window> _cancel = null;
-        [CloneParameter(CloneMode.Clone, 0)]
+        [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
         public DelegateCommand IsAllTopicCheckCommand
         {
