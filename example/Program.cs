@@ -13,6 +13,7 @@ using SelviRa.Core.Helpers;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Model.ExportModel;
+using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
 
 namespace SelviRa.Example
@@ -23,6 +24,13 @@ namespace SelviRa.Example
     public class FlowFile
     {
         public List<VariableInfoModel> Variables { get; set; } = new List<VariableInfoModel>();
+
+        public List<StructureInfoModel> Structures { get; set; } = new List<StructureInfoModel>();
+
+        /// <summary>
+        /// 函数定义（组件 Guid 与函数名）
+        /// </summary>
+        public List<ComponentInfoModel> Functions { get; set; } = new List<ComponentInfoModel>();
 
         public List<FlowElement> Elements { get; set; } = new List<FlowElement>();
     }
@@ -41,6 +49,8 @@ namespace SelviRa.Example
     {
         public static int Main(string[] args)
         {
+            // 各组件包读取 GB2312 等代码页编码的文件
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             InitializeModules();
             foreach (var group in ComponentHelper.Components.Concat(ComponentHelper.ControllerComponents).GroupBy(c => c.AssemblyName))
             {
@@ -57,7 +67,7 @@ namespace SelviRa.Example
             }
 
             var flow = JsonConvert.DeserializeObject<FlowFile>(File.ReadAllText(args[0]));
-            var codeManagement = new CodeManagementService(flow.Variables);
+            var codeManagement = new CodeManagementService(flow.Variables, flow.Structures, flow.Functions);
             foreach (var element in flow.Elements)
             {
                 Console.WriteLine();

@@ -46,7 +46,12 @@ namespace SelviRa.Components.Tests
         /// </summary>
         public static CodeManagementService Code(params (string Guid, string Name)[] variables)
         {
-            return new CodeManagementService(variables.Select(v => new VariableInfoModel { Guid = v.Guid, VariableName = v.Name }));
+            return new CodeManagementService(Variables(variables));
+        }
+
+        public static List<VariableInfoModel> Variables(params (string Guid, string Name)[] variables)
+        {
+            return variables.Select(v => new VariableInfoModel { Guid = v.Guid, VariableName = v.Name }).ToList();
         }
     }
 }
