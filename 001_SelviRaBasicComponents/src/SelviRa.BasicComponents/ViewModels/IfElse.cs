@@ -78,6 +78,10 @@ namespace SelviRa.BasicComponents.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new ElementModel();
+                foreach (var key in DataModel.Keys)
+                {
+                    dataModel[key] = DataModel[key];
+                }
 
             }
             #region 代码生成器接口

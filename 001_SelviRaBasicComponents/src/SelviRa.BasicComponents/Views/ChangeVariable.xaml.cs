@@ -177,7 +177,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     {
                         this.OutSideDispalyContent = this.MemberOperateStrValues;
                     }
-                    if (this.ChangeVariableType == VariableType.Array.ToString())
+                    else if (this.ChangeVariableType == VariableType.Array.ToString())
                     {
                         this.OutSideDispalyContent = this.ArrayOperateStrValues;
                         this.ArrayItemType= this._InputVariableItem.ArrayItemType.ToString();
@@ -848,9 +848,9 @@ namespace SelviRa.BasicComponents.ViewModels
                 }
                 if (ChangeVariableType == VariableType.Object.ToString())
                 {
-                    dataModel.MemberOperateStrValues = dataModel.MemberOperateStrValues.Replace("this", "${"+ VarName);
-                    dataModel.MemberOperateStrValues = dataModel.MemberOperateStrValues.Replace("=", "}=");
-                    LogicCodeSnippet = dataModel.MemberOperateStrValues + "\r\n";
+                    string MemberOperateStrValues = dataModel.MemberOperateStrValues.Replace("this", "${"+ VarName);
+                    MemberOperateStrValues = MemberOperateStrValues.Replace("=", "}=");
+                    LogicCodeSnippet = MemberOperateStrValues + "\r\n";
                 }
                 if (ChangeVariableType == VariableType.Array.ToString())
                 {
