@@ -238,7 +238,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
             public ResourceService(ElementModel DataModel)
             {
-                dataModel = new Msg1553SendModel();
+                dataModel = new Msg1553SendModel() { Guid = DataModel.Guid, Name = DataModel.Name };
                 dataModel.msgDataBindingEditInfo = DataModel.GetProperty<MsgDataBindingEditInfo>("msgDataBindingEditInfo");
                 dataModel.ConfigMsgs = DataModel.GetProperty<List<Msg1553>>("ConfigMsgs");
                 dataModel.fatherGuid = DataModel.GetProperty<string>("fatherGuid");

@@ -329,7 +329,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                         arinc2891Msg.SrcAddr = getIntFromRtAddr(item.model.srcAddr,item);
                         arinc2891Msg.SrcSubAddr = item.model.srcSubAddr;
                         arinc2891Msg.Cycle = item.model.cycle;
-                        arinc2891Msg.TransferKind = Convert.ToInt32(item.model.isPeriod);
+                        arinc2891Msg.TransferKind = Convert.ToInt32(!item.model.isPeriod);
                         arinc2891Msg.MsgStruct = item.model.msg;
                         arinc2891Msg.Name = item.model.msg.Name;
                         codeService.Icd.Arinc289Msgs.Add(arinc2891Msg);

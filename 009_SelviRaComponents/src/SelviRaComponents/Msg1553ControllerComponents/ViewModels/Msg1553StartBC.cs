@@ -61,7 +61,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             private Msg1553SendModel dataModel;
             public ResourceService(ElementModel DataModel)
             {
-                this.dataModel = new Msg1553SendModel();            
+                this.dataModel = new Msg1553SendModel() { Guid = DataModel.Guid, Name = DataModel.Name };            
                 this.dataModel.ConfigMsgs = ObjHelper.GetProperty<List<Msg1553>>(DataModel, "ConfigMsgs");
                 this.dataModel.fatherGuid = ObjHelper.GetProperty<string>(DataModel, "fatherGuid");
             }
@@ -80,7 +80,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
-                string s = CodeSnippetSpaceStringHelper.tabSig + "configMsgs = List[RegBlock1553]()\r\n";
+                string s = "configMsgs = List[RegBlock1553]()\r\n";
                 int ID = 0;
                 int srcId, dstId;
                 foreach (var model in dataModel.ConfigMsgs)

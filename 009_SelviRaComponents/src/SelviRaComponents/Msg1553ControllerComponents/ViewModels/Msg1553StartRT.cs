@@ -74,7 +74,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             private Msg1553StartRTModel dataModel;
             public ResourceService(ElementModel DataModel)
             {
-                this.dataModel = new Msg1553StartRTModel();
+                this.dataModel = new Msg1553StartRTModel() { Guid = DataModel.Guid, Name = DataModel.Name };
                 this.dataModel.fatherGuid = ObjHelper.GetProperty<string>(DataModel, "fatherGuid");
                 this.dataModel.RtAddr = ObjHelper.GetProperty<string>(DataModel, "RtAddr");
                 this.dataModel.ConfigMsgs = ObjHelper.GetProperty<List<Msg1553>>(DataModel, "ConfigMsgs");
@@ -94,7 +94,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
-                string s = CodeSnippetSpaceStringHelper.tabSig + "configMsgs = List[RegBlock1553]()\r\n";
+                string s = "configMsgs = List[RegBlock1553]()\r\n";
                 int ID = 0;
                 int srcId, dstId;
                 foreach (var model in dataModel.ConfigMsgs)

@@ -60,7 +60,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             private Msg1553StopModel dataModel;
             public ResourceService(ElementModel DataModel)
             {
-                this.dataModel = new Msg1553StopModel();            
+                this.dataModel = new Msg1553StopModel() { Guid = DataModel.Guid, Name = DataModel.Name };            
                 this.dataModel.fatherGuid = ObjHelper.GetProperty<string>(DataModel, "fatherGuid");
             }
 
