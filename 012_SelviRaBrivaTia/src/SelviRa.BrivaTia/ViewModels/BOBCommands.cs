@@ -92,6 +92,7 @@ namespace SelviRa.BrivaTia.ViewModels
             BOBCommandsModel model = new BOBCommandsModel();
             base.ExportProperties(model);
             model.fatherGuid = ((EditorBase)LogicDesign).TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First().Guid;
+            model.SelectCammandIndex = SelectCammandIndex;
             return model;
         }
 
