@@ -131,7 +131,14 @@ namespace SelviRa.Example
             Show("块", () =>
             {
                 var block = service.GetBlockResourceModel(codeManagement);
-                return block == null ? null : $"{block.GetType().Name} {block.Guid} {block.Name}{Environment.NewLine}{block.CodeSnippet}";
+                if (block == null)
+                {
+                    return null;
+                }
+                // 结构块自己的成员：条件、循环的集合与元素、事件的注册代码 …
+                var members = block.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                    .Select(p => $"{Environment.NewLine}{p.Name}: {(p.GetValue(block) is System.Collections.IEnumerable list && !(list is string) ? string.Join(", ", list.Cast<object>()) : p.GetValue(block))}");
+                return $"{block.GetType().Name} {block.Guid} {block.Name}{string.Concat(members)}{Environment.NewLine}{block.CodeSnippet}";
             });
         }
 
