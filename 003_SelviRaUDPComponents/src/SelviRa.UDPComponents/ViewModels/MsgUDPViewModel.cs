@@ -120,7 +120,7 @@ namespace SelviRa.UDPComponents.ViewModels
                 if (value != model.addr)
                 {
                     model.addr = value;
-                    RaisePropertyChanged("Addr");
+                    RaisePropertyChanged("srcAddr");
                 }
             }
         }

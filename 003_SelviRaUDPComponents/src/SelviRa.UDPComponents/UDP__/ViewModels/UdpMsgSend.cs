@@ -277,6 +277,8 @@ namespace SelviRa.UDPComponents.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new UdpMsgSendModel();
+                dataModel.Guid = DataModel.Guid;
+                dataModel.Name = DataModel.Name;
                 dataModel.msgDataBindingEditInfo = DataModel.GetProperty<MsgDataBindingEditInfo>("msgDataBindingEditInfo");
   
                 dataModel.sendMsg = DataModel.GetProperty<MsgUDP>("sendMsg");

@@ -265,6 +265,8 @@ namespace SelviRa.UDPComponents.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel= new UdpMsgRecvModel();
+                dataModel.Guid = DataModel.Guid;
+                dataModel.Name = DataModel.Name;
                 dataModel.msgDataBindingEditInfo = ObjHelper.GetProperty<MsgDataBindingEditInfo>(DataModel, "msgDataBindingEditInfo");
                 dataModel.recvMsg = ObjHelper.GetProperty<MsgUDP>(DataModel, "recvMsg");
                 dataModel.fatherGuid = ObjHelper.GetProperty<string>(DataModel, "fatherGuid");

@@ -400,6 +400,7 @@ namespace SelviRa.UDPComponents.ViewModels
             SelectMsg = new MsgUDPViewModel(new MsgUDP());
             isSelectMsg = Visibility.Hidden;
             isDisplayTip = Visibility.Visible;
+            RaisePropertyChanged("isDisplayTip");
         }
 
         public void SwitchMsgIOFunc(object obj)

@@ -144,8 +144,8 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             public string GetLogicCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
             {
                 return CodeGeneratorCoreHelper.GetDecodeCodes(dataModel.MsgStruct, 
-                                                              dataModel.SourceVarGuid,
-                                                              dataModel.TargetVarGuid)??"";
+                                                              varManageService.GetVarName(dataModel.SourceVarGuid),
+                                                              varManageService.GetVarName(dataModel.TargetVarGuid))??"";
             }
 
         }

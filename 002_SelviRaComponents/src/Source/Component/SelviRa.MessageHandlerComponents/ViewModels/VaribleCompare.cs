@@ -275,7 +275,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                                             SiganlNameBCollection = new ObservableCollection<string>(SigListBName),
                                             MatchMethodCollection = new ObservableCollection<string>(matchMethod),
                                             SiganlNameA = item.Value,
-                                            SiganlNameB = item.Value,
+                                            SiganlNameB = SigListB[item.Key],
                                             MatchMethod = matchMethod[0]
                                         });
                                         RaisePropertyChanged("ContrastItems");
