@@ -39,7 +39,7 @@ namespace SelviRa.UIBasicComponents.Views
 
         private bool IsNumeric(string value)
         {
-            return Regex.IsMatch(value, @"^[+-]?\d*[.]?\d*$");
+            return Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
         }
 
         public void ReDraw(string str,int fontSize, int digitNum=0)
