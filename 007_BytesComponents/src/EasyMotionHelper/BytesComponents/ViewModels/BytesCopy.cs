@@ -287,7 +287,7 @@ namespace SelviRa.BytesComponents.ViewModels
                 var InputVar = varManageService.GetVarName(dataModel.InputVar);
                 var OutputVar = varManageService.GetVarName(dataModel.OutputVariableGuid);
                 var Space = CodeSnippetSpaceStringHelper.tabSig;
-                return $"TmpVar=WINDHOVER_DataTypeConvert.BytesCopy({InputVar},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)})\r\nif(len({OutputVar})>={int.Parse(dataModel.TagetOffset)}):\r\n{Space}ReplacedVar= {OutputVar}[{int.Parse(dataModel.TagetOffset)}:len({OutputVar})]\r\n{Space}{OutputVar}={OutputVar}.replace(ReplacedVar,TmpVar)\r\nelse:\r\n{Space}{OutputVar}=TmpVar\r\n";
+                return $"TmpVar=WINDHOVER_BytesOperate.BytesCopy({InputVar},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)})\r\nif(len({OutputVar})>={int.Parse(dataModel.TagetOffset)}):\r\n{Space}ReplacedVar= {OutputVar}[{int.Parse(dataModel.TagetOffset)}:len({OutputVar})]\r\n{Space}{OutputVar}={OutputVar}.replace(ReplacedVar,TmpVar)\r\nelse:\r\n{Space}{OutputVar}=TmpVar\r\n";
             }
         }
     }

@@ -252,7 +252,7 @@ namespace SelviRa.BytesComponents.ViewModels
             {
                 var InputVar = varManageService.GetVarName(dataModel.InputVar);
                 var Space = CodeSnippetSpaceStringHelper.tabSig;
-                return $"{InputVar}=WINDHOVER_DataTypeConvert.BytesModify({InputVar},{dataModel.isPartModify},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)},'{dataModel.Value}')";
+                return $"{InputVar}=WINDHOVER_BytesOperate.BytesModify({InputVar},{dataModel.isPartModify},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)},'{dataModel.Value}')";
             }
         }
     }
