@@ -100,6 +100,7 @@ namespace SelviRa.ModelControllerComponents.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new ModelVariableGetModel();
+                foreach (var i in DataModel.Keys) ObjHelper.SetProperty(dataModel, i, DataModel[i]);
                 ControllerGuid = dataModel.FatherId;
             }
         }
