@@ -329,9 +329,9 @@ namespace SelviRa.SelveZa.ViewModels
 
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
-                InputVar += varManageService.GetVarName(dataModel.InputVarGuid);
-                ListVar += varManageService.GetVarName(dataModel.ListVarGuid);
-                ResultVar += varManageService.GetVarName(dataModel.ResultVarGuid);
+                InputVar = varManageService.GetVarName(dataModel.InputVarGuid);
+                ListVar = varManageService.GetVarName(dataModel.ListVarGuid);
+                ResultVar = varManageService.GetVarName(dataModel.ResultVarGuid);
                 string CodeSnippet1 = "";
                 string ResultStr = GetResultStr();
                 string CodeSnippet2 = "";

@@ -238,6 +238,8 @@ namespace SelviRa.DranoLix.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 this.dataModel = new GarnoNexGetRealTimeDataModel();
+                this.dataModel.Guid = DataModel.Guid;
+                this.dataModel.Name = DataModel.Name;
                 this.dataModel.SourceMessageListVariableGuid = DataModel.GetProperty<string>("SourceMessageListVariableGuid");
                 this.dataModel.ResultGuid = DataModel.GetProperty<string>("ResultGuid");
                 this.dataModel.fatherGuid = DataModel.GetProperty<string>("fatherGuid");

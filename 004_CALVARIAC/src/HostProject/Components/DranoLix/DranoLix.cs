@@ -248,6 +248,8 @@ namespace SelviRa.DranoLix.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new GarnoNexGetDataModel();
+                dataModel.Guid = DataModel.Guid;
+                dataModel.Name = DataModel.Name;
                 dataModel.SourceMessageListVariableGuid = ObjHelper.GetProperty<string>(DataModel, "SourceMessageListVariableGuid");
                 dataModel.ResultGuid = ObjHelper.GetProperty<string>(DataModel, "ResultGuid");
                 dataModel.fatherGuid = ObjHelper.GetProperty<string>(DataModel, "fatherGuid");

@@ -329,7 +329,7 @@ namespace SelviRa.DranoLix.ViewModels
                     }
                 }
 
-                _displayFilterConiditions.Clear();
+                _displayFilterConiditions = new ObservableCollection<FilterConiditionDisplayViewModel>();
                 foreach (var comboxSource in TopicDic)
                 {
                     if (comboxSource.Key != "topic")
