@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Prism.Ioc;
 using Prism.Modularity;
@@ -15,6 +16,7 @@ using SelviRa.Interfaces.CodeGenerator;
 using SelviRa.Model.ExportModel;
 using SelviRa.Model.InnerModel;
 using SelviRa.Model.InnerModel.VariableModel;
+using SelviRa.Toolkit.ViewMdoels;
 
 namespace SelviRa.Example
 {
@@ -114,18 +116,35 @@ namespace SelviRa.Example
         }
 
         /// <summary>
-        /// 像组件的 GetCodeResourceServices 那样，由元素的 ElementModel 创建其资源服务
+        /// 由元素的 ElementModel 得到其资源服务：调用组件自己的 GetCodeResourceServices（组件对象不经构造函数创建，因为构造函数要加载
+        /// WPF 模板）；组件类型的初始化要用 WPF 时，像它那样由 ElementModel 直接创建嵌套的 ResourceService
         /// </summary>
-        private static IEnumerable<ICodeResourceService> CreateResourceServices(FlowElement element)
+        private static List<ICodeResourceService> CreateResourceServices(FlowElement element)
         {
             var component = ComponentHelper.Components.Concat(ComponentHelper.ControllerComponents).First(c => c.Name == element.Component);
-            var serviceType = Type.GetType(component.ClassName, true).GetNestedType("ResourceService");
-            yield return (ICodeResourceService)Activator.CreateInstance(serviceType, element.Model);
+            var componentType = Type.GetType(component.ClassName, true);
+            try
+            {
+                var item = (EditorItemBase)RuntimeHelpers.GetUninitializedObject(componentType);
+                item.AssemblyName = component.AssemblyName;
+                return item.GetCodeResourceServices(element.Model);
+            }
+            catch (TypeInitializationException)
+            {
+                var constructor = componentType.GetNestedType("ResourceService")?.GetConstructor(new[] { typeof(ElementModel) });
+                if (constructor == null)
+                {
+                    Console.WriteLine("-- (这个组件的资源服务只在设计器中由组件生成)");
+                    return new List<ICodeResourceService>();
+                }
+                return new List<ICodeResourceService> { (ICodeResourceService)constructor.Invoke(new object[] { element.Model }) };
+            }
         }
 
         private static void Print(IPyCodeResourceService service, ICodeManagementService codeManagement)
         {
             Show("依赖库", () => string.Join(Environment.NewLine, (service.DependentLibs ?? new List<SelviRa.Model.CodeGeneratorModels.LibResource>()).Select(lib => lib.GetImportCode())));
+            Show("内部变量", () => string.Join(Environment.NewLine, (service.InternalVariables ?? new List<VariableInfoModel>()).Select(v => $"{v.VariableName ?? v.Guid} = {v.VariableValue}")));
             Show("导入代码", () => service.GetImportCodeSnippet(codeManagement));
             Show("逻辑代码", () => service.GetLogicCodeSnippet(codeManagement));
             Show("块", () =>
@@ -136,7 +155,7 @@ namespace SelviRa.Example
                     return null;
                 }
                 // 结构块自己的成员：条件、循环的集合与元素、事件的注册代码 …
-                var members = block.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                var members = block.GetType() == typeof(BlockResourceModel) ? Enumerable.Empty<string>() : block.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
                     .Select(p => $"{Environment.NewLine}{p.Name}: {(p.GetValue(block) is System.Collections.IEnumerable list && !(list is string) ? string.Join(", ", list.Cast<object>()) : p.GetValue(block))}");
                 return $"{block.GetType().Name} {block.Guid} {block.Name}{string.Concat(members)}{Environment.NewLine}{block.CodeSnippet}";
             });
