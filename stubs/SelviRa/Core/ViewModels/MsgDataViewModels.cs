@@ -16,12 +16,9 @@ namespace SelviRa.Core.ViewModels
         public MsgDataInfoViewModel(MsgDataInfo msgDataInfo, object owner)
         {
             MsgDataInfo = msgDataInfo ?? new MsgDataInfo();
-            Owner = owner;
         }
 
         public MsgDataInfo MsgDataInfo { get; }
-
-        public object Owner { get; }
 
         public string Guid => MsgDataInfo.Guid;
 
@@ -49,13 +46,10 @@ namespace SelviRa.Core.ViewModels
         {
             this.editInfo = editInfo;
             Msgs = msgs;
-            Owner = owner;
             SelectMsg = msgs.FirstOrDefault(m => m.Guid == editInfo.selectMsgGuid);
         }
 
         public ObservableCollection<MsgDataInfoViewModel> Msgs { get; }
-
-        public object Owner { get; }
 
         public MsgDataInfoViewModel SelectMsg
         {
@@ -152,16 +146,6 @@ namespace SelviRa.Core.ViewModels
             set
             {
                 signalBindingInfo.isUseOriginalValue = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        public string BindingVarExp
-        {
-            get => signalBindingInfo.bindingVarExp;
-            set
-            {
-                signalBindingInfo.bindingVarExp = value;
                 RaisePropertyChanged();
             }
         }
