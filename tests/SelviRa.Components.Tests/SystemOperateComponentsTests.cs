@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using SelviRa.SystemOperateComponents;
+using SelviRa.SystemOperateComponents.Models.ExportModel;
 using SelviRa.SystemOperateComponents.ViewModels;
 using Xunit;
 
@@ -18,6 +19,13 @@ namespace SelviRa.Components.Tests
             var block = service.GetBlockResourceModel(code);
             Assert.Equal(("e1", "取时间", "    now=(int(round(time.time() * 1000)))"), (block.Guid, block.Name, block.CodeSnippet));
             Assert.Equal("import time", service.DependentLibs.Single().GetImportCode());
+        }
+
+        [Fact]
+        public void GetSysTime_ReadsTheTypedExportModel()
+        {
+            var model = new GetSysTimeModel { Guid = "e1", Name = "取时间", OutputVariableGuid = "v1" };
+            Assert.Equal("now=(int(round(time.time() * 1000)))", new GetSysTime.ResourceService(model).GetLogicCodeSnippet(Host.Code(("v1", "now"))));
         }
 
         [Fact]

@@ -114,7 +114,7 @@ namespace SelviRa.CodeGenerator.Core
         }
 
         /// <summary>
-        /// 报文的编解码类：成员 s_0001… 对应各信号（组合信号为嵌套对象），pack(报文对象) 得到字节，unpack(字节) 填充自身；
+        /// 报文的编解码类：成员 s_0001… 对应各信号（组合信号为嵌套对象），pack(报文对象) 得到字节，unpack(字节) 填充自身，len() 是字节长度；
         /// 位序：第 0 位是第一个字节的最高位
         /// </summary>
         public static string GenMsgDataInfoDefineCode(this MsgDataInfo msg)
@@ -156,6 +156,7 @@ namespace SelviRa.CodeGenerator.Core
             code.Append($"{tab}{tab}{tab}{tab}if signed and raw >> (length - 1):\r\n");
             code.Append($"{tab}{tab}{tab}{tab}{tab}raw -= 1 << length\r\n");
             code.Append($"{tab}{tab}{tab}{tab}setattr(obj, name, raw * scale if real else int(round(raw * scale)))\r\n\r\n");
+            code.Append($"{tab}def __len__(self):\r\n{tab}{tab}return {className}.BYTE_LENGTH\r\n\r\n");
             code.Append($"{tab}def pack(self, msg=None):\r\n");
             code.Append($"{tab}{tab}bits = {className}.BYTE_LENGTH * 8\r\n");
             code.Append($"{tab}{tab}value = {className}._pack(self if msg is None else msg, {className}.LAYOUT, 0, bits)\r\n");

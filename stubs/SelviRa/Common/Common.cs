@@ -1,4 +1,4 @@
-// 替身：SelviRa 宿主 SDK 的 SelviRa.Common：消息框（不弹出，回答默认结果）与表格数据（Excel 式的行与单元格）。
+// 替身：SelviRa 宿主 SDK 的 SelviRa.Common：消息框（WPF 的 MessageBox）与表格数据（Excel 式的行与单元格）。
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -10,8 +10,7 @@ namespace SelviRa.Common.Controls
     {
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult)
         {
-            System.Diagnostics.Trace.WriteLine($"[{caption}] {messageBoxText}");
-            return defaultResult;
+            return MessageBox.Show(messageBoxText, caption, button, icon, defaultResult);
         }
     }
 }

@@ -133,10 +133,8 @@ namespace SelviRa.Model.InnerModel
         /// </summary>
         Combination,
         TransparentDataByBeginEndFlag,
-        NonCodingType,
         Container,
         Array,
-        Custom,
     }
 }
 
