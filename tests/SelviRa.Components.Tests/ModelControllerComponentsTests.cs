@@ -30,11 +30,23 @@ namespace SelviRa.Components.Tests
         }
 
         [Fact]
-        public void ModelVariableGet_BelongsToItsController()
+        public void ModelVariableGet_AssignsSelectedModelVariableToFlowVariable()
         {
             var service = new ModelVariableGet.ResourceService(Host.Element(("Guid", "e2"), ("FatherId", "c1"), ("SelectedVariableGuid", "m1"), ("SetVariable", "v1")));
+            var code = Host.Code(("m1", "model_speed"), ("v1", "speed"));
 
+            var expected = "speed = model_speed\r\nSelviRaRuntime.VariableModified('v1', speed)";
+            Assert.Equal(expected, service.GetLogicCodeSnippet(code));
+            Assert.Equal(expected, service.GenHandleCodes(code, "p"));
             Assert.Equal(("c1", 0), (service.ControllerGuid, service.HandleID));
+        }
+
+        [Fact]
+        public void ModelVariableGet_WithoutFlowVariableThrows()
+        {
+            var service = new ModelVariableGet.ResourceService(Host.Element(("Guid", "e2"), ("Name", "读取"), ("SelectedVariableGuid", "m1")));
+
+            Assert.Equal("'读取'未选择要修改的变量！", Assert.Throws<Exception>(() => service.GetLogicCodeSnippet(Host.Code())).Message);
         }
 
         [Fact]

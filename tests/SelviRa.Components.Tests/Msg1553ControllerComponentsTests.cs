@@ -56,6 +56,14 @@ namespace SelviRa.Components.Tests
         }
 
         [Fact]
+        public void Stop_StopsTheCardOfItsController()
+        {
+            var block = Service("Msg1553Stop", Host.Element(("Guid", "e1"), ("Name", "停止"), ("fatherGuid", "c1"))).GetBlockResourceModel(Host.Code(("c1", "card")));
+
+            Assert.Equal(("e1", "停止", "    card.Stop()"), (block.Guid, block.Name, block.CodeSnippet));
+        }
+
+        [Fact]
         public void StartRT_StartsTheCardAsTheRemoteTerminalOfItsAddress()
         {
             var service = Service("Msg1553StartRT", Host.Element(("Guid", "e1"), ("Name", "启动RT"), ("ConfigMsgs", Table().Take(1).ToList()), ("fatherGuid", "c1"), ("RtAddr", "RT7")));

@@ -103,6 +103,25 @@ namespace SelviRa.ModelControllerComponents.ViewModels
                 foreach (var i in DataModel.Keys) ObjHelper.SetProperty(dataModel, i, DataModel[i]);
                 ControllerGuid = dataModel.FatherId;
             }
+
+            public string GenHandleCodes(ICodeManagementService codeManagement, string parameterName)
+            {
+                return GetLogicCodeSnippet(codeManagement);
+            }
+
+            public string GetLogicCodeSnippet(ICodeManagementService varManageService)
+            {
+                Dictionary<string, string> setInfo = new Dictionary<string, string>();
+                if (!string.IsNullOrEmpty(dataModel.SelectedVariableGuid) && !string.IsNullOrEmpty(dataModel.SetVariable))
+                {
+                    setInfo[dataModel.SetVariable] = varManageService.GetVarName(dataModel.SelectedVariableGuid);
+                }
+                else
+                {
+                    throw new Exception($"'{dataModel.Name}'未选择要修改的变量！");
+                }
+                return varManageService.GetSetValueCode(setInfo);
+            }
         }
     }
 }

@@ -71,8 +71,8 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 else
                 {
                     string Indent = CodeSnippetSpaceStringHelper.tabSig;
-                    var str = "";
                     var CardModelName = varManageService.GetVarName(dataModel.fatherGuid);
+                    var str = Indent + CardModelName + ".Stop()";
                  
                     return new BlockResourceModel(dataModel.Guid, dataModel.Name, str ?? "");
                 }
