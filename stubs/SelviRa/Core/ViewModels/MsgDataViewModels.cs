@@ -22,6 +22,11 @@ namespace SelviRa.Core.ViewModels
 
         public string Guid => MsgDataInfo.Guid;
 
+        /// <summary>
+        /// 报文中的信号（MsgDataInfo.SignalInMsgs 是字段，界面绑定此属性）
+        /// </summary>
+        public List<SignalInMsg> SignalInMsgs => MsgDataInfo.SignalInMsgs;
+
         public string Name
         {
             get => MsgDataInfo.Name;
@@ -146,6 +151,16 @@ namespace SelviRa.Core.ViewModels
             set
             {
                 signalBindingInfo.isUseOriginalValue = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public string BindingVarExp
+        {
+            get => signalBindingInfo.bindingVarExp;
+            set
+            {
+                signalBindingInfo.bindingVarExp = value;
                 RaisePropertyChanged();
             }
         }
