@@ -122,7 +122,21 @@ namespace SelviRa.Example
         private static List<ICodeResourceService> CreateResourceServices(FlowElement element)
         {
             var component = ComponentHelper.Components.Concat(ComponentHelper.ControllerComponents).First(c => c.Name == element.Component);
-            var componentType = Type.GetType(component.ClassName, true);
+            Type componentType;
+            try
+            {
+                componentType = Type.GetType(component.ClassName, true);
+            }
+            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
+            {
+                Console.WriteLine("-- (这个组件的类型要用 WPF，在这里无法加载)");
+                return new List<ICodeResourceService>();
+            }
+            if (componentType.GetMethod(nameof(EditorItemBase.GetCodeResourceServices)).DeclaringType == typeof(EditorItemBase))
+            {
+                Console.WriteLine("-- (这个组件没有资源服务)");
+                return new List<ICodeResourceService>();
+            }
             try
             {
                 var item = (EditorItemBase)RuntimeHelpers.GetUninitializedObject(componentType);
