@@ -53,7 +53,7 @@ namespace SelviRa.BasicComponents.ViewModels
             var model = new SwitchModel();
             var data = base.ExportProperties(model);
 
-            model.BindingVariableGuid = BindingVariable.Guid;
+            model.BindingVariableGuid = BindingVariable?.Guid;
             model.CaseList = new List<CaseModel>();
             foreach (var c in CaseList)
                 model.CaseList.Add(new CaseModel
