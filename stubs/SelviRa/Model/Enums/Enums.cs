@@ -208,7 +208,7 @@ namespace SelviRa.Model.Enums
         /// <summary>
         /// 结构体定义
         /// </summary>
-        Structure,
+        StructureDefinition,
         /// <summary>
         /// 函数
         /// </summary>

@@ -183,7 +183,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         public override bool DeleteItemCheckTarget(ILogicDesignItem deleteItem)
         {
-            if (deleteItem.Type.Equals(ComponentType.Structure.ToString()) && MemberDefines != null)
+            if (deleteItem.Type.Equals(ComponentType.StructureDefinition.ToString()) && MemberDefines != null)
                 foreach (var define in MemberDefines)
                     if (define.ObjectDefineGuid == deleteItem.Guid)
                         ActionManager.Instance.SetProperty(define, "ObjectDefineGuid", null, define.ObjectDefineGuid, false);

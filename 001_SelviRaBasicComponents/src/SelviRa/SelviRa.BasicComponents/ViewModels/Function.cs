@@ -147,7 +147,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         public override bool DeleteItemCheckTarget(ILogicDesignItem deleteItem)
         {
-            if (deleteItem.Type.Equals(ComponentType.Structure.ToString()) && MemberDefines != null)
+            if (deleteItem.Type.Equals(ComponentType.StructureDefinition.ToString()) && MemberDefines != null)
             {
                 foreach (var item in MemberDefines)
                 {

@@ -504,7 +504,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         public override bool DeleteItemCheckTarget(ILogicDesignItem deleteItem)
         {
-            if(deleteItem.Type.Equals(ComponentType.Structure.ToString()) && !string.IsNullOrEmpty(ObjectDefineGuid))
+            if(deleteItem.Type.Equals(ComponentType.StructureDefinition.ToString()) && !string.IsNullOrEmpty(ObjectDefineGuid))
             {
                 if(ObjectDefineGuid == deleteItem.Guid)
                 {
