@@ -113,6 +113,15 @@ namespace SelviRa.Components.Tests
         }
 
         [Fact]
+        public void Variable_DateTimeVariableImportsDatetime()
+        {
+            var service = new Variable.ResourceService(Host.Element(("Guid", "v1"), ("Name", "when"), ("VariableType", "DateTime")));
+
+            Assert.Equal("datetime", Assert.Single(service.LibResourceModels).Name);
+            Assert.Equal("import datetime", Assert.Single(service.DependentLibs).GetImportCode());
+        }
+
+        [Fact]
         public void Module_RegistersEveryComponentFromAssemblyJson()
         {
             var components = Host.Register(new BasicComponentsModule(), "BasicAssembly");

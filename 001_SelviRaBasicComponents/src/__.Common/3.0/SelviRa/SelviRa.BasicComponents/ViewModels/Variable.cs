@@ -580,39 +580,38 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <returns>组件提供的代码资源服务</returns>
         public override List<ICodeResourceService> GetCodeResourceServices(Model.ExportModel.ElementModel DataModel)
         {
-            Models.ExportModel.VariableModel variableModel = new Models.ExportModel.VariableModel();
-            foreach(var key in DataModel.Keys)
-            {
-                (variableModel as IDictionary<string, dynamic>).SetProperty(key, DataModel[key]);
-            }
-            (variableModel as IDictionary<string, dynamic>).AutoDicToProp();
-            variableModel.VariableType = DataModel.GetProperty<VariableType>("VariableType");
-            ResourceService resourceService = new ResourceService(DataModel);
-            if(variableModel.VariableType == VariableType.File)
-            {
-                var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "os");
-                resourceService.LibResourceModels.Add(XLib);
-            }
-            else if(variableModel.VariableType == VariableType.Image)
-            {
-                var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "PIL.Image");
-                resourceService.LibResourceModels.Add(XLib);
-            }
-            else if(variableModel.VariableType == VariableType.DateTime)
-            {
-                var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "datetime");
-                resourceService.LibResourceModels.Add(XLib);
-            }
-            return new List<ICodeResourceService>() { resourceService };
+            return new List<ICodeResourceService>() { new ResourceService(DataModel) };
         }
 
-        public class ResourceService : IPyCodeResourceService
+        public class ResourceService : IPyCodeResourceService, IGetLibResourceModel
         {
             public List<LibResourceModel> LibResourceModels { get; set; } = new List<LibResourceModel>();
 
             public ResourceService(ElementModel DataModel)
             {
-
+                Models.ExportModel.VariableModel variableModel = new Models.ExportModel.VariableModel();
+                foreach(var key in DataModel.Keys)
+                {
+                    (variableModel as IDictionary<string, dynamic>).SetProperty(key, DataModel[key]);
+                }
+                (variableModel as IDictionary<string, dynamic>).AutoDicToProp();
+                variableModel.VariableType = DataModel.GetProperty<VariableType>("VariableType");
+                if(variableModel.VariableType == VariableType.File)
+                {
+                    var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "os");
+                    LibResourceModels.Add(XLib);
+                }
+                else if(variableModel.VariableType == VariableType.Image)
+                {
+                    var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "PIL.Image");
+                    LibResourceModels.Add(XLib);
+                }
+                else if(variableModel.VariableType == VariableType.DateTime)
+                {
+                    var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "datetime");
+                    LibResourceModels.Add(XLib);
+                }
+                DependentLibs = LibResourceModels.Select(lib => new PythonLibResource(lib)).ToList<LibResource>();
             }
 
             /// <summary>
