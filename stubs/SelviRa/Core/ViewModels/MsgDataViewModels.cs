@@ -126,9 +126,17 @@ namespace SelviRa.Core.ViewModels
 
         public SignalInMsg SignalInMsgViewModel { get; }
 
-        public int Start => SignalInMsgViewModel.StartBit;
+        public int Start
+        {
+            get => SignalInMsgViewModel.StartBit;
+            set => SignalInMsgViewModel.StartBit = value;
+        }
 
-        public int Range => SignalInMsgViewModel.BitLength;
+        public int Range
+        {
+            get => SignalInMsgViewModel.BitLength;
+            set => SignalInMsgViewModel.BitLength = value;
+        }
 
         public SignalBindingInfoViewModel SignalBindingInfoViewModel { get; }
     }
