@@ -19,8 +19,9 @@ namespace SelviRa.Components.Tests
 
             Assert.Equal(("e1", "读取", Lines("",
                 "    records = []",
-                @"    f = open(r'D:\data\rec.json', 'r')",
+                @"    f = open('D:\\data\\rec.json', 'r')",
                 "    temp= json.loads(f.read().decode('utf8','ignore'))",
+                "    f.close()",
                 "    for emp in temp:",
                 "        topicName = str(emp['s_0001'].encode('utf-8'))",
                 "        timestamp= int(emp['s_0002'])",
@@ -40,13 +41,14 @@ namespace SelviRa.Components.Tests
             var block = service.GetBlockResourceModel(Host.Code(("v1", "records")));
 
             Assert.Equal(("e1", "写入", Lines("",
-                @"    filename=r'D:\data\out.json'",
+                @"    filename='D:\\data\\out.json'",
                 "    insertarr = records",
                 "    file_obj = open(filename,'w')",
                 "    listallarr2=json.dumps(insertarr,ensure_ascii=False, cls=WINDHOVER_MessageCommand.DataEncoder)",
                 "    #listallarr3 = listallarr2.encode('gbk')",
                 "    listallarr3 = listallarr2",
-                "    file_obj.write(listallarr3)")), (block.Guid, block.Name, block.CodeSnippet));
+                "    file_obj.write(listallarr3)",
+                "    file_obj.close()")), (block.Guid, block.Name, block.CodeSnippet));
             Assert.Equal(new[] { "import json", "import io" }, service.DependentLibs.Select(l => l.GetImportCode()));
         }
 

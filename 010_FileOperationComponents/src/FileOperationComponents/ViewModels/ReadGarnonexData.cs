@@ -59,7 +59,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 {
                     _SelectFilePath = new DelegateCommand<Window>((wins) =>
                     {
-                        var OpenFileDialogTemp = new OpenFileDialog();
+                        using var OpenFileDialogTemp = new OpenFileDialog();
                         OpenFileDialogTemp.Title = "请选择存放Garnonex数据文件";
                         OpenFileDialogTemp.Filter = "json文件(*.json)|*.json";
                         if (OpenFileDialogTemp.ShowDialog() == DialogResult.OK)
@@ -403,11 +403,12 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 string tabSig = CodeSnippetSpaceStringHelper.tabSig;
                 var varName = varManageService.GetVarName(dataModel.VariableGuid);
 
-                var filePath = "r'" + dataModel.FilePath + "'";
+                var filePath = "'" + dataModel.FilePath?.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
                 var tempStr = $@"
 {varName} = []
 f = open({filePath}, 'r')
 temp= json.loads(f.read().decode('utf8','ignore'))
+f.close()
 for emp in temp:
 {tabSig}topicName = str(emp['s_0001'].encode('utf-8'))
 {tabSig}timestamp= int(emp['s_0002'])

@@ -77,7 +77,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 {
                     _SelectFilePath = new DelegateCommand<Window>((wins) =>
                     {
-                        System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+                        using System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
 
                         saveFileDialog.DefaultExt = ".json";
                         saveFileDialog.Filter = "Excel Files (*.json)|*.json|All files(*.*)|*.*";
@@ -252,7 +252,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
             {
                 string tabSig = CodeSnippetSpaceStringHelper.tabSig;
                 var varName = varManageService.GetVarName(dataModel.VariableGuid);
-                var filePath = "r'" + dataModel.FilePath + "'";
+                var filePath = "'" + dataModel.FilePath?.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
 
                 var tempStr = $@"
 filename={filePath}
@@ -261,7 +261,8 @@ file_obj = open(filename,'w')
 listallarr2=json.dumps(insertarr,ensure_ascii=False, cls=WINDHOVER_MessageCommand.DataEncoder)
 #listallarr3 = listallarr2.encode('gbk')
 listallarr3 = listallarr2
-file_obj.write(listallarr3)";
+file_obj.write(listallarr3)
+file_obj.close()";
                 return tempStr;
             }
         }
