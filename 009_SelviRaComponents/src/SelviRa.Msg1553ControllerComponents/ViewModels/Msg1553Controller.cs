@@ -161,6 +161,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                     //判断是否选中消息
                     _isSelectMsg = value;
                     RaisePropertyChanged(nameof(isSelectMsg));
+                    RaisePropertyChanged(nameof(isDisplayTip));
                     
                 }
             }
@@ -364,6 +365,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
             dialog.Filter = "1553文件(*.1553)|*.1553";
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
+                var oldMsgs = ConfigMsgsViewModel.ToList();
                 try
                 {
                     JObject jo = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(dialog.FileName));
@@ -405,7 +407,10 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 }
                 catch
                 {
-
+                    //导入失败时恢复原有消息
+                    ConfigMsgsViewModel.Clear();
+                    ConfigMsgsViewModel.AddRange(oldMsgs);
+                    Growl.Error("导入消息失败");
                 }
             }
         }
