@@ -107,10 +107,10 @@ namespace SelviRa.UIBasicComponents.ViewModels
                     if (ArrayItemType == ArrayItemType.Object)
                     {
                         var currentStruct =
-                            (SelItemVar.GetAttribute("ObjectValues") as IList<StructureInfoModel>)?.FirstOrDefault();
-                        var itemList = ItemSourceVar.GetAttribute("ObjectValues") as IList<StructureInfoModel>;
+                            (SelItemVar?.GetAttribute("ObjectValues") as IList<StructureInfoModel>)?.FirstOrDefault();
+                        var itemList = ItemSourceVar?.GetAttribute("ObjectValues") as IList<StructureInfoModel>;
                         if (currentStruct != null)
-                            SelectedItem = itemList.FirstOrDefault(o => o.InstanceGuid == currentStruct.InstanceGuid);
+                            SelectedItem = itemList?.FirstOrDefault(o => o.InstanceGuid == currentStruct.InstanceGuid);
                     }
             }
         }
@@ -164,6 +164,8 @@ namespace SelviRa.UIBasicComponents.ViewModels
         public object GetItemsSource()
         {
             var itemSourse = ItemSourceVar;
+            if (itemSourse == null)
+                return null;
             var arrayGuid = (ArrayItemType) itemSourse.GetAttribute("ArrayItemType");
             if (arrayGuid == ArrayItemType.Object)
             {
