@@ -17,7 +17,7 @@ namespace SelviRa.UIBasicComponents.Views
         }
 
         public static readonly DependencyProperty FontSizeProperty =
-            DependencyProperty.Register("FontSize", typeof(int), typeof(CharElement), new PropertyMetadata(0, FontSizePropertyChangedCallback));
+            DependencyProperty.Register("FontSize", typeof(int), typeof(CharElement), new PropertyMetadata(16, FontSizePropertyChangedCallback));
         public int FontSize
         {
             get { return (int)GetValue(FontSizeProperty); }
@@ -46,6 +46,7 @@ namespace SelviRa.UIBasicComponents.Views
         {
             Children.Clear();
             UIHelpers.Translate(-320, 280);
+            str = str ?? string.Empty;
             if (IsNumeric(str)&&digitNum>0)
             {
                 string digits = "0.";

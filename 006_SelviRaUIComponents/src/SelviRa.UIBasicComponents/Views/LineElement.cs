@@ -53,7 +53,7 @@ namespace SelviRa.UIBasicComponents.Views
             var element = d as LineElement;
             var lineLength = (string)e.NewValue;
             
-            element.ReDraw(double.Parse(lineLength),int.Parse(element.LineWidth), element.LineType==1);
+            element.ReDraw(double.Parse(lineLength),(int)double.Parse(element.LineWidth), element.LineType==1);
         }
 
         private static void LineWidthPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -61,14 +61,14 @@ namespace SelviRa.UIBasicComponents.Views
             var element = d as LineElement;
            
             var lineWidth = (string)e.NewValue;
-            element.ReDraw(double.Parse(element.LineLength), int.Parse(lineWidth), element.LineType == 1);
+            element.ReDraw(double.Parse(element.LineLength), (int)double.Parse(lineWidth), element.LineType == 1);
         }
 
         private static void LineTypePropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var element = d as LineElement;
             var isDottedLine = (int)e.NewValue==1;
-            element.ReDraw(double.Parse(element.LineLength), int.Parse(element.LineWidth), isDottedLine);
+            element.ReDraw(double.Parse(element.LineLength), (int)double.Parse(element.LineWidth), isDottedLine);
         }
     }
 }
