@@ -123,6 +123,11 @@ namespace SelviRa.UIBasicComponents.ViewModels
 
         public void Refreshosition()
         {
+            if (!isLoaded)
+            {
+                originPoint = Position;
+                isLoaded = true;
+            }
             Position = new Point(originPoint.X + PosX, originPoint.Y - PosY);
             lastedUpdatePoint = Position;
         }
