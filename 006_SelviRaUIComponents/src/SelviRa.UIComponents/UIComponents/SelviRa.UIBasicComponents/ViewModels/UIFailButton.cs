@@ -50,9 +50,16 @@ namespace SelviRa.UIBasicComponents.ViewModels
             }
         }
 
-        private void ExcuteFailCommand()
+        private async void ExcuteFailCommand()
         {
-            this.SendFailInfo();
+            try
+            {
+                await this.SendFailInfo();
+            }
+            catch (Exception ex)
+            {
+                MessageBoxEx.Show($"反馈执行结果失败！----{ex.Message}", "提示", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
+            }
         }
 
         #endregion
@@ -85,6 +92,10 @@ namespace SelviRa.UIBasicComponents.ViewModels
             var response = await httpPostRequestClient.PostAsync(url);
 
             tResultAdd.IsSuccessful = response.StatusCode == HttpStatusCode.OK ? true : false;
+            if (!tResultAdd.IsSuccessful)
+            {
+                MessageBoxEx.Show($"反馈执行结果失败！----StatusCode:{(int)response.StatusCode}", "提示", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
+            }
             return tResultAdd;
         }
         #endregion

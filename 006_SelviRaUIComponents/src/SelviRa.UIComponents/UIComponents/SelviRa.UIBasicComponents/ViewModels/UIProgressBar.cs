@@ -73,7 +73,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
             set {
                 if (SetProperty(ref _variable, value)&&value!=null)
                 {
-                    ProgressValue = Convert.ToDouble(value.GetAttribute("VariableValue"));
+                    ProgressValue = double.TryParse(Convert.ToString(value.GetAttribute("VariableValue")), out var progress) ? progress : 0;
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
         {
             if (DataModel.Guid == BindingVarGuid)
             {
-                ProgressValue = Convert.ToDouble(DataModel.Value);
+                ProgressValue = double.TryParse(DataModel.Value, out var progress) ? progress : 0;
             }
 
             return base.SynchronousData(DataModel);
