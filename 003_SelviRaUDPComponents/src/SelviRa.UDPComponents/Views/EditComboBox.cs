@@ -93,6 +93,7 @@ namespace SelviRa.UDPComponents.Views
             if (t == true)
             {
                 this.FindTextBox(this);
+                t = false;
             }
             else
                 t = false;
@@ -145,7 +146,7 @@ namespace SelviRa.UDPComponents.Views
                     bindingList.Add(item);
                 }
             }
-            SelectSource = this.SelectedValuePath;
+            SelectSource = this.SelectedValue?.ToString();
         }
 
         private void SetList(string txt)

@@ -83,7 +83,7 @@ namespace SelviRa.UDPComponents.ViewModels
 
             if (LogicDesign != null)
             {
-                fatherController = LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First();
+                fatherController = LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault();
                 if (fatherController != null)
                 {
                     string jsonData = (string)fatherController.GetAttribute("sendMsgsJson");
@@ -122,6 +122,7 @@ namespace SelviRa.UDPComponents.ViewModels
             get => msgDataBindingEditInfo.selectMsgGuid; 
             set
             {
+                msgDataBindingEditInfo.selectMsgGuid = value;
                 changeSendVarialbeItem();
             }
         }
@@ -196,7 +197,7 @@ namespace SelviRa.UDPComponents.ViewModels
         {
             if (LogicDesign != null)
             {
-                fatherController = LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First();
+                fatherController = LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault();
                 if (fatherController != null)
                 {
                     string jsonData = (string)fatherController.GetAttribute("sendMsgsJson");
@@ -222,7 +223,7 @@ namespace SelviRa.UDPComponents.ViewModels
                 }
             }
 
-            resultModel.fatherGuid = LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First().Guid;
+            resultModel.fatherGuid = LogicDesign?.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault()?.Guid;
             return resultModel;
         }
 

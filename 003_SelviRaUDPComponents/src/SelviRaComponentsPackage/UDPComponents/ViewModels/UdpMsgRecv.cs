@@ -90,7 +90,7 @@ namespace SelviRa.UDPComponents.ViewModels
                 if (this.LogicDesign != null)
                 {
                     fatherController =
-                    this.LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First();
+                    this.LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault();
                     if (fatherController != null)
                     {
                         string json = (string)fatherController.GetAttribute("recvMsgsJson");
@@ -195,7 +195,7 @@ namespace SelviRa.UDPComponents.ViewModels
             if (this.LogicDesign != null)
             {
                 fatherController =
-                this.LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First();
+                this.LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault();
                 if (fatherController != null)
                 {
                     string json = (string)fatherController.GetAttribute("recvMsgsJson");
@@ -224,7 +224,7 @@ namespace SelviRa.UDPComponents.ViewModels
             {
                 p.VariableGuid = (VariableItem as InfoObject)?.Guid;
             }
-            p.fatherGuid = this.LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First().Guid;
+            p.fatherGuid = this.LogicDesign?.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault()?.Guid;
             return p;
         }
         public override string CheckError(string ErrorText = null)

@@ -278,8 +278,6 @@ namespace SelviRa.UDPComponents.ViewModels
                         {
                             recvMsgs.Add(item.model);
                         }
-                        sendMsgsJson = Newtonsoft.Json.JsonConvert.SerializeObject(sendMsgs);
-                        recvMsgsJson = Newtonsoft.Json.JsonConvert.SerializeObject(recvMsgs);
                         foreach (var item in sendMsgs)
                         {
                             if (item.isMulticast)
@@ -303,6 +301,11 @@ namespace SelviRa.UDPComponents.ViewModels
                                     break;
                                 }
                             }
+                        }
+                        if (!hasError)
+                        {
+                            sendMsgsJson = Newtonsoft.Json.JsonConvert.SerializeObject(sendMsgs);
+                            recvMsgsJson = Newtonsoft.Json.JsonConvert.SerializeObject(recvMsgs);
                         }
                         if(!hasError && wins != null && wins is SettingView)
                         {
@@ -468,7 +471,7 @@ namespace SelviRa.UDPComponents.ViewModels
         public void OpenGenFile()
         {
             Forms.OpenFileDialog openFileDialog = new Forms.OpenFileDialog();
-            string GenFilePath = ExportFilePath;
+            string GenFilePath = Path.GetDirectoryName(ExportFilePath);
 
             if (!Directory.Exists(GenFilePath))
             {
@@ -516,7 +519,7 @@ namespace SelviRa.UDPComponents.ViewModels
                         }
                     }
                 }
-                catch (NullReferenceException ex) {
+                catch (Exception ex) when (ex is NullReferenceException || ex is JsonException) {
                     HandyControl.Controls.Growl.Error("导入失败，解析配置文件失败");
                     return;
                 }
@@ -727,7 +730,8 @@ namespace SelviRa.UDPComponents.ViewModels
             try
             {
 
-                source = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd();
+                using var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+                source = reader.ReadToEnd();
             }
             catch (Exception ex)
             {
