@@ -167,8 +167,9 @@ namespace SelviRa.Components.Tests
         [Fact]
         public void ReadXlsHelper_ReadsGb2312TopicCopyAndSignalTables()
         {
-            var topics = ReadXlsHelper.LoadTopicInfo(Write("topic.csv", "话题,消息号\r\n1-DEVA_STATUS 1-DEVA_STATUS2,0x0101\r\n2-DEVB_POS,0x0202\r\nSYSTIME,0x0303\r\n", "GB2312"));
+            var topics = ReadXlsHelper.LoadTopicInfo(Write("topic.csv", "话题,消息号\r\n1-DEVA_STATUS 1-DEVA_STATUS2,0x0101\r\n 2-DEVB_POS,0x0202\r\nSYSTIME,0x0303\r\n", "GB2312"));
             Assert.Equal(new[] { "1-DEVA_STATUS", "1-DEVA_STATUS2" }, topics.topicName2topicNamesDic["1-DEVA_STATUS"]);
+            // 首列以空格开头：第一个话题名仍是键
             Assert.Equal(new[] { "2-DEVB_POS" }, topics.topicName2topicNamesDic["2-DEVB_POS"]);
             // 机号与设备名取自“机号-设备_…”形式的话题名，别的话题名不算
             Assert.Equal(new Dictionary<string, string> { ["DEVA"] = "1", ["DEVB"] = "2" }, topics.DeviceName2DeviceNumberDic);

@@ -16,7 +16,7 @@ namespace SelviRa.SelveZa.Helper
             Dictionary<string, List<TopicCopyInfo>> dic = new Dictionary<string, List<TopicCopyInfo>>();
             Dictionary<string, List<TopicCopyInfo>> dic_sort = new Dictionary<string, List<TopicCopyInfo>>();
             try {
-                StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
+                using StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
                 string str = "";
                 bool isFirst = true;
                 while ((str = sr.ReadLine()) != null)
@@ -53,7 +53,7 @@ namespace SelviRa.SelveZa.Helper
         {
             TopicCsvFileInfo topicCsvFileInfo = new TopicCsvFileInfo();
             List<TopicContrastInfo> lst_TopicContrastInfo = new List<TopicContrastInfo>();
-            StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
+            using StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
             string str = "";
 
             bool isFirst = true;
@@ -61,7 +61,7 @@ namespace SelviRa.SelveZa.Helper
             {
                 if (isFirst) { isFirst = false; continue; }
                 string[] strs = str.Split(',');
-                string[] topins = strs[0].Split(' ');
+                string[] topins = strs[0].Trim().Split(' ');
                 foreach (var topic in topins)
                 {
                     if (topic.Trim() != "")
@@ -111,7 +111,7 @@ namespace SelviRa.SelveZa.Helper
             List<TopicData> lst = new List<TopicData>();
             try
             {
-                StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
+                using StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
                 string str = "";
                 bool isFirst = true;
                 while ((str = sr.ReadLine()) != null)

@@ -134,9 +134,9 @@ namespace SelviRa.SelveZa.Helper
                                 double value = float.Parse(table.Compute(scaleValue, "").ToString());
                                 signal.Scale = value;
                             }
-                            catch (Exception)
+                            catch (Exception exception)
                             {
-
+                                Core.Helpers.LogHelper.Error($"信号{signal.Name}的lsb无法计算：{screenNode.Value}，{exception.Message}");
                             }
                             if (signal.IsBnrHasSymbol == true)
                             {
