@@ -121,7 +121,12 @@ namespace SelviRa.Example
         /// </summary>
         private static List<ICodeResourceService> CreateResourceServices(FlowElement element)
         {
-            var component = ComponentHelper.Components.Concat(ComponentHelper.ControllerComponents).First(c => c.Name == element.Component);
+            var component = ComponentHelper.Components.Concat(ComponentHelper.ControllerComponents).FirstOrDefault(c => c.Name == element.Component);
+            if (component == null)
+            {
+                Console.WriteLine("-- (没有登记这个组件)");
+                return new List<ICodeResourceService>();
+            }
             Type componentType;
             try
             {
