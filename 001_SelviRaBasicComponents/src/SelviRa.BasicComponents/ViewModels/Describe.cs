@@ -29,21 +29,23 @@ namespace SelviRa.BasicComponents.ViewModels
             get { return _TextBox; }
             set
             {
+                var oldTextBox = _TextBox;
                 SetProperty(ref _TextBox, value);
                 DispatcherHelper.UIInvoke(() =>
                 {
-                    _TextBox.KeyUp -= Value_KeyUp;
-                    _TextBox.KeyUp += Value_KeyUp;
+                    if (oldTextBox != null) oldTextBox.PreviewKeyDown -= Value_KeyUp;
+                    _TextBox.PreviewKeyDown -= Value_KeyUp;
+                    _TextBox.PreviewKeyDown += Value_KeyUp;
                 });
             }
         }
 
         /// <summary>
-        /// 键盘事件
+        /// 键盘事件：附注内容已空时按 Delete 删除附注（在文本框处理按键前判断，删去最后一个字不删附注）
         /// </summary>
         private void Value_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Delete)
+            if (e.Key == Key.Delete && string.IsNullOrEmpty(DescribeText))
             {
                 this.DeleteItem();
             }

@@ -17,6 +17,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -462,10 +463,10 @@ namespace SelviRa.BasicComponents.ViewModels
         private void GenMemberConfigValueViewModels()
         {
             this.MemberConfigValueViewModels.Clear();
-            string[] Lines = this.MemberOperateStrValues.Replace(" ", "").Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            string[] Lines = this.MemberOperateStrValues.Split(new string[] { "\r\n" }, StringSplitOptions.None);
             foreach (string line in Lines)
             {
-                if (line.Contains("this."))
+                if (line.Replace(" ", "").Contains("this."))
                 {
                     StructureInfoModel objectDefine = (this.InputVariableItem != null)? EditorStudioViewModel.Instance.GetStructures().Where(x => x.Guid == this.InputVariableItem.ObjectDefineGuid).FirstOrDefault() : null;
                     MemberConfigValueViewModel memberConfigValueViewModel = new MemberConfigValueViewModel();
@@ -483,12 +484,12 @@ namespace SelviRa.BasicComponents.ViewModels
                     }
                     if (line.Contains("="))
                     {
-                        string[] ops = line.Split('=');
+                        string[] ops = line.Split('=', 2);
                         if (ops[0].Contains("."))
                         {
-                            string[] strs = ops[0].Split('.');
+                            string[] strs = ops[0].Replace(" ", "").Split('.');
                             int index = 0;
-                            foreach (var array in objectDefine.MemberDefines)
+                            foreach (var array in objectDefine?.MemberDefines ?? new List<VariableInfoModel>())
                             {
                                 if (array.VariableName == strs[1])
                                 {
@@ -497,7 +498,7 @@ namespace SelviRa.BasicComponents.ViewModels
                                 index++;
                             }
                             memberConfigValueViewModel.MemberIndex = index;
-                            memberConfigValueViewModel.StrValue = ops[1];
+                            memberConfigValueViewModel.StrValue = ops[1].Trim();
                         }
                         this.MemberConfigValueViewModels.Add(memberConfigValueViewModel);
                     }
@@ -536,7 +537,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     else if (line.Contains("append"))
                     {
                         arrayConfigValueViewModel.OperateType = "增加";
-                        if (line.Contains("${"))
+                        if (line.Contains("${") && line.Contains("}"))
                         {
                             int indexS = line.IndexOf('{');
                             int indexE = line.IndexOf('}');
@@ -549,7 +550,7 @@ namespace SelviRa.BasicComponents.ViewModels
                     else if (line.Contains("pop"))
                     {
                         arrayConfigValueViewModel.OperateType = "删除";
-                        if (line.Contains("("))
+                        if (line.Contains("(") && line.Contains(")"))
                         {
                             int indexS = line.IndexOf('(');
                             int indexE = line.IndexOf(')');
@@ -826,7 +827,7 @@ namespace SelviRa.BasicComponents.ViewModels
                 string OperateStr = "";
                 string ChangeVariableType = dataModel.ChangeVariableType;
                 OperateStr += varManageService.GetVarName(dataModel.ChangeVariableGuid);
-                string VarName = varManageService.GetAllVariableInfoModels().Where(x => x.Guid == dataModel.ChangeVariableGuid).FirstOrDefault().VariableName;
+                string VarName = varManageService.GetAllVariableInfoModels().Where(x => x.Guid == dataModel.ChangeVariableGuid).FirstOrDefault()?.VariableName;
                 if (ChangeVariableType == VariableType.Int.ToString() ||
                     ChangeVariableType == VariableType.Double.ToString() ||
                     ChangeVariableType == VariableType.Bool.ToString() ||
@@ -848,8 +849,7 @@ namespace SelviRa.BasicComponents.ViewModels
                 }
                 if (ChangeVariableType == VariableType.Object.ToString())
                 {
-                    string MemberOperateStrValues = dataModel.MemberOperateStrValues.Replace("this", "${"+ VarName);
-                    MemberOperateStrValues = MemberOperateStrValues.Replace("=", "}=");
+                    string MemberOperateStrValues = Regex.Replace(dataModel.MemberOperateStrValues, @"^([ \t]*)this([^=\r\n]*)=", m => m.Groups[1].Value + "${" + VarName + m.Groups[2].Value + "}=", RegexOptions.Multiline);
                     LogicCodeSnippet = MemberOperateStrValues + "\r\n";
                 }
                 if (ChangeVariableType == VariableType.Array.ToString())

@@ -282,8 +282,9 @@ namespace SelviRa.BasicComponents.ViewModels
                     File.Copy(openFileDialog.FileName, file1, true);
                     HandyControl.Controls.Growl.Success($"上传图片完成");
                 }
-                catch(Exception)
+                catch(Exception ex)
                 {
+                    HandyControl.Controls.Growl.Error($"上传图片失败：{ex.Message}");
                     return;
                 }
             }
@@ -295,7 +296,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <returns></returns>
         public string FileToBase64String(string Porho)
         {
-            FileStream fs = new FileStream(Porho, FileMode.Open);
+            FileStream fs = new FileStream(Porho, FileMode.Open, FileAccess.Read);
             string base64String = "";
             try
             {
