@@ -178,6 +178,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                             var objectDefines = this.LogicDesign.GetStructures();                           
                             var objectDefineA = objectDefines.Where(x => x.Guid == ListAVariableItem.ObjectDefineGuid).FirstOrDefault();
                             var objectDefineB = objectDefines.Where(x => x.Guid == ListBVariableItem.ObjectDefineGuid).FirstOrDefault();
+                            if (objectDefineA == null || objectDefineB == null) return;
                             List<string> SigListA = objectDefineA.MemberDefines.Select(x => x.VariableName).ToList();
                             List<string> SigListB = objectDefineB.MemberDefines.Select(x => x.VariableName).ToList();
                             List<string> matchMethod = new List<string>() { "相等" };
@@ -301,7 +302,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                 }
                 else
                 {
-                    result_Names.Add(item.VariableName, prefixName + item.VariableName);
+                    result_Names.Add(prefixName + item.VariableName, prefixName + item.VariableName);
                 }
             }
             return result_Names;
