@@ -214,8 +214,10 @@ namespace SelviRa.DranoLix.ViewModels
 
 
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        Growl.Error("读取资源文件失败：" + ex.Message);
+                        return;
                     }
                     Growl.Success("读取资源文件成功");
                 }

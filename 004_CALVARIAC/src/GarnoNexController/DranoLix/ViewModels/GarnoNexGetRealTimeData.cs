@@ -210,7 +210,7 @@ namespace SelviRa.DranoLix.ViewModels
             base.ExportProperties(dataModel2);
             dataModel2.SourceMessageListVariableGuid = this.SelectedVariableItem?.Guid;
             dataModel2.ResultGuid = this.ResultVariableItem?.Guid;
-            dataModel2.fatherGuid = this.LogicDesign.TotalInvItems.Where(x => x.Guid == this.RelevanceControllerGuid).First().Guid;
+            dataModel2.fatherGuid = this.RelevanceControllerGuid;
             return dataModel2;
         }
 

@@ -317,9 +317,10 @@ namespace SelviRa.DranoLix.ViewModels
             {
                 var fartherController = LogicDesign.TotalInvItems
                                                     .Where(x => x.Guid == RelevanceControllerGuid)
-                                                    .First();
+                                                    .FirstOrDefault();
 
-                LoadDdsTopicMessages = (List<DdsTopicMessage>)fartherController.GetAttribute("LoadDdsTopicMessages");
+                LoadDdsTopicMessages = (List<DdsTopicMessage>)fartherController?.GetAttribute("LoadDdsTopicMessages") ?? new List<DdsTopicMessage>();
+                TopicDic.Clear();
 
                 foreach (var Message in LoadDdsTopicMessages)
                 {
@@ -490,7 +491,7 @@ namespace SelviRa.DranoLix.ViewModels
                 //获取上级组件garnonex的guid
                 fartherController = LogicDesign.TotalInvItems
                                                 .Where(x => x.Guid == RelevanceControllerGuid)
-                                                .First();
+                                                .FirstOrDefault();
             }
             GarnoNexStartModel mod = new GarnoNexStartModel();
 
@@ -528,9 +529,7 @@ namespace SelviRa.DranoLix.ViewModels
             }
             mod.TopicsBlockCodeDic = TopicsBlockCodeDic;
 
-            mod.fatherGuid = LogicDesign.TotalInvItems
-                                                .Where(x => x.Guid == RelevanceControllerGuid)
-                                                .First().Guid;
+            mod.fatherGuid = RelevanceControllerGuid;
             return mod;
         }
 
