@@ -224,8 +224,8 @@ namespace SelviRa.DranoLix.ViewModels
 
             newDataModel.SourceMessageListVariableGuid = SelectedVariableItem?.Guid;
             newDataModel.ResultGuid = ResultVariableItem?.Guid;
-            newDataModel.fatherGuid = LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First().Guid;
-            newDataModel.ConvertCurrentType = (int)LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).First().GetAttribute("ConvertCurrentType");
+            newDataModel.fatherGuid = RelevanceControllerGuid;
+            newDataModel.ConvertCurrentType = (int)(LogicDesign.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault()?.GetAttribute("ConvertCurrentType") ?? 0);
             return newDataModel;
         }
 
