@@ -18,7 +18,7 @@ namespace SelviRa.Components.Tests
             var code = Host.Code(("v1", "data"), ("v2", "part"));
 
             var expected = "TmpVar=WINDHOVER_BytesOperate.BytesCopy(data,2,4)\r\nif(len(part)>=1):\r\n    ReplacedVar= part[1:len(part)]\r\n"
-                + "    part=part.replace(ReplacedVar,TmpVar)\r\nelse:\r\n    part=TmpVar\r\n";
+                + "    part=part[0:1]+TmpVar\r\nelse:\r\n    part=TmpVar\r\n";
             Assert.Equal(expected, service.GetLogicCodeSnippet(code));
             var block = service.GetBlockResourceModel(code);
             Assert.Equal(("e1", "复制", code.Indent(expected, 1)), (block.Guid, block.Name, block.CodeSnippet));

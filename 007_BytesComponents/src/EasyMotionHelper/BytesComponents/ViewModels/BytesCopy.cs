@@ -214,13 +214,17 @@ namespace SelviRa.BytesComponents.ViewModels
             {
                 this.ErrorText = "未选择变量";
             }
-            if (string.IsNullOrEmpty(offset))
+            if (!int.TryParse(offset, out _))
             {
                 this.ErrorText = "未输入偏移量";
             }
-            if (string.IsNullOrEmpty(len))
+            if (!int.TryParse(len, out _))
             {
                 this.ErrorText = "未输入长度";
+            }
+            if (!int.TryParse(TagetOffset, out _))
+            {
+                this.ErrorText = "未输入目标偏移量";
             }
 
             return base.CheckError(this.ErrorText);
@@ -287,7 +291,7 @@ namespace SelviRa.BytesComponents.ViewModels
                 var InputVar = varManageService.GetVarName(dataModel.InputVar);
                 var OutputVar = varManageService.GetVarName(dataModel.OutputVariableGuid);
                 var Space = CodeSnippetSpaceStringHelper.tabSig;
-                return $"TmpVar=WINDHOVER_BytesOperate.BytesCopy({InputVar},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)})\r\nif(len({OutputVar})>={int.Parse(dataModel.TagetOffset)}):\r\n{Space}ReplacedVar= {OutputVar}[{int.Parse(dataModel.TagetOffset)}:len({OutputVar})]\r\n{Space}{OutputVar}={OutputVar}.replace(ReplacedVar,TmpVar)\r\nelse:\r\n{Space}{OutputVar}=TmpVar\r\n";
+                return $"TmpVar=WINDHOVER_BytesOperate.BytesCopy({InputVar},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)})\r\nif(len({OutputVar})>={int.Parse(dataModel.TagetOffset)}):\r\n{Space}ReplacedVar= {OutputVar}[{int.Parse(dataModel.TagetOffset)}:len({OutputVar})]\r\n{Space}{OutputVar}={OutputVar}[0:{int.Parse(dataModel.TagetOffset)}]+TmpVar\r\nelse:\r\n{Space}{OutputVar}=TmpVar\r\n";
             }
         }
     }

@@ -180,11 +180,11 @@ namespace SelviRa.BytesComponents.ViewModels
             {
                 this.ErrorText = "未选择变量";
             }
-            if (string.IsNullOrEmpty(offset))
+            if (!int.TryParse(offset, out _))
             {
                 this.ErrorText = "未输入偏移量";
             }
-            if (string.IsNullOrEmpty(len))
+            if (!int.TryParse(len, out _))
             {
                 this.ErrorText = "未输入长度";
             }
@@ -252,7 +252,9 @@ namespace SelviRa.BytesComponents.ViewModels
             {
                 var InputVar = varManageService.GetVarName(dataModel.InputVar);
                 var Space = CodeSnippetSpaceStringHelper.tabSig;
-                return $"{InputVar}=WINDHOVER_BytesOperate.BytesModify({InputVar},{dataModel.isPartModify},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)},'{dataModel.Value}')";
+                // 值写在 Python 的 '...' 中，按 Python 的读法转义
+                var Value = dataModel.Value?.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n");
+                return $"{InputVar}=WINDHOVER_BytesOperate.BytesModify({InputVar},{dataModel.isPartModify},{int.Parse(dataModel.offset)},{int.Parse(dataModel.len)},'{Value}')";
             }
         }
     }
