@@ -46,6 +46,23 @@ namespace SelviRa.Components.Tests
                 "    RecvMsgData=SelviRaRuntime.InputRequest(SendMsgData)")), (block.Guid, block.Name, block.CodeSnippet));
         }
 
+        /// <summary>
+        /// 提示与输入的文本写在 Python 的 "..." 中：引号、反斜杠与换行按 Python 的读法转义
+        /// </summary>
+        [Fact]
+        public void UserTipsAndInput_EscapeTheirTextInPythonStrings()
+        {
+            const string text = "说\"停\"\\\r\n下一行", python = @"说\""停\""\\\r\n下一行";
+            var tips = new UserTips.ResourceService(Host.Element(("TipContext", text), ("TipContent", text), ("TipRunMode", 0)));
+            var infos = new List<InputVariableInfo> { new InputVariableInfo { VariableGuid = "v1", VariableName = text, VariableType = 4, InputTip = text } };
+            var input = new UserInput.ResourceService(Host.Element(("InputVariableInfos", infos), ("TipContext", text), ("TipContent", text), ("TipRunMode", 1)));
+
+            Assert.StartsWith(Lines("SendMsgData = {}", $"SendMsgData['Title']=\"{python}\"", $"SendMsgData['Tips']=\"{python}\"", ""), tips.GetLogicCodeSnippet(Host.Code()));
+            Assert.StartsWith(Lines("SendMsgData={}", "Varproperties=[]", "var={}", "var['Guid']=\"v1\"", $"var['VarName']=\"{python}\"", "var['VarType']=4",
+                $"var['Notes'] =\"{python}\"", "Varproperties.append(var)", $"SendMsgData['Title']=\"{python}\"", "SendMsgData['StyleType']=1", $"SendMsgData['Tips']=\"{python}\"", ""),
+                input.GetLogicCodeSnippet(Host.Code()));
+        }
+
         [Fact]
         public void UserDecision_GivesTheHostABranchBlockWithTheExportedTitleAndHint()
         {

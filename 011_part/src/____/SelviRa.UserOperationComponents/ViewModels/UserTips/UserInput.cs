@@ -290,15 +290,15 @@ namespace SelviRa.UserOperationComponents.ViewModels
                     VarpropertiesCode += "var={}\r\n";
                     VarpropertiesCode += string.Format("var['Guid']=\"{0}\"\r\nvar['VarName']=\"{1}\"\r\nvar['VarType']={2}\r\nvar['Notes'] =\"{3}\"",
                     item.VariableGuid,
-                    item.VariableName,
+                    PythonString.Escape(item.VariableName),
                     item.VariableType,
-                    item.InputTip) +"\r\n";
+                    PythonString.Escape(item.InputTip)) +"\r\n";
                     VarpropertiesCode += "Varproperties.append(var)\r\n";
                 }
                 string topVariableCode = "SendMsgData={}\r\n"+ VarpropertiesCode + string.Format("SendMsgData['Title']=\"{0}\"\r\nSendMsgData['StyleType']={1}\r\nSendMsgData['Tips']=\"{2}\"\r\nSendMsgData['Varproperties']=Varproperties",
-                    dataModel.TipContext,
+                    PythonString.Escape(dataModel.TipContext),
                     dataModel.TipRunMode,
-                    dataModel.TipContent) + "\r\n";
+                    PythonString.Escape(dataModel.TipContent)) + "\r\n";
 
 
                 string rtnStr = $"{topVariableCode}RecvMsgData={varManageService.GetInputRequestFuncCode("SendMsgData")}";

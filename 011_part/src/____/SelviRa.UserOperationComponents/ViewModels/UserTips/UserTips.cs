@@ -181,7 +181,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
                 string topVariableCode = "";
-                topVariableCode += "SendMsgData = {}\r\nSendMsgData['Title']=\"" + dataModel.TipContext + "\"\r\nSendMsgData['Tips']=\"" + dataModel.TipContent + "\"";
+                topVariableCode += "SendMsgData = {}\r\nSendMsgData['Title']=\"" + PythonString.Escape(dataModel.TipContext) + "\"\r\nSendMsgData['Tips']=\"" + PythonString.Escape(dataModel.TipContent) + "\"";
                 topVariableCode += "\r\n";
                 string rtnStr = "";
 
