@@ -62,7 +62,7 @@ lonP2 = float(121.0)
 #temp1 = 111*1000* math.cos( math.cos((latP2*math.pi/180))*(lonP2-lonP1))
 temp1 = 111*1000* math.cos(latP2 * math.pi / 180) * (lonP2 - lonP1)
 temp2 = 111*1000*(latP2-latP1)
-a= math.atan(temp1/temp2)
+a= math.atan2(temp1, temp2)
 #a = float('%.4f' % a)
 angle=a
 "), Lf(Service("CalculateAngle").GetLogicCodeSnippet(Host.Code(("out", "angle")))));
@@ -123,7 +123,8 @@ latFrom = 0.5
 lonFrom = 2.1
 latTo =0.51
 lonTo = 2.11
-altitude = (300) - (100)
+altFrom = (100)
+altTo = (300)
 EarthR = 6378245.0
 EarthE = 298.246964
 sinFai = math.sin(latFrom)
@@ -137,12 +138,12 @@ cosLamdt= math.cos(lonTo)
 
 factorFrom = (1-sinFai*sinFai/EarthE)
 factorTo  = (1-sinFait*sinFait/EarthE)
-Xaq = (EarthR*factorFrom+altitude)*sinFai
-Yaq = (EarthR*factorFrom+altitude)*cosFai*cosLamd
-Zaq = (EarthR*factorFrom+altitude)*cosFai*sinLamd
-Xtq = (EarthR*factorTo+altitude)*sinFait
-Ytq = (EarthR*factorTo+altitude)*cosFait*cosLamdt
-Ztq = (EarthR*factorTo+altitude)*cosFait*sinLamdt
+Xaq = (EarthR*factorFrom+altFrom)*sinFai
+Yaq = (EarthR*factorFrom+altFrom)*cosFai*cosLamd
+Zaq = (EarthR*factorFrom+altFrom)*cosFai*sinLamd
+Xtq = (EarthR*factorTo+altTo)*sinFait
+Ytq = (EarthR*factorTo+altTo)*cosFait*cosLamdt
+Ztq = (EarthR*factorTo+altTo)*cosFait*sinLamdt
 Lqx = Xtq-Xaq
 Lqy = Ytq-Yaq
 Lqz = Ztq-Zaq
@@ -150,7 +151,7 @@ Dgz = math.sqrt(Lqx*Lqx+Lqy*Lqy+Lqz*Lqz)
 DD = sinFai*sinFait+cosFai*cosFait*math.cos(lonFrom-lonTo)
 if(DD>1):
     DD=1
-Dgq=(EarthR*factorFrom+altitude)*math.acos(DD)
+Dgq=(EarthR*factorFrom+altFrom)*math.acos(DD)
 if(Dgz<200000):
     Dg=Dgz
 else:
@@ -160,13 +161,13 @@ dist = Dg
         }
 
         /// <summary>
-        /// 点由变量或表达式给出：照原样写入；两高度之差中的表达式各自成组（h1+5 不得写成 h2 - h1+5）
+        /// 点由变量或表达式给出：照原样写入；高度中的表达式各自成组（h1+5 不得写成 h2 - h1+5）
         /// </summary>
         [Theory]
         [InlineData("CalculateAngle", "\nlonP1 = float(lon1)\nlatP1 = float(lat1)\nlatP2 = float(lat2)\nlonP2 = float(lon2 + 0.5)\n")]
         [InlineData("CalculatePlanarDistance", "\nlonP1 = float(lon1)\nlatP1 = float(lat1)\nlatP2 = float(lat2)\nlonP2 = float(lon2 + 0.5)\n")]
         [InlineData("CalculateDirection", "\nlatFrom = lat1\nlonFrom = lon1\nlatTo =lat2\nlonTo = lon2 + 0.5\ntgtToAlt = (h2) - (h1+5)\n")]
-        [InlineData("CalculateDistance", "\nlatFrom = lat1\nlonFrom = lon1\nlatTo =lat2\nlonTo = lon2 + 0.5\naltitude = (h2) - (h1+5)\n")]
+        [InlineData("CalculateDistance", "\nlatFrom = lat1\nlonFrom = lon1\nlatTo =lat2\nlonTo = lon2 + 0.5\naltFrom = (h1+5)\naltTo = (h2)\n")]
         public void VariablePoints_AreWrittenAsGroupedExpressions(string component, string head)
         {
             var model = component is "CalculateDirection" or "CalculateDistance"
@@ -196,7 +197,7 @@ dist = Dg
         }
 
         /// <summary>
-        /// 缺一项参数时提示“参数不全”（航向角与距离也要求两点高度）；参数齐全时不提示
+        /// 缺一项参数时提示“参数不全”且块中没有代码（航向角与距离也要求两点高度）；参数齐全时不提示
         /// </summary>
         [Theory]
         [InlineData("CalculateAngle", "OutpuVariableGuid")]
@@ -214,7 +215,7 @@ dist = Dg
 
                 var model = ConstantPoints(component);
                 model.Remove(missing);
-                Services[component](model).GetBlockResourceModel(Host.Code(("out", "r")));
+                Assert.Null(Services[component](model).GetBlockResourceModel(Host.Code(("out", "r"))).CodeSnippet);
                 Assert.Contains("[Error] 参数不全", listener.Lines);
             }
             finally

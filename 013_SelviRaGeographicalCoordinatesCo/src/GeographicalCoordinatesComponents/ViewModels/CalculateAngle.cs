@@ -294,6 +294,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                         )
                     {
                         HandyControl.Controls.Growl.Error("参数不全");
+                        return new Interfaces.CodeGenerator.BlockResourceModel(_calculateangleModel.Guid, _calculateangleModel.Name);
                     }
 
                     var str = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
@@ -334,7 +335,7 @@ lonP2 = float({lonP2str})
 #temp1 = 111*1000* math.cos( math.cos((latP2*math.pi/180))*(lonP2-lonP1))
 temp1 = 111*1000* math.cos(latP2 * math.pi / 180) * (lonP2 - lonP1)
 temp2 = 111*1000*(latP2-latP1)
-a= math.atan(temp1/temp2)
+a= math.atan2(temp1, temp2)
 #a = float('%.4f' % a)
 {outputvarName}=a
 ";

@@ -220,7 +220,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         public override string CheckError(string ErrorText = null)
         {
             this.ErrorText = "";
-            if (string.IsNullOrEmpty(Point1LonExpression) || string.IsNullOrEmpty(Point1LatExpression) || string.IsNullOrEmpty(Point2LonExpression) || string.IsNullOrEmpty(Point2LatExpression))
+            if (string.IsNullOrEmpty(Point1LonExpression) || string.IsNullOrEmpty(Point1LatExpression) || string.IsNullOrEmpty(Point2LonExpression) || string.IsNullOrEmpty(Point2LatExpression) || string.IsNullOrEmpty(Point1AltExpression) || string.IsNullOrEmpty(Point2AltExpression))
             {
                 this.ErrorText = "未输入信息";
             }
@@ -303,6 +303,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 ||string.IsNullOrEmpty(_dataModel.OutpuVariableGuid))
                 {
                     Growl.Error("参数不全");
+                    return result;
                 }
                 var code = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
                 result = new(_dataModel.Guid, _dataModel.Name, code);

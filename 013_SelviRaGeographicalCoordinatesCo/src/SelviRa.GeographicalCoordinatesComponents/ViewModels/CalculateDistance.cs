@@ -220,7 +220,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         public override string CheckError(string ErrorText = null)
         {
             this.ErrorText = "";
-            if (string.IsNullOrEmpty(Point1LonExpression) || string.IsNullOrEmpty(Point1LatExpression) || string.IsNullOrEmpty(Point2LonExpression) || string.IsNullOrEmpty(Point2LatExpression))
+            if (string.IsNullOrEmpty(Point1LonExpression) || string.IsNullOrEmpty(Point1LatExpression) || string.IsNullOrEmpty(Point2LonExpression) || string.IsNullOrEmpty(Point2LatExpression) || string.IsNullOrEmpty(Point1AltExpression) || string.IsNullOrEmpty(Point2AltExpression))
             {
                 this.ErrorText = "未输入信息";
             }
@@ -303,6 +303,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 ||string.IsNullOrEmpty(_dataModel.OutpuVariableGuid))
                 {
                     Growl.Error("参数不全");
+                    return result;
                 }
                 var code = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
                 result = new(_dataModel.Guid, _dataModel.Name, code);
@@ -328,7 +329,8 @@ latFrom = {latP1}
 lonFrom = {lonP1}
 latTo ={latP2}
 lonTo = {lonP2}
-altitude = ({altP2}) - ({altP1})
+altFrom = ({altP1})
+altTo = ({altP2})
 EarthR = 6378245.0
 EarthE = 298.246964
 sinFai = math.sin(latFrom)
@@ -342,12 +344,12 @@ cosLamdt= math.cos(lonTo)
 
 factorFrom = (1-sinFai*sinFai/EarthE)
 factorTo  = (1-sinFait*sinFait/EarthE)
-Xaq = (EarthR*factorFrom+altitude)*sinFai
-Yaq = (EarthR*factorFrom+altitude)*cosFai*cosLamd
-Zaq = (EarthR*factorFrom+altitude)*cosFai*sinLamd
-Xtq = (EarthR*factorTo+altitude)*sinFait
-Ytq = (EarthR*factorTo+altitude)*cosFait*cosLamdt
-Ztq = (EarthR*factorTo+altitude)*cosFait*sinLamdt
+Xaq = (EarthR*factorFrom+altFrom)*sinFai
+Yaq = (EarthR*factorFrom+altFrom)*cosFai*cosLamd
+Zaq = (EarthR*factorFrom+altFrom)*cosFai*sinLamd
+Xtq = (EarthR*factorTo+altTo)*sinFait
+Ytq = (EarthR*factorTo+altTo)*cosFait*cosLamdt
+Ztq = (EarthR*factorTo+altTo)*cosFait*sinLamdt
 Lqx = Xtq-Xaq
 Lqy = Ytq-Yaq
 Lqz = Ztq-Zaq
@@ -355,7 +357,7 @@ Dgz = math.sqrt(Lqx*Lqx+Lqy*Lqy+Lqz*Lqz)
 DD = sinFai*sinFait+cosFai*cosFait*math.cos(lonFrom-lonTo)
 if(DD>1):
     DD=1
-Dgq=(EarthR*factorFrom+altitude)*math.acos(DD)
+Dgq=(EarthR*factorFrom+altFrom)*math.acos(DD)
 if(Dgz<200000):
     Dg=Dgz
 else:

@@ -388,6 +388,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 if (string.IsNullOrEmpty(_dataModel.Point1LonExpression) || string.IsNullOrEmpty(_dataModel.Point1LatExpression) || string.IsNullOrEmpty(_dataModel.Point2LonExpression) || string.IsNullOrEmpty(_dataModel.Point2LatExpression) ||  string.IsNullOrEmpty(_dataModel.OutpuVariableGuid))
                 {
                     Growl.Error( "参数不全");
+                    return blockResourceModel;
                 }
 
 
