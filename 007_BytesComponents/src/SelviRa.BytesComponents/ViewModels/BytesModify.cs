@@ -211,11 +211,11 @@ namespace SelviRa.BytesComponents.ViewModels
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
             var list = new List<ICodeResourceService>();
-            var setMailContentServiceProvider = new ResourceService(DataModel);
+            var resourceService = new ResourceService(DataModel);
             var pythonPackage = new LibResourceModel(LibTypeEnum.AssemblyLib, "BytesOperate", ImportTypeEnum.ImportAs, AssemblyName, "WINDHOVER_BytesOperate");
-            setMailContentServiceProvider.LibResourceModels.Add(pythonPackage);
-            setMailContentServiceProvider.DependentLibs.Add(new PythonLibResource(pythonPackage));
-            list.Add(setMailContentServiceProvider);
+            resourceService.LibResourceModels.Add(pythonPackage);
+            resourceService.DependentLibs.Add(new PythonLibResource(pythonPackage));
+            list.Add(resourceService);
             return list;
         }
 
