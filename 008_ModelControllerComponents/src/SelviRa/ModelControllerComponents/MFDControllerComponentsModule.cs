@@ -15,10 +15,10 @@ namespace SelviRa.ModelControllerComponents
 
             string AssemblyName = "ModelControllerAssembly";
 
-            string ModelControllerByJson = AssemblyHelper.GetAssemblyJson(AssemblyName);
-            if (!string.IsNullOrEmpty(ModelControllerByJson))
+            string assemblyJson = AssemblyHelper.GetAssemblyJson(AssemblyName);
+            if (!string.IsNullOrEmpty(assemblyJson))
             {
-                AssemblyModel assemblyModel = JsonHelper.DeserializeObject<AssemblyModel>(ModelControllerByJson);
+                AssemblyModel assemblyModel = JsonHelper.DeserializeObject<AssemblyModel>(assemblyJson);
                 foreach (var item in assemblyModel.Components)
                 {
                     item.AssemblyName = AssemblyName;

@@ -86,14 +86,14 @@ namespace SelviRa.ModelControllerComponents.ViewModels
                 {
                     foreach (var varModel in varModels)
                     {
-                        VariableModel var = new VariableModel();
+                        VariableModel variable = new VariableModel();
 
-                        foreach (var item in varModel.Keys)
+                        foreach (var key in varModel.Keys)
                         {
-                            var.SetProperty(item, varModel[item]);
+                            variable.SetProperty(key, varModel[key]);
                         }
-                        var.AutoDicToProp();
-                        SourceVariables.Add(var);
+                        variable.AutoDicToProp();
+                        SourceVariables.Add(variable);
                     }
                 }
             }
@@ -129,21 +129,21 @@ namespace SelviRa.ModelControllerComponents.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            ModelControllerModel controller = new ModelControllerModel();
-            ElementModel el = base.ExportProperties(controller);
+            ModelControllerModel model = new ModelControllerModel();
+            ElementModel el = base.ExportProperties(model);
 
-            controller.Ip = Ip;
-            controller.Port = Port;
+            model.Ip = Ip;
+            model.Port = Port;
 
             return el;
         }
 
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> icodes = new List<ICodeResourceService>();
+            List<ICodeResourceService> resourceServices = new List<ICodeResourceService>();
             ResourceService service = new ResourceService();
-            icodes.Add(service);
-            return icodes;
+            resourceServices.Add(service);
+            return resourceServices;
         }
 
         #endregion

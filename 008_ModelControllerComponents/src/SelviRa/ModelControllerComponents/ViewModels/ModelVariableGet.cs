@@ -73,20 +73,20 @@ namespace SelviRa.ModelControllerComponents.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            ModelVariableGetModel controller = new ModelVariableGetModel();
-            ElementModel el = base.ExportProperties(controller);
+            ModelVariableGetModel model = new ModelVariableGetModel();
+            ElementModel el = base.ExportProperties(model);
 
-            controller.SelectedVariableGuid = SelectedVariableGuid;
-            controller.SetVariable = SetVariable?.Guid;
+            model.SelectedVariableGuid = SelectedVariableGuid;
+            model.SetVariable = SetVariable?.Guid;
 
             return el;
         }
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> icodes = new List<ICodeResourceService>();
+            List<ICodeResourceService> resourceServices = new List<ICodeResourceService>();
             ResourceService service = new ResourceService(DataModel);
-            icodes.Add(service);
-            return icodes;
+            resourceServices.Add(service);
+            return resourceServices;
         }
 
 
@@ -100,7 +100,7 @@ namespace SelviRa.ModelControllerComponents.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new ModelVariableGetModel();
-                foreach (var i in DataModel.Keys) ObjHelper.SetProperty(dataModel, i, DataModel[i]);
+                foreach (var key in DataModel.Keys) ObjHelper.SetProperty(dataModel, key, DataModel[key]);
                 ControllerGuid = dataModel.FatherId;
             }
 

@@ -63,11 +63,11 @@ namespace SelviRa.ModelControllerComponents.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            ModelVariableSetModel controller = new ModelVariableSetModel();
-            ElementModel el = base.ExportProperties(controller);
+            ModelVariableSetModel model = new ModelVariableSetModel();
+            ElementModel el = base.ExportProperties(model);
 
-            controller.SelectedVariableGuid = SelectedVariableGuid;
-            controller.UpdateValue = UpdateValue;
+            model.SelectedVariableGuid = SelectedVariableGuid;
+            model.UpdateValue = UpdateValue;
 
             return el;
         }
@@ -92,10 +92,10 @@ namespace SelviRa.ModelControllerComponents.ViewModels
         }
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> icodes = new List<ICodeResourceService>();
+            List<ICodeResourceService> resourceServices = new List<ICodeResourceService>();
             ResourceService service = new ResourceService(DataModel);
-            icodes.Add(service);
-            return icodes;
+            resourceServices.Add(service);
+            return resourceServices;
         }
 
         public class ResourceService : IPyCodeResourceService, ICodeResourceService, IHandleExecuteComponent, IExecuteComponent, IBaseComponent, IDependencies, IImportCodeSnippet, IInternalVariables, ILogicCodeSnippet
@@ -108,9 +108,9 @@ namespace SelviRa.ModelControllerComponents.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new ModelVariableSetModel();
-                foreach (var i in DataModel.Keys)
+                foreach (var key in DataModel.Keys)
                 {
-                    ObjHelper.SetProperty(dataModel, i, DataModel[i]);
+                    ObjHelper.SetProperty(dataModel, key, DataModel[key]);
                 }
                 ControllerGuid = dataModel.FatherId;
             }
