@@ -74,8 +74,7 @@ namespace SelviRa.ModelControllerComponents.ViewModels
             {
                 if (!string.IsNullOrEmpty(@params.FileText))
                 {
-                    string name = ProjectHelper.Instance.CreateResourceFile(IdHelper.NewGuid(), "传入资源文件.Json", @params.FileText);
-                    SelectedPath = name;
+                    SelectedPath = ProjectHelper.Instance.CreateResourceFile(IdHelper.NewGuid(), "传入资源文件.Json", @params.FileText);
                 }
 
                 Ip = @params.Ip;
