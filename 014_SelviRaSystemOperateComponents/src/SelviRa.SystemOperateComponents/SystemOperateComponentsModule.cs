@@ -14,10 +14,10 @@ namespace SelviRa.SystemOperateComponents
             var regionManager = containerProvider.Resolve<IRegionManager>();
 
             var assemblyName = "SystemOperateAssembly";
-            var str = AssemblyHelper.GetAssemblyJson(assemblyName, null);
-            if (!string.IsNullOrEmpty(str))
+            var assemblyJson = AssemblyHelper.GetAssemblyJson(assemblyName, null);
+            if (!string.IsNullOrEmpty(assemblyJson))
             {
-                var componentModels = JsonHelper.DeserializeObject<AssemblyModel>(str).Components;
+                var componentModels = JsonHelper.DeserializeObject<AssemblyModel>(assemblyJson).Components;
                 foreach (var component in componentModels)
                 {
                     component.AssemblyName = assemblyName;

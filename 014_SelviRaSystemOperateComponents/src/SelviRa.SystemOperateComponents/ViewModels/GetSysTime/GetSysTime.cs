@@ -79,11 +79,11 @@ namespace SelviRa.SystemOperateComponents.ViewModels
                 }
                 else
                 {
-                    var str2 = name;
+                    var oldName = name;
                     while (varNames.Contains(name))
                     {
                         i++;
-                        name = $"{str2}_{i}";
+                        name = $"{oldName}_{i}";
                     }
                 }
 
@@ -122,9 +122,9 @@ namespace SelviRa.SystemOperateComponents.ViewModels
         public void GetVariablesName()
         {
             varNames.Clear();
-            foreach (var v in EditorStudioViewModel.Instance.GetVariables(true, true))
+            foreach (var variable in EditorStudioViewModel.Instance.GetVariables(true, true))
             {
-                varNames.Add(v.VariableName);
+                varNames.Add(variable.VariableName);
             }
         }
 
