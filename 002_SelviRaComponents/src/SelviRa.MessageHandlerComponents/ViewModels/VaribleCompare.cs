@@ -266,8 +266,8 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                                 List<string> matchMethod = new List<string>() { "相等" };
                                 foreach (var item in SigListA)
                                 {
-                                    int isInclude = SigListB.Where(x => x.Key == item.Key).Count();
-                                    if(isInclude>0)
+                                    int matchCount = SigListB.Where(x => x.Key == item.Key).Count();
+                                    if(matchCount>0)
                                     {
                                         VariableContrastItems.Add(new VariableContrastItem()
                                         {
@@ -297,8 +297,8 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             {
                 if (item.VariableType == VariableType.Object)
                 {
-                    var objectDefine1 = LogicDesign.GetStructures().Where(x => x.Guid == item.ObjectDefineGuid).FirstOrDefault();
-                    result_Names = result_Names.Concat(GetObjectAllMemberName(objectDefine1, prefixName + item.VariableName + "_")).ToDictionary(kv => kv.Key, kv => kv.Value);
+                    var memberObjectDefine = LogicDesign.GetStructures().Where(x => x.Guid == item.ObjectDefineGuid).FirstOrDefault();
+                    result_Names = result_Names.Concat(GetObjectAllMemberName(memberObjectDefine, prefixName + item.VariableName + "_")).ToDictionary(kv => kv.Key, kv => kv.Value);
                 }
                 else
                 {
@@ -358,10 +358,10 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
         public override List<VariableInfoModel> GetVariables(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
         {
             var structures = GetStructures(false);
-            List<VariableInfoModel> temps = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
+            List<VariableInfoModel> variables = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if (isBuiltIncomponent)
             {
-                temps.Add(new VariableInfoModel()
+                variables.Add(new VariableInfoModel()
                 {
                     Guid = NewInterneVariableGuid(1),
                     VariableName = GetVarNewName("对比结果",ref MatchResultHistoryVarName),
@@ -372,7 +372,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     FatherId = FatherId,
                     Description = "对比结果"
                 });
-                temps.Add(new VariableInfoModel()
+                variables.Add(new VariableInfoModel()
                 {
                     Guid = NewInterneVariableGuid(2),
                     VariableName = GetVarNewName("匹配列表", ref MatchListHistoryVarName),
@@ -385,7 +385,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     FatherId = FatherId,
                     Description = "匹配列表"
                 });
-                temps.Add(new VariableInfoModel()
+                variables.Add(new VariableInfoModel()
                 {
                     Guid = NewInterneVariableGuid(3),
                     VariableName = GetVarNewName("不匹配列表", ref NoMatchListHistoryVarName),
@@ -400,7 +400,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                 });
             }
 
-            return temps;
+            return variables;
         }
 
         public override List<StructureInfoModel> GetStructures(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
@@ -534,9 +534,9 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     {
                         if (item.VariableType == VariableType.Object)
                         {
-                            var objectDefine1 = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == item.ObjectDefineGuid).FirstOrDefault();
-                            string pyMemberName1 = GetRealMemberStrInObjectDefine(objectDefine, item.VariableName);
-                            var memberResult = GetVariableGenCodeInfos(objectDefine1, fullName + item.VariableName + "_", pyName + pyMemberName1 + ".", varManageService);
+                            var memberObjectDefine = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == item.ObjectDefineGuid).FirstOrDefault();
+                            string pyMemberName = GetRealMemberStrInObjectDefine(objectDefine, item.VariableName);
+                            var memberResult = GetVariableGenCodeInfos(memberObjectDefine, fullName + item.VariableName + "_", pyName + pyMemberName + ".", varManageService);
                             result.AddRange(memberResult);
                         }
                         else
@@ -562,8 +562,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             #region 逻辑代码段有使用
             public string GetImportCodeSnippet(ICodeManagementService varManageService)
             {
-                string impotnStr = "";
-                return impotnStr;
+                return "";
             }
 
             /// <summary>
@@ -582,21 +581,21 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                 int listAInitialPosition = int.Parse(dataModel.InitialPositionValueA);
                 int listBInitialPosition = int.Parse(dataModel.InitialPositionValueB);
                 string resultClassType = varManageService.GetObjectClassName(dataModel.SaveStructguid);
-                var objectDefine1 = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == dataModel.VariableListAObjectDefineGuid).FirstOrDefault();
-                var objectDefine2 = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == dataModel.VariableListBObjectDefineGuid).FirstOrDefault();
-                var listA_VarGenCodeInfos = GetVariableGenCodeInfos(objectDefine1, "", "", varManageService);
-                var listB_VarGenCodeInfos = GetVariableGenCodeInfos(objectDefine2, "", "", varManageService);
+                var objectDefineA = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == dataModel.VariableListAObjectDefineGuid).FirstOrDefault();
+                var objectDefineB = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == dataModel.VariableListBObjectDefineGuid).FirstOrDefault();
+                var listA_VarGenCodeInfos = GetVariableGenCodeInfos(objectDefineA, "", "", varManageService);
+                var listB_VarGenCodeInfos = GetVariableGenCodeInfos(objectDefineB, "", "", varManageService);
                 #endregion
                 string matchContent = "";
                 foreach (var item in dataModel.VariableContrastItems)
                 {
-                    var varInfo1 = listA_VarGenCodeInfos.Where(x => x.FullName == item.SiganlNameA).FirstOrDefault();
-                    var varInfo2 = listB_VarGenCodeInfos.Where(x => x.FullName == item.SiganlNameB).FirstOrDefault();
+                    var varInfoA = listA_VarGenCodeInfos.Where(x => x.FullName == item.SiganlNameA).FirstOrDefault();
+                    var varInfoB = listB_VarGenCodeInfos.Where(x => x.FullName == item.SiganlNameB).FirstOrDefault();
                     if (item == dataModel.VariableContrastItems.Last())
                     {
-                        if(varInfo1!=null && varInfo2 != null)
+                        if(varInfoA!=null && varInfoB != null)
                         {
-                            matchContent += string.Format("({0}[listAInitialPosition+i].{1}=={2}[listBInitialPosition+i].{3})", listAVarName, varInfo1.PyName, listBVarName, varInfo2.PyName);
+                            matchContent += string.Format("({0}[listAInitialPosition+i].{1}=={2}[listBInitialPosition+i].{3})", listAVarName, varInfoA.PyName, listBVarName, varInfoB.PyName);
                         }
                         else
                         {
@@ -605,9 +604,9 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     }
                     else
                     {
-                        if (varInfo1 != null && varInfo2 != null)
+                        if (varInfoA != null && varInfoB != null)
                         {
-                            matchContent += string.Format("({0}[listAInitialPosition+i].{1}=={2}[listBInitialPosition++i].{3}) and ", listAVarName, varInfo1.PyName, listBVarName, varInfo2.PyName);
+                            matchContent += string.Format("({0}[listAInitialPosition+i].{1}=={2}[listBInitialPosition++i].{3}) and ", listAVarName, varInfoA.PyName, listBVarName, varInfoB.PyName);
                         }
                         else
                         {
