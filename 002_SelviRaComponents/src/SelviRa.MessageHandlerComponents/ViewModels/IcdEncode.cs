@@ -108,9 +108,9 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             public ResourceService(ElementModel eleModel)
             {
                 dataModel = new IcdEncodeModel();
-                foreach (var p in ((Dictionary<string, Object>)eleModel).Keys)
+                foreach (var key in ((Dictionary<string, Object>)eleModel).Keys)
                 {
-                    ObjHelper.SetProperty(dataModel, p, ((Dictionary<string, Object>)eleModel)[p]);
+                    ObjHelper.SetProperty(dataModel, key, ((Dictionary<string, Object>)eleModel)[key]);
                 }
                 dataModel.MsgStruct = ObjHelper.GetProperty<MsgDataInfo>(eleModel, "MsgStruct");//报文数据结构
                 dataModel.EncodeVarGuid = ObjHelper.GetProperty<string>(eleModel, "EncodeVarGuid");//编码后的 Bytes变量guid

@@ -109,9 +109,9 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new IcdParseModel();
-                foreach (var p in ((Dictionary<string, Object>)DataModel).Keys)
+                foreach (var key in ((Dictionary<string, Object>)DataModel).Keys)
                 {
-                    ObjHelper.SetProperty(dataModel, p, ((Dictionary<string, Object>)DataModel)[p]);
+                    ObjHelper.SetProperty(dataModel, key, ((Dictionary<string, Object>)DataModel)[key]);
                 }
                 dataModel.MsgStruct = ObjHelper.GetProperty<MsgDataInfo>(DataModel, "MsgStruct");//报文数据结构
                 dataModel.TargetVarGuid = ObjHelper.GetProperty<string>(DataModel, "TargetVarGuid");//解析指向的数据结构变量GUID

@@ -134,11 +134,11 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     name = name == null ? "" : name;
                 else
                 {
-                    string temp = name;
+                    string originalName = name;
                     while (varNames.Contains(name))
                     {
                         index++;
-                        name = string.Format("{0}_{1}", temp, index);
+                        name = string.Format("{0}_{1}", originalName, index);
                     }
                 }
                 HistoryVarName = name;
