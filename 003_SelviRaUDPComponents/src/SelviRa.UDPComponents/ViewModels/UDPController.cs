@@ -265,7 +265,7 @@ namespace SelviRa.UDPComponents.ViewModels
             {
                 if (_OkCommand == null)
                 {
-                    _OkCommand = new DelegateCommand<Window>((wins) =>
+                    _OkCommand = new DelegateCommand<Window>((window) =>
                     {
                         bool hasError = false;
                         sendMsgs.Clear();
@@ -307,9 +307,9 @@ namespace SelviRa.UDPComponents.ViewModels
                             sendMsgsJson = Newtonsoft.Json.JsonConvert.SerializeObject(sendMsgs);
                             recvMsgsJson = Newtonsoft.Json.JsonConvert.SerializeObject(recvMsgs);
                         }
-                        if(!hasError && wins != null && wins is SettingView)
+                        if(!hasError && window != null && window is SettingView)
                         {
-                            wins.Close();
+                            window.Close();
                         }
                        
                     });
@@ -327,11 +327,11 @@ namespace SelviRa.UDPComponents.ViewModels
             {
                 if (_CancelCommand == null)
                 {
-                    _CancelCommand = new DelegateCommand<Window>((wins) =>
+                    _CancelCommand = new DelegateCommand<Window>((window) =>
                     {
-                        if (wins != null && wins is SettingView)
+                        if (window != null && window is SettingView)
                         {
-                            wins.Close();
+                            window.Close();
                         }
                     });
                 }
@@ -349,13 +349,13 @@ namespace SelviRa.UDPComponents.ViewModels
             IsResize = false;
         }
 
-        public void AddMsgFunc(object obj)
+        public void AddMsgFunc(object msgKind)
         {
             var oldNames = new List<string>();
             //创建消息实体类
-            var tmpModel = new MsgUDPViewModel(new MsgUDP());
+            var newMsg = new MsgUDPViewModel(new MsgUDP());
             //生成消息序号
-            if(obj.ToString() == "AddInputMsg")
+            if(msgKind.ToString() == "AddInputMsg")
             {
                 foreach (var item in RecvMsgViewModel)
                 {
@@ -369,12 +369,12 @@ namespace SelviRa.UDPComponents.ViewModels
                     msgName = string.Format("新消息{0}", count);
                 }
                 //将该msg添加进列表
-                tmpModel.MsgStruct.Name = msgName;
-                tmpModel.IsRecv = true;
-                RecvMsgViewModel.Add(tmpModel);
-                SelectMsg = tmpModel;
+                newMsg.MsgStruct.Name = msgName;
+                newMsg.IsRecv = true;
+                RecvMsgViewModel.Add(newMsg);
+                SelectMsg = newMsg;
             }
-            if(obj.ToString() == "AddOutputMsg")
+            if(msgKind.ToString() == "AddOutputMsg")
             {
                 foreach (var item in SendMsgViewModel)
                 {
@@ -388,10 +388,10 @@ namespace SelviRa.UDPComponents.ViewModels
                     msgName = string.Format("新消息{0}", count);
                 }
                 //将该msg添加进列表
-                tmpModel.MsgStruct.Name = msgName;
-                tmpModel.IsRecv = false;
-                SendMsgViewModel.Add(tmpModel);
-                SelectMsg = tmpModel;
+                newMsg.MsgStruct.Name = msgName;
+                newMsg.IsRecv = false;
+                SendMsgViewModel.Add(newMsg);
+                SelectMsg = newMsg;
             }
             
         }
@@ -471,14 +471,14 @@ namespace SelviRa.UDPComponents.ViewModels
         public void OpenGenFile()
         {
             Forms.OpenFileDialog openFileDialog = new Forms.OpenFileDialog();
-            string GenFilePath = Path.GetDirectoryName(ExportFilePath);
+            string exportDirectory = Path.GetDirectoryName(ExportFilePath);
 
-            if (!Directory.Exists(GenFilePath))
+            if (!Directory.Exists(exportDirectory))
             {
                 return;
             }
             //设置此次默认目录为上一次选中目录
-            openFileDialog.InitialDirectory = GenFilePath;
+            openFileDialog.InitialDirectory = exportDirectory;
             openFileDialog.Title = "消息导出文件目录";
             openFileDialog.ShowDialog();
         }
@@ -754,31 +754,31 @@ namespace SelviRa.UDPComponents.ViewModels
             
             var service = new ResourceService();
             string codeSnippet = "";
-            foreach (var code in udpcDatamodel.sendMsgs)
+            foreach (var sendMsg in udpcDatamodel.sendMsgs)
             {
                 //发送消息块
-                if(code.msg.SignalInMsgs.Count > 0)
+                if(sendMsg.msg.SignalInMsgs.Count > 0)
                 {
-                    codeSnippet += code.msg.GenMsgDataInfoDefineCode() + "\r\n";
+                    codeSnippet += sendMsg.msg.GenMsgDataInfoDefineCode() + "\r\n";
                     service.InternalVariables.Add(new VariableInfoModel()
                     {
-                        Guid = code.msg.Guid.GenIcdGuid(),
+                        Guid = sendMsg.msg.Guid.GenIcdGuid(),
                         VariableType = VariableType.Object,
-                        VariableValue = code.msg.Guid.GetClassName() + "() "
+                        VariableValue = sendMsg.msg.Guid.GetClassName() + "() "
                     });
                 }
                 
             }
-            foreach (var code in udpcDatamodel.recvMsgs)
+            foreach (var recvMsg in udpcDatamodel.recvMsgs)
             {
-                if (code.msg.SignalInMsgs.Count > 0)
+                if (recvMsg.msg.SignalInMsgs.Count > 0)
                 {
-                    codeSnippet += code.msg.GenMsgDataInfoDefineCode() + "\r\n";
+                    codeSnippet += recvMsg.msg.GenMsgDataInfoDefineCode() + "\r\n";
                     service.InternalVariables.Add(new VariableInfoModel()
                     {
-                        Guid = code.msg.Guid.GenIcdGuid(),
+                        Guid = recvMsg.msg.Guid.GenIcdGuid(),
                         VariableType = VariableType.Object,
-                        VariableValue = code.msg.Guid.GetClassName() + "() "
+                        VariableValue = recvMsg.msg.Guid.GetClassName() + "() "
                     });
                 }
             }
