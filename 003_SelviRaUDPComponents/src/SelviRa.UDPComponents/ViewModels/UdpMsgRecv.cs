@@ -97,15 +97,15 @@ namespace SelviRa.UDPComponents.ViewModels
                         recvMsgs = JsonConvert.DeserializeObject<List<MsgUDP>>(json);
                         if (recvMsgs != null)
                         {
-                            foreach (var v in recvMsgs)
+                            foreach (var recvMsg in recvMsgs)
                             {
-                                if(v.msg.SignalInMsgs.Count>0)
+                                if(recvMsg.msg.SignalInMsgs.Count>0)
                                 {
-                                    MsgDataInfoViewModel m =new MsgDataInfoViewModel(v.msg, this);
-                                    msgs.Add(m);
-                                    if(selectMsgGuid==v.msg.Guid)
+                                    MsgDataInfoViewModel msgViewModel =new MsgDataInfoViewModel(recvMsg.msg, this);
+                                    msgs.Add(msgViewModel);
+                                    if(selectMsgGuid==recvMsg.msg.Guid)
                                     {
-                                        SelectMsg = m;
+                                        SelectMsg = msgViewModel;
                                     }
                                 }
 
@@ -153,12 +153,12 @@ namespace SelviRa.UDPComponents.ViewModels
                     selectMsgGuid = selectMsg.Guid;
                     _msgName = selectMsg.Name;
                     this.RaisePropertyChanged(nameof(msgName));
-                    var varil = this.LogicDesign.GetVariables(true, true);
-                    foreach (VariableInfoModel v in varil)
+                    var variables = this.LogicDesign.GetVariables(true, true);
+                    foreach (VariableInfoModel variable in variables)
                     {
-                        if (v.Guid == selectMsgGuid)
+                        if (variable.Guid == selectMsgGuid)
                         {
-                            VariableItem = v;
+                            VariableItem = variable;
                             this.RaisePropertyChanged(nameof(VariableItem));
                         }
                     }
@@ -202,30 +202,30 @@ namespace SelviRa.UDPComponents.ViewModels
                     recvMsgs = JsonConvert.DeserializeObject<List<MsgUDP>>(json);
                 }
             }    
-            var p = new UdpMsgRecvModel();
-            base.ExportProperties(p);
+            var resultModel = new UdpMsgRecvModel();
+            base.ExportProperties(resultModel);
             if (recvMsgs != null)
             {
-                foreach (MsgUDP msgTcp in recvMsgs)
+                foreach (MsgUDP recvMsg in recvMsgs)
                 {
-                    if (msgTcp.msg.Guid == selectMsgGuid)
+                    if (recvMsg.msg.Guid == selectMsgGuid)
                     {
-                        p.recvMsg = msgTcp;
+                        resultModel.recvMsg = recvMsg;
                         break;
                     }
                 }
             }
-            p.selectMsgGuid = selectMsgGuid;
+            resultModel.selectMsgGuid = selectMsgGuid;
             if (VariableGuid!=null&&VariableItem == null)
             {
-                p.VariableGuid = (string)VariableGuid;
+                resultModel.VariableGuid = VariableGuid;
             }
             else
             {
-                p.VariableGuid = (VariableItem as InfoObject)?.Guid;
+                resultModel.VariableGuid = VariableItem?.Guid;
             }
-            p.fatherGuid = this.LogicDesign?.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault()?.Guid;
-            return p;
+            resultModel.fatherGuid = this.LogicDesign?.TotalInvItems.Where(x => x.Guid == RelevanceControllerGuid).FirstOrDefault()?.Guid;
+            return resultModel;
         }
         public override string CheckError(string ErrorText = null)
         {
@@ -319,24 +319,23 @@ namespace SelviRa.UDPComponents.ViewModels
             {
                 MsgUDP comMsg = dataModel.recvMsg;
 
-                string bindCode1 = "";
+                string bindCode = "";
                 if (dataModel.VariableGuid != null)
                 {
-                    MsgDataInfo m = new MsgDataInfo();
-                    m = comMsg.msg;
+                    MsgDataInfo msg = comMsg.msg;
                     int i = 0;
-                    foreach (SignalInMsg signal in m.SignalInMsgs)
+                    foreach (SignalInMsg signal in msg.SignalInMsgs)
                     {
 
-                        bindCode1 += (SelviRa.CodeGenerator.Core.CodeGeneratorCoreHelper.SetValueCode(signal, varManageService.GetVarName(SelviRa.CodeGenerator.Core.CodeGeneratorCoreHelper.GenIcdGuid(m.Guid)), varManageService.GetVarName(m.Guid),i));
+                        bindCode += (SelviRa.CodeGenerator.Core.CodeGeneratorCoreHelper.SetValueCode(signal, varManageService.GetVarName(SelviRa.CodeGenerator.Core.CodeGeneratorCoreHelper.GenIcdGuid(msg.Guid)), varManageService.GetVarName(msg.Guid),i));
                         i++;
                     }
 
-                    return bindCode1;
+                    return bindCode;
 
                 }
 
-                return bindCode1;
+                return bindCode;
             }
         }
     }

@@ -150,22 +150,22 @@ namespace SelviRa.UDPComponents.ViewModels
             {
                 if (_OkCommand == null)
                 {
-                    _OkCommand = new DelegateCommand<Window>((wins) =>
+                    _OkCommand = new DelegateCommand<Window>((window) =>
                     {
-                        var forDict = msgDataBindingEditInfo.signalBindingInfoDict;
-                        var forDictName = msgDataBindingEditInfo.signalBindingInfoDictName;
-                        forDict.Clear();
-                        forDictName.Clear();
+                        var signalBindingInfoDict = msgDataBindingEditInfo.signalBindingInfoDict;
+                        var signalBindingInfoDictName = msgDataBindingEditInfo.signalBindingInfoDictName;
+                        signalBindingInfoDict.Clear();
+                        signalBindingInfoDictName.Clear();
                         foreach (var item in dataMsgEditorViewModel.SignalInMsgBindingViewModels)
                         {
-                            forDict[item.SignalInMsgViewModel.Guid] = item.SignalBindingInfoViewModel.signalBindingInfo;
-                            forDictName[item.SignalBindingInfoViewModel.Name] = item.SignalBindingInfoViewModel.signalBindingInfo;
+                            signalBindingInfoDict[item.SignalInMsgViewModel.Guid] = item.SignalBindingInfoViewModel.signalBindingInfo;
+                            signalBindingInfoDictName[item.SignalBindingInfoViewModel.Name] = item.SignalBindingInfoViewModel.signalBindingInfo;
                         }
 
                         SelectMsgName = dataMsgEditorViewModel.SelectMsg?.Name;
-                        if (wins != null && wins is SettingView)
+                        if (window != null && window is SettingView)
                         {
-                            (wins as SettingView).Close();
+                            window.Close();
                         }
                     });
                 }
@@ -181,11 +181,11 @@ namespace SelviRa.UDPComponents.ViewModels
             {
                 if (_CancelCommand == null)
                 {
-                    _CancelCommand = new DelegateCommand<Window>((wins) =>
+                    _CancelCommand = new DelegateCommand<Window>((window) =>
                     {
-                        if (wins != null && wins is SettingView)
+                        if (window != null && window is SettingView)
                         {
-                            (wins as SettingView).Close();
+                            window.Close();
                         }
                     });
                 }
@@ -265,9 +265,9 @@ namespace SelviRa.UDPComponents.ViewModels
         {
             var resultList = new List<ICodeResourceService>();
       
-            var cachBlockService = new ResourceService(DataModel);
+            var resourceService = new ResourceService(DataModel);
 
-            resultList.Add(cachBlockService);
+            resultList.Add(resourceService);
 
             return resultList;
         }
@@ -301,8 +301,7 @@ namespace SelviRa.UDPComponents.ViewModels
                 {
                     return new BlockResourceModel(dataModel.Guid, dataModel.Name, null);
                 }
-                var tabStr = 1;
-                string resultCodes = varManageService.Indent(GetLogicCodeSnippet(varManageService),tabStr);
+                string resultCodes = varManageService.Indent(GetLogicCodeSnippet(varManageService),1);
                 return new BlockResourceModel(dataModel.Guid,dataModel.Name, resultCodes);
             }
 
@@ -340,15 +339,15 @@ namespace SelviRa.UDPComponents.ViewModels
                 {
                     var msgDataVarName = varManageService.GetVarName(msgData.Guid);
                     var signIndex = 0;
-                    var getSignalValueCodes = "";
+                    var setSignalValueCodes = "";
                     foreach (var signItem in msgData.SignalInMsgs)
                     {
                         var signIdName = $"{msgDataVarName}.{CodeGeneratorCoreHelper.GetObjectMemberName(signIndex)}";
-                        getSignalValueCodes += CodeGeneratorCoreHelper.SetSignalValueCode(signItem, signIdName, dataModel.msgDataBindingEditInfo.signalBindingInfoDict);
+                        setSignalValueCodes += CodeGeneratorCoreHelper.SetSignalValueCode(signItem, signIdName, dataModel.msgDataBindingEditInfo.signalBindingInfoDict);
                         signIndex++;
                     }
 
-                    resultCodes += getSignalValueCodes;
+                    resultCodes += setSignalValueCodes;
                     resultCodes += $"\r\n{CodeGeneratorCoreHelper.GetEncodeCodes(msgData, varManageService.GetVarName(dataModel.msgDataBindingEditInfo.selectMsgGuid), sendDataVarName, varManageService.GetVarName(CodeGeneratorCoreHelper.GenIcdGuid(dataModel.msgDataBindingEditInfo.selectMsgGuid)))}\r\n{masterNodeVarName}.sendMsg(\"{sendIp}\",{dstPort},{sendDataVarName})\r\n";
                 }
 
