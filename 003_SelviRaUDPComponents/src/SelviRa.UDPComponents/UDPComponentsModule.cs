@@ -14,7 +14,7 @@ namespace SelviRa.UDPComponents
         public void OnInitialized(IContainerProvider containerProvider)
         {
             //region维护器
-            IRegionManager rm = containerProvider.Resolve<IRegionManager>();
+            IRegionManager regionManager = containerProvider.Resolve<IRegionManager>();
 
             string assemblyName = "UDPAssembly";
             string json = AssemblyHelper.GetAssemblyJson(assemblyName, null);

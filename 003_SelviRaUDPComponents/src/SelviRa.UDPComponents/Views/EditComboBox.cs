@@ -14,7 +14,7 @@ namespace SelviRa.UDPComponents.Views
 {
     public class EditComboBox: ComboBox
     {
-        private bool t = true;
+        private bool isFirstFocus = true;
 
         public static readonly DependencyProperty ItemsSourcePropertyNew
             = DependencyProperty.Register(
@@ -90,21 +90,21 @@ namespace SelviRa.UDPComponents.Views
 
         protected override void OnGotFocus(RoutedEventArgs e)
         {
-            if (t == true)
+            if (isFirstFocus == true)
             {
                 this.FindTextBox(this);
-                t = false;
+                isFirstFocus = false;
             }
             else
-                t = false;
+                isFirstFocus = false;
         }
 
-        private void FindTextBox(DependencyObject obj)
+        private void FindTextBox(DependencyObject parent)
         {
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(obj); ++i)
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); ++i)
             {
                 //获得为指定的索引值的子对象
-                DependencyObject child = VisualTreeHelper.GetChild(obj, i);
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
 
                 //判断子控件是否Textbox
                 if (child != null && child is TextBox)
@@ -163,17 +163,16 @@ namespace SelviRa.UDPComponents.Views
                 {
                     foreach (var item in list)
                     {
-                        string first = item.Name.ToString();
-                        string addr = first;
+                        string name = item.Name.ToString();
                         if (string.IsNullOrEmpty(SelectedValuePath))
                         {
                             value = "";
                         }
                         else
                         {
-                            value = first.ToString();
+                            value = name.ToString();
                         }
-                        if (addr.Contains(txt) || value.StartsWith(txt))
+                        if (name.Contains(txt) || value.StartsWith(txt))
                         {
                             if (!bindingList.Contains(item))
                             {
