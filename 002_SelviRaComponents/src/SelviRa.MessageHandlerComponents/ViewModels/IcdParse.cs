@@ -15,18 +15,17 @@ using SelviRa.Core;
 using SelviRa.Core.ViewModels;
 using Prism.Commands;
 using SelviRa.Model.Attributes;
-using Newtonsoft.Json;
 using SelviRa.MessageHandlerComponents.Models.ExportModel;
 
 namespace SelviRa.MessageHandlerComponents.ViewModels
 {
-    public class IcdEncode : InvokableBase
+    public class IcdParse : InvokableBase
     {
         const string TemplateUri = "pack://application:,,,/SelviRa.MessageHandlerComponents;component/Resource/Styles/MessageHandlerComponentsStyles.xaml";
         static ResourceDictionary templateDic;
 
-        static IcdEncode()
-        {       
+        static IcdParse()
+        {
             templateDic = new ResourceDictionary() { Source = new Uri(TemplateUri) };
         }
 
@@ -35,8 +34,10 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             get { return _Msg; }
             set
             {
-                if (value != null && _Msg != value) {
-                    if (_Msg != null) {
+                if (value != null && _Msg != value)
+                {
+                    if (_Msg != null)
+                    {
                         _Msg = value;
                         RaisePropertyChanged("Msg");
                     }
@@ -59,7 +60,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
         private VariableInfoModel _TargetDataVariableItem;
         public VariableInfoModel TargetDataVariableItem
         {
-            get { return _TargetDataVariableItem; }
+            get { return _TargetDataVariableItem;}
             set
             {
                 if (_TargetDataVariableItem != value && value != null)
@@ -67,11 +68,11 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             }
         }
 
-        public IcdEncode() : base()
+        public IcdParse() : base()
         {
             ViewTemplate = templateDic["ViewTemplate"] as ControlTemplate;
-            ComplexSettingTemplate = templateDic["IcdEncodeComplexSettingTemplate"] as ControlTemplate;
-            SettingTemplate = templateDic["IcdEncodeComplexSettingTemplate"] as ControlTemplate;
+            ComplexSettingTemplate = templateDic["IcdParseComplexSettingTemplate"] as ControlTemplate;
+            SettingTemplate = templateDic["IcdParseComplexSettingTemplate"] as ControlTemplate;
 
             Width = 150;
             ComponentStyle = Core.Helpers.ComponentViewStyle.CircleStyle;
@@ -82,12 +83,12 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            var exportProp = new IcdEncodeModel();
+            var exportProp = new IcdParseModel();
             base.ExportProperties(exportProp);
 
             exportProp.MsgStruct = Msg.MsgStruct.MsgDataInfo;
             exportProp.SourceVarGuid = SourceDataVariableItem?.Guid;
-            exportProp.EncodeVarGuid = TargetDataVariableItem?.Guid;
+            exportProp.TargetVarGuid = TargetDataVariableItem?.Guid;
 
             return exportProp;
         }
@@ -100,23 +101,25 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
 
         public class ResourceService : Interfaces.IPyCodeResourceService
         {
-            IcdEncodeModel dataModel;
+            IcdParseModel dataModel;
             /// <summary>
-            /// 构造 IcdEncode 组件资源配置器
+            /// 构造 IcdParse 组件资源配置器
             /// </summary>
-            /// <param name="eleModel">组件导出数据</param>
-            public ResourceService(ElementModel eleModel)
+            /// <param name="DataModel">组件导出数据</param>
+            public ResourceService(ElementModel DataModel)
             {
-                dataModel = new IcdEncodeModel();
-                foreach (var p in ((Dictionary<string, Object>)eleModel).Keys)
+                dataModel = new IcdParseModel();
+                foreach (var key in ((Dictionary<string, Object>)DataModel).Keys)
                 {
-                    ObjHelper.SetProperty(dataModel, p, ((Dictionary<string, Object>)eleModel)[p]);
+                    ObjHelper.SetProperty(dataModel, key, ((Dictionary<string, Object>)DataModel)[key]);
                 }
-                dataModel.MsgStruct = ObjHelper.GetProperty<MsgDataInfo>(eleModel, "MsgStruct");//报文数据结构
-                dataModel.EncodeVarGuid = ObjHelper.GetProperty<string>(eleModel, "EncodeVarGuid");//编码后的 Bytes变量guid
+                dataModel.MsgStruct = ObjHelper.GetProperty<MsgDataInfo>(DataModel, "MsgStruct");//报文数据结构
+                dataModel.TargetVarGuid = ObjHelper.GetProperty<string>(DataModel, "TargetVarGuid");//解析指向的数据结构变量GUID
+                dataModel.SourceVarGuid = ObjHelper.GetProperty<string>(DataModel, "SourceVarGuid");//解析出哪个报文的Bytes数据
 
                 this.ImportCodeSnippet = CodeGeneratorCoreHelper.GenMsgDataInfoDefineCode(this.dataModel.MsgStruct) + "\r\n";
                 this.ImportCodeSnippet += CodeGeneratorCoreHelper.GenVariableResourceModel(this.dataModel.MsgStruct) + "\r\n";
+
             }
             public string ImportCodeSnippet { get; set; }
             public List<Model.CodeGeneratorModels.LibResource> DependentLibs
@@ -133,12 +136,6 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     return null;
                 }
             }
-
-            public Interfaces.CodeGenerator.BlockResourceModel GetBlockResourceModel(Interfaces.CodeGenerator.ICodeManagementService varManageService)
-            {
-                if (varManageService == null) return new Interfaces.CodeGenerator.BlockResourceModel(dataModel.Guid, dataModel.Name, null);
-                return new Interfaces.CodeGenerator.BlockResourceModel(dataModel.Guid, dataModel.Name, varManageService.Indent(this.GetLogicCodeSnippet(varManageService), 1));
-            }
             public string GetImportCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
             {
                 return this.ImportCodeSnippet;
@@ -146,12 +143,10 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
 
             public string GetLogicCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
             {
-                return CodeGeneratorCoreHelper.GetEncodeCodes(dataModel.MsgStruct,
+                return CodeGeneratorCoreHelper.GetDecodeCodes(dataModel.MsgStruct, 
                                                               varManageService.GetVarName(dataModel.SourceVarGuid),
-                                                              varManageService.GetVarName(dataModel.EncodeVarGuid));
+                                                              varManageService.GetVarName(dataModel.TargetVarGuid))??"";
             }
-
-
 
         }
     }

@@ -15,17 +15,18 @@ using SelviRa.Core;
 using SelviRa.Core.ViewModels;
 using Prism.Commands;
 using SelviRa.Model.Attributes;
+using Newtonsoft.Json;
 using SelviRa.MessageHandlerComponents.Models.ExportModel;
 
 namespace SelviRa.MessageHandlerComponents.ViewModels
 {
-    public class IcdParse : InvokableBase
+    public class IcdEncode : InvokableBase
     {
         const string TemplateUri = "pack://application:,,,/SelviRa.MessageHandlerComponents;component/Resource/Styles/MessageHandlerComponentsStyles.xaml";
         static ResourceDictionary templateDic;
 
-        static IcdParse()
-        {
+        static IcdEncode()
+        {       
             templateDic = new ResourceDictionary() { Source = new Uri(TemplateUri) };
         }
 
@@ -34,10 +35,8 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             get { return _Msg; }
             set
             {
-                if (value != null && _Msg != value)
-                {
-                    if (_Msg != null)
-                    {
+                if (value != null && _Msg != value) {
+                    if (_Msg != null) {
                         _Msg = value;
                         RaisePropertyChanged("Msg");
                     }
@@ -60,7 +59,7 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
         private VariableInfoModel _TargetDataVariableItem;
         public VariableInfoModel TargetDataVariableItem
         {
-            get { return _TargetDataVariableItem;}
+            get { return _TargetDataVariableItem; }
             set
             {
                 if (_TargetDataVariableItem != value && value != null)
@@ -68,11 +67,11 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
             }
         }
 
-        public IcdParse() : base()
+        public IcdEncode() : base()
         {
             ViewTemplate = templateDic["ViewTemplate"] as ControlTemplate;
-            ComplexSettingTemplate = templateDic["IcdParseComplexSettingTemplate"] as ControlTemplate;
-            SettingTemplate = templateDic["IcdParseComplexSettingTemplate"] as ControlTemplate;
+            ComplexSettingTemplate = templateDic["IcdEncodeComplexSettingTemplate"] as ControlTemplate;
+            SettingTemplate = templateDic["IcdEncodeComplexSettingTemplate"] as ControlTemplate;
 
             Width = 150;
             ComponentStyle = Core.Helpers.ComponentViewStyle.CircleStyle;
@@ -83,12 +82,12 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            var exportProp = new IcdParseModel();
+            var exportProp = new IcdEncodeModel();
             base.ExportProperties(exportProp);
 
             exportProp.MsgStruct = Msg.MsgStruct.MsgDataInfo;
             exportProp.SourceVarGuid = SourceDataVariableItem?.Guid;
-            exportProp.TargetVarGuid = TargetDataVariableItem?.Guid;
+            exportProp.EncodeVarGuid = TargetDataVariableItem?.Guid;
 
             return exportProp;
         }
@@ -101,25 +100,23 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
 
         public class ResourceService : Interfaces.IPyCodeResourceService
         {
-            IcdParseModel dataModel;
+            IcdEncodeModel dataModel;
             /// <summary>
-            /// 构造 IcdParse 组件资源配置器
+            /// 构造 IcdEncode 组件资源配置器
             /// </summary>
-            /// <param name="DataModel">组件导出数据</param>
-            public ResourceService(ElementModel DataModel)
+            /// <param name="eleModel">组件导出数据</param>
+            public ResourceService(ElementModel eleModel)
             {
-                dataModel = new IcdParseModel();
-                foreach (var p in ((Dictionary<string, Object>)DataModel).Keys)
+                dataModel = new IcdEncodeModel();
+                foreach (var key in ((Dictionary<string, Object>)eleModel).Keys)
                 {
-                    ObjHelper.SetProperty(dataModel, p, ((Dictionary<string, Object>)DataModel)[p]);
+                    ObjHelper.SetProperty(dataModel, key, ((Dictionary<string, Object>)eleModel)[key]);
                 }
-                dataModel.MsgStruct = ObjHelper.GetProperty<MsgDataInfo>(DataModel, "MsgStruct");//报文数据结构
-                dataModel.TargetVarGuid = ObjHelper.GetProperty<string>(DataModel, "TargetVarGuid");//解析指向的数据结构变量GUID
-                dataModel.SourceVarGuid = ObjHelper.GetProperty<string>(DataModel, "SourceVarGuid");//解析出哪个报文的Bytes数据
+                dataModel.MsgStruct = ObjHelper.GetProperty<MsgDataInfo>(eleModel, "MsgStruct");//报文数据结构
+                dataModel.EncodeVarGuid = ObjHelper.GetProperty<string>(eleModel, "EncodeVarGuid");//编码后的 Bytes变量guid
 
                 this.ImportCodeSnippet = CodeGeneratorCoreHelper.GenMsgDataInfoDefineCode(this.dataModel.MsgStruct) + "\r\n";
                 this.ImportCodeSnippet += CodeGeneratorCoreHelper.GenVariableResourceModel(this.dataModel.MsgStruct) + "\r\n";
-
             }
             public string ImportCodeSnippet { get; set; }
             public List<Model.CodeGeneratorModels.LibResource> DependentLibs
@@ -136,6 +133,12 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
                     return null;
                 }
             }
+
+            public Interfaces.CodeGenerator.BlockResourceModel GetBlockResourceModel(Interfaces.CodeGenerator.ICodeManagementService varManageService)
+            {
+                if (varManageService == null) return new Interfaces.CodeGenerator.BlockResourceModel(dataModel.Guid, dataModel.Name, null);
+                return new Interfaces.CodeGenerator.BlockResourceModel(dataModel.Guid, dataModel.Name, varManageService.Indent(this.GetLogicCodeSnippet(varManageService), 1));
+            }
             public string GetImportCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
             {
                 return this.ImportCodeSnippet;
@@ -143,10 +146,12 @@ namespace SelviRa.MessageHandlerComponents.ViewModels
 
             public string GetLogicCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
             {
-                return CodeGeneratorCoreHelper.GetDecodeCodes(dataModel.MsgStruct, 
+                return CodeGeneratorCoreHelper.GetEncodeCodes(dataModel.MsgStruct,
                                                               varManageService.GetVarName(dataModel.SourceVarGuid),
-                                                              varManageService.GetVarName(dataModel.TargetVarGuid))??"";
+                                                              varManageService.GetVarName(dataModel.EncodeVarGuid));
             }
+
+
 
         }
     }
