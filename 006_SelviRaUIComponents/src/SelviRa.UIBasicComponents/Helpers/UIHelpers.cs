@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using SelviRa.UIBasicComponents.Constans;
 
 namespace SelviRa.UIBasicComponents.Helpers
 {
@@ -56,8 +57,8 @@ namespace SelviRa.UIBasicComponents.Helpers
         public static Path DrawLine(Point p1, Point p2, int lineWidth, bool isDottedLine = false)
         {
             var Line = new LineGeometry();
-            Line.StartPoint = new Point(p1.X + 328 + OffsetX, 302 - p1.Y + OffsetY);
-            Line.EndPoint = new Point(p2.X + 328 + OffsetX, 302 - p2.Y + OffsetY);
+            Line.StartPoint = new Point(p1.X + Constant.StartX + OffsetX, Constant.StartY - p1.Y + OffsetY);
+            Line.EndPoint = new Point(p2.X + Constant.StartX + OffsetX, Constant.StartY - p2.Y + OffsetY);
             var path = new Path();
             path.Stroke = CurrentColor;
             path.StrokeThickness = lineWidth;
@@ -71,7 +72,7 @@ namespace SelviRa.UIBasicComponents.Helpers
         /*画矩形*/
         public static Path DrawWiredRectangular(Point p, double length, double height, int lineWidth) //线框矩形
         {
-            var rect = new RectangleGeometry(new Rect(p.X + 328 + OffsetX, 302 - p.Y + OffsetY, length, height));
+            var rect = new RectangleGeometry(new Rect(p.X + Constant.StartX + OffsetX, Constant.StartY - p.Y + OffsetY, length, height));
             var path = new Path();
             path.Stroke = CurrentColor;
             path.StrokeThickness = lineWidth;
@@ -85,8 +86,8 @@ namespace SelviRa.UIBasicComponents.Helpers
         public static Path Putpixel_h(Point p, int length, int lineWidth)
         {
             var Line = new LineGeometry();
-            Line.StartPoint = new Point(p.X + 328 + OffsetX, 302 - p.Y + OffsetY);
-            Line.EndPoint = new Point(p.X + 328 + OffsetX + length, 302 - p.Y + OffsetY);
+            Line.StartPoint = new Point(p.X + Constant.StartX + OffsetX, Constant.StartY - p.Y + OffsetY);
+            Line.EndPoint = new Point(p.X + Constant.StartX + OffsetX + length, Constant.StartY - p.Y + OffsetY);
             var path = new Path();
             path.Stroke = CurrentColor;
             path.StrokeThickness = lineWidth;
@@ -97,8 +98,8 @@ namespace SelviRa.UIBasicComponents.Helpers
         public static Path Putpixel_v(Point p, int length, int lineWidth)
         {
             var Line = new LineGeometry();
-            Line.StartPoint = new Point(p.X + 328 + OffsetX, 302 - p.Y + OffsetY);
-            Line.EndPoint = new Point(p.X + 328 + OffsetX, 302 - p.Y - length + OffsetY);
+            Line.StartPoint = new Point(p.X + Constant.StartX + OffsetX, Constant.StartY - p.Y + OffsetY);
+            Line.EndPoint = new Point(p.X + Constant.StartX + OffsetX, Constant.StartY - p.Y - length + OffsetY);
             var path = new Path();
             path.Stroke = CurrentColor;
             path.StrokeThickness = lineWidth;
@@ -122,7 +123,7 @@ namespace SelviRa.UIBasicComponents.Helpers
             var fontType = new Typeface(strFont);
             var formatText = new FormattedText(str, System.Globalization.CultureInfo.GetCultureInfo("en-us"), FlowDirection.LeftToRight, fontType, size, color);
             formatText.TextAlignment = TextAlignment.Left;
-            var geometry = formatText.BuildGeometry(new Point(p.X + 328 + OffsetX, 302 - p.Y + OffsetY - size));
+            var geometry = formatText.BuildGeometry(new Point(p.X + Constant.StartX + OffsetX, Constant.StartY - p.Y + OffsetY - size));
 
             var path = new Path();
             path.Stroke = color;
@@ -133,8 +134,8 @@ namespace SelviRa.UIBasicComponents.Helpers
         public static Path DrawWuLine(Point p1, Point p2, int lineWidth)//数学格式直线
         {
             var Line = new LineGeometry();
-            Line.StartPoint = new Point(p1.X + 328 + OffsetX, 302 + p1.Y + OffsetY);
-            Line.EndPoint = new Point(p2.X + 328 + OffsetX, 302 + p2.Y + OffsetY);
+            Line.StartPoint = new Point(p1.X + Constant.StartX + OffsetX, Constant.StartY + p1.Y + OffsetY);
+            Line.EndPoint = new Point(p2.X + Constant.StartX + OffsetX, Constant.StartY + p2.Y + OffsetY);
             var path = new Path();
             path.Stroke = CurrentColor;
             path.StrokeThickness = lineWidth;
@@ -149,8 +150,8 @@ namespace SelviRa.UIBasicComponents.Helpers
         {
             for (int i = 0; i < points.Length; i++)
             {
-                points[i].X += 328 + OffsetX;
-                points[i].Y = 302 - points[i].Y + OffsetY;
+                points[i].X += Constant.StartX + OffsetX;
+                points[i].Y = Constant.StartY - points[i].Y + OffsetY;
             }
             var figure = new PathFigure();
             figure.StartPoint = points[0];
@@ -169,9 +170,9 @@ namespace SelviRa.UIBasicComponents.Helpers
         {
             var PathList = new List<Path>();
             double temp, x0, y0, x1, y1, rx0, ry0, rx1, ry1;
-            if (pro < 1e-6)
+            if (pro < Constant.MAX_ERROR)
             {
-                pro = 1e-6;
+                pro = Constant.MAX_ERROR;
             }
             x /= pro; y /= pro;
 
@@ -179,7 +180,7 @@ namespace SelviRa.UIBasicComponents.Helpers
             {
                 angle -= 360;
             }
-            angle = angle * 0.017453292519943295;
+            angle = angle * Constant.HDPI;
             double cosA = Math.Cos(angle);
             double sinA = Math.Sin(angle);
             int length = p[0];
@@ -207,7 +208,7 @@ namespace SelviRa.UIBasicComponents.Helpers
         public static Path DrawWiredCircle(Point p, double radius, int lineWidth)//线圆 
         {
             var ellipse = new EllipseGeometry();
-            ellipse.Center = new Point(p.X + 328 + OffsetX, 302 - p.Y + OffsetY);
+            ellipse.Center = new Point(p.X + Constant.StartX + OffsetX, Constant.StartY - p.Y + OffsetY);
             ellipse.RadiusX = radius;
             ellipse.RadiusY = radius;
             return new Path()
@@ -221,8 +222,8 @@ namespace SelviRa.UIBasicComponents.Helpers
         {
             for (int i = 0; i < points.Length; i++)
             {
-                points[i].X += 328 + OffsetX;
-                points[i].Y = 302 - points[i].Y + OffsetY;
+                points[i].X += Constant.StartX + OffsetX;
+                points[i].Y = Constant.StartY - points[i].Y + OffsetY;
             }
             var figure = new PathFigure();
             figure.StartPoint = points[0];
