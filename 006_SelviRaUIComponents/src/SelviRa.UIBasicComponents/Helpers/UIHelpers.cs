@@ -166,7 +166,7 @@ namespace SelviRa.UIBasicComponents.Helpers
             path.Fill = Brushes.Green;
             return path;
         }
-        public static List<Path> DisplaySlzifuZhuan(double ox, double oy, double x, double y, int[] p, double angle, double pro, double b)
+        public static List<Path> DisplaySlzifuZhuan(double ox, double oy, double x, double y, int[] segments, double angle, double pro, double lineWidth)
         {
             var PathList = new List<Path>();
             double temp, x0, y0, x1, y1, rx0, ry0, rx1, ry1;
@@ -183,17 +183,17 @@ namespace SelviRa.UIBasicComponents.Helpers
             angle = angle * Constant.HDPI;
             double cosA = Math.Cos(angle);
             double sinA = Math.Sin(angle);
-            int length = p[0];
+            int segmentCount = segments[0];
             int index = 1;
-            for (int i = length; i > 0; i--)//输出线            
+            for (int i = segmentCount; i > 0; i--)//输出线            
             {
-                temp = p[index++];
+                temp = segments[index++];
                 x0 = temp;
-                temp = p[index++];
+                temp = segments[index++];
                 y0 = temp;
-                temp = p[index++];
+                temp = segments[index++];
                 x1 = temp;
-                temp = p[index++];
+                temp = segments[index++];
                 y1 = temp;
                 rx0 = (x + x0) * cosA - (y + y0) * sinA + ox / pro;
                 ry0 = (x + x0) * sinA + (y + y0) * cosA + oy / pro;
@@ -201,7 +201,7 @@ namespace SelviRa.UIBasicComponents.Helpers
                 ry1 = (x + x1) * sinA + (y + y1) * cosA + oy / pro;
                 Point p1 = new Point(rx0 * pro, ry0 * pro);
                 Point p2 = new Point(rx1 * pro, ry1 * pro);
-                PathList.Add(DrawLine(p1, p2, (int)b));
+                PathList.Add(DrawLine(p1, p2, (int)lineWidth));
             }
             return PathList;
         }
