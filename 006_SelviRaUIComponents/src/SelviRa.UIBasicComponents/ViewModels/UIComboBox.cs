@@ -163,16 +163,16 @@ namespace SelviRa.UIBasicComponents.ViewModels
 
         public object GetItemsSource()
         {
-            var itemSourse = ItemSourceVar;
-            if (itemSourse == null)
+            var itemSourceVar = ItemSourceVar;
+            if (itemSourceVar == null)
                 return null;
-            var arrayGuid = (ArrayItemType) itemSourse.GetAttribute("ArrayItemType");
-            if (arrayGuid == ArrayItemType.Object)
+            var arrayItemType = (ArrayItemType) itemSourceVar.GetAttribute("ArrayItemType");
+            if (arrayItemType == ArrayItemType.Object)
             {
-                return itemSourse.GetAttribute("ObjectValues");
+                return itemSourceVar.GetAttribute("ObjectValues");
             }
 
-            return itemSourse.GetVariables(true, true).FirstOrDefault()
+            return itemSourceVar.GetVariables(true, true).FirstOrDefault()
                 .VariableValue.Split(',');
         }
         
