@@ -72,7 +72,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
         /// <returns></returns>
         private async System.Threading.Tasks.Task<TResult> SendSuccessInfo()
         {
-            TResult tResultAdd = new TResult();
+            TResult result = new TResult();
 
             string ip = SelviRaUIOpenParameter.Instance?.Ip;
             string stepId = SelviRaUIOpenParameter.Instance?.StartId;
@@ -80,7 +80,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
             if (string.IsNullOrEmpty(ip) || string.IsNullOrEmpty(stepId))
             {
                 MessageBoxEx.Show($"缺少服务器信息！----IP:{ip} StartId:{stepId}", "提示", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
-                return tResultAdd;
+                return result;
             }
 
             string url = ip + "/SelviRa/ChangeUseCaseExecutionDetailResult";
@@ -91,12 +91,12 @@ namespace SelviRa.UIBasicComponents.ViewModels
 
             var response = await httpPostRequestClient.PostAsync(url);
 
-            tResultAdd.IsSuccessful = response.StatusCode == HttpStatusCode.OK ? true : false;
-            if (!tResultAdd.IsSuccessful)
+            result.IsSuccessful = response.StatusCode == HttpStatusCode.OK ? true : false;
+            if (!result.IsSuccessful)
             {
                 MessageBoxEx.Show($"反馈执行结果失败！----StatusCode:{(int)response.StatusCode}", "提示", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
             }
-            return tResultAdd;
+            return result;
         }
         #endregion
 
