@@ -114,14 +114,14 @@ namespace SelviRa.UIBasicComponents.ViewModels
                     {
                         PosX = double.Parse(value.VariableValue);
                         RaisePropertyChanged("PosX");
-                        Refreshosition();
+                        RefreshPosition();
                     }
                     RaisePropertyChanged();
                 }
             }
         }
 
-        public void Refreshosition()
+        public void RefreshPosition()
         {
             if (!isLoaded)
             {
@@ -147,7 +147,7 @@ namespace SelviRa.UIBasicComponents.ViewModels
                     {
                         PosY = double.Parse(value.VariableValue);
                         RaisePropertyChanged("PosY");
-                        Refreshosition();
+                        RefreshPosition();
                     }
                     RaisePropertyChanged();
                 }
@@ -168,13 +168,13 @@ namespace SelviRa.UIBasicComponents.ViewModels
             if (PosXVariable != null && PosXVariable.Guid == DataModel.Guid)
             {
                 PosX = double.Parse(DataModel.Value);
-                Refreshosition();
+                RefreshPosition();
             }
 
             if (PosYVariable != null && PosYVariable.Guid==DataModel.Guid)
             {
                 PosY= double.Parse(DataModel.Value);
-                Refreshosition();
+                RefreshPosition();
             }
 
             if (AngleVariable != null && AngleVariable.Guid == DataModel.Guid)
