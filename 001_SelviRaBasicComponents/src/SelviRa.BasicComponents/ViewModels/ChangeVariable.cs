@@ -484,21 +484,21 @@ namespace SelviRa.BasicComponents.ViewModels
                     }
                     if (line.Contains("="))
                     {
-                        string[] ops = line.Split('=', 2);
-                        if (ops[0].Contains("."))
+                        string[] parts = line.Split('=', 2);
+                        if (parts[0].Contains("."))
                         {
-                            string[] strs = ops[0].Replace(" ", "").Split('.');
+                            string[] memberPath = parts[0].Replace(" ", "").Split('.');
                             int index = 0;
-                            foreach (var array in objectDefine?.MemberDefines ?? new List<VariableInfoModel>())
+                            foreach (var member in objectDefine?.MemberDefines ?? new List<VariableInfoModel>())
                             {
-                                if (array.VariableName == strs[1])
+                                if (member.VariableName == memberPath[1])
                                 {
                                     break;
                                 }
                                 index++;
                             }
                             memberConfigValueViewModel.MemberIndex = index;
-                            memberConfigValueViewModel.StrValue = ops[1].Trim();
+                            memberConfigValueViewModel.StrValue = parts[1].Trim();
                         }
                         this.MemberConfigValueViewModels.Add(memberConfigValueViewModel);
                     }
@@ -508,11 +508,11 @@ namespace SelviRa.BasicComponents.ViewModels
         private void GenMemberOperateStrValues()
         {
             string memberOperateStrValues = "";
-            foreach (MemberConfigValueViewModel value in this.MemberConfigValueViewModels)
+            foreach (MemberConfigValueViewModel memberConfig in this.MemberConfigValueViewModels)
             {
-                if (value.MemberIndex < value.Members.Count())
+                if (memberConfig.MemberIndex < memberConfig.Members.Count())
                 {
-                    memberOperateStrValues+= "this."+value.Members[value.MemberIndex].VariableName+"="+value.StrValue+"\r\n";
+                    memberOperateStrValues+= "this."+memberConfig.Members[memberConfig.MemberIndex].VariableName+"="+memberConfig.StrValue+"\r\n";
                 }
             }
             this.MemberOperateStrValues = memberOperateStrValues;
@@ -541,8 +541,8 @@ namespace SelviRa.BasicComponents.ViewModels
                         {
                             int indexS = line.IndexOf('{');
                             int indexE = line.IndexOf('}');
-                            string var = line.Substring(indexS + 1, indexE - indexS - 1);
-                            arrayConfigValueViewModel.SelectVariable = this.LogicDesign?.GetVariables().Where(x => x.VariableType.ToString() == this.ArrayItemType && x.VariableName == var).FirstOrDefault();
+                            string variableName = line.Substring(indexS + 1, indexE - indexS - 1);
+                            arrayConfigValueViewModel.SelectVariable = this.LogicDesign?.GetVariables().Where(x => x.VariableType.ToString() == this.ArrayItemType && x.VariableName == variableName).FirstOrDefault();
                            
                         }
                         arrayConfigValueViewModel.ArrayItemType = this.ArrayItemType;
@@ -566,24 +566,24 @@ namespace SelviRa.BasicComponents.ViewModels
         private void GenArrayOperateStrValues()
         {
             string arrayOperateStrValues = "";
-            foreach (ArrayConfigValueViewModel value in this.ArrayConfigValueViewModels)
+            foreach (ArrayConfigValueViewModel arrayConfig in this.ArrayConfigValueViewModels)
             {
-                if (value.OperateType == "增加")
+                if (arrayConfig.OperateType == "增加")
                 {
-                    if (value.SelectVariable != null)
+                    if (arrayConfig.SelectVariable != null)
                     {
-                        arrayOperateStrValues += "this.append(${" + value.SelectVariable.VariableName + "})\r\n";
+                        arrayOperateStrValues += "this.append(${" + arrayConfig.SelectVariable.VariableName + "})\r\n";
                     }
                     else
                     {
                         arrayOperateStrValues += "this.append()\r\n";
                     }
                 }
-                else if (value.OperateType == "删除")
+                else if (arrayConfig.OperateType == "删除")
                 {
-                    arrayOperateStrValues += "this.pop(" + value.Index + ")\r\n";
+                    arrayOperateStrValues += "this.pop(" + arrayConfig.Index + ")\r\n";
                 }
-                else if (value.OperateType == "清空")
+                else if (arrayConfig.OperateType == "清空")
                 {
                     arrayOperateStrValues += "this=[]\r\n";
                 }
@@ -837,14 +837,14 @@ namespace SelviRa.BasicComponents.ViewModels
                     ChangeVariableType == VariableType.String.ToString() ||
                     ChangeVariableType == VariableType.None.ToString())
                 {
-                    string str = dataModel.CommonStringValue;
+                    string value = dataModel.CommonStringValue;
                     if (ChangeVariableType == VariableType.BigInt.ToString() ||
                     ChangeVariableType == VariableType.String.ToString())
                     {
-                        str = str == null? "" : str;
-                        str = str.Replace("\"", "");
+                        value = value == null? "" : value;
+                        value = value.Replace("\"", "");
                     }
-                    OperateStr += "=" + str;
+                    OperateStr += "=" + value;
                     LogicCodeSnippet += OperateStr;
                 }
                 if (ChangeVariableType == VariableType.Object.ToString())

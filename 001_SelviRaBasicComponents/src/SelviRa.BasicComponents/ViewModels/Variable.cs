@@ -49,7 +49,7 @@ namespace SelviRa.BasicComponents.ViewModels
         private ExcelGridRowCollection _lstTableData;
         private string _ObjectDefineGuid;
         private string _VariableValue = "0";
-        private string _imagepath;
+        private string _imageFile;
 
         public Variable()
         {
@@ -193,11 +193,11 @@ namespace SelviRa.BasicComponents.ViewModels
         {
             get
             {
-                return _imagepath;
+                return _imageFile;
             }
             set
             {
-                SetProperty(ref _imagepath, value);
+                SetProperty(ref _imageFile, value);
             }
         }
 
@@ -273,13 +273,13 @@ namespace SelviRa.BasicComponents.ViewModels
                 {
                     VariableValue = Path.GetFileName(openFileDialog.FileName);
                     ImageFile = FileToBase64String(openFileDialog.FileName);
-                    string filef = AssemblyHelper.GetAssemblyPath(AssemblyName) + $"//Pylibs";
-                    if(!Directory.Exists(filef))
+                    string pylibsPath = AssemblyHelper.GetAssemblyPath(AssemblyName) + $"//Pylibs";
+                    if(!Directory.Exists(pylibsPath))
                     {
-                        Directory.CreateDirectory(filef);
+                        Directory.CreateDirectory(pylibsPath);
                     }
-                    string file1 = Path.GetFullPath(AssemblyHelper.GetAssemblyPath(AssemblyName) + $"/Pylibs/" + VariableValue);
-                    File.Copy(openFileDialog.FileName, file1, true);
+                    string targetFile = Path.GetFullPath(AssemblyHelper.GetAssemblyPath(AssemblyName) + $"/Pylibs/" + VariableValue);
+                    File.Copy(openFileDialog.FileName, targetFile, true);
                     HandyControl.Controls.Growl.Success($"上传图片完成");
                 }
                 catch(Exception ex)
@@ -292,19 +292,19 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <summary>
         /// 文件转Base64字符串
         /// </summary>
-        /// <param name="Porho"></param>
+        /// <param name="filePath"></param>
         /// <returns></returns>
-        public string FileToBase64String(string Porho)
+        public string FileToBase64String(string filePath)
         {
-            FileStream fs = new FileStream(Porho, FileMode.Open, FileAccess.Read);
+            FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             string base64String = "";
             try
             {
                 fs.Seek(0, SeekOrigin.Begin);
-                byte[] bt = new byte[fs.Length];
+                byte[] bytes = new byte[fs.Length];
                 int count = Convert.ToInt32(fs.Length);//读取到buffer    
-                fs.Read(bt, 0, count);
-                base64String = Convert.ToBase64String(bt);
+                fs.Read(bytes, 0, count);
+                base64String = Convert.ToBase64String(bytes);
                 return base64String;
             }
             catch(Exception  e)
@@ -343,7 +343,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <returns></returns>
         public override List<VariableInfoModel> GetVariables(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
         {
-            var lst = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
+            var variables = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if(isBuiltIncomponent)
             {
                 var variable = new VariableInfoModel()
@@ -363,12 +363,12 @@ namespace SelviRa.BasicComponents.ViewModels
                 {
                     if(!string.IsNullOrEmpty(variable.VariableValue?.ToString()))
                     {
-                        string num = variable.VariableValue.ToString().Trim();
-                        if(num.Contains('，'))
+                        string arrayValue = variable.VariableValue.ToString().Trim();
+                        if(arrayValue.Contains('，'))
                         {
-                            num = num.Replace('，', ',');
+                            arrayValue = arrayValue.Replace('，', ',');
                         }
-                        variable.VariableValue = Regex.Replace(num, @"\n|\s+|\r", "");
+                        variable.VariableValue = Regex.Replace(arrayValue, @"\n|\s+|\r", "");
                     }
                 }
                 if(VariableType == VariableType.Bytes)
@@ -403,9 +403,9 @@ namespace SelviRa.BasicComponents.ViewModels
                 {
                     variable.VariableValue = ImageFile;
                 }
-                lst.Add(variable);
+                variables.Add(variable);
             }
-            return lst;
+            return variables;
         }
 
         public override string DisplayName
@@ -431,26 +431,26 @@ namespace SelviRa.BasicComponents.ViewModels
             {
                 if(VariableType == VariableType.Object && ObjectValues.Count > 0)
                 {
-                    var temp = EditorStudioViewModel.Instance.GetStructures(true, true).FirstOrDefault(o => o.Guid == ObjectDefineGuid);
-                    if(temp == null)
+                    var structure = EditorStudioViewModel.Instance.GetStructures(true, true).FirstOrDefault(o => o.Guid == ObjectDefineGuid);
+                    if(structure == null)
                     {
                         LogHelper.Error($"刷新变量信息：未找到变量 {this.Name} 的结构信息！");
                         return;
                     }
                     var value = ObjectValues.FirstOrDefault();
-                    EditorStudioViewModel.Instance.RefreshObjectVariable(value, temp);
+                    EditorStudioViewModel.Instance.RefreshObjectVariable(value, structure);
                 }
                 if(VariableType == VariableType.Array && ArrayItemType == ArrayItemType.Object)
                 {
-                    var temp = EditorStudioViewModel.Instance.GetStructures(true, true).FirstOrDefault(o => o.Guid == ObjectDefineGuid);
-                    if(temp == null)
+                    var structure = EditorStudioViewModel.Instance.GetStructures(true, true).FirstOrDefault(o => o.Guid == ObjectDefineGuid);
+                    if(structure == null)
                     {
                         LogHelper.Error($"刷新变量信息：未找到变量 {this.Name} 的结构信息！");
                         return;
                     }
                     foreach(var item in ObjectValues)
                     {
-                        EditorStudioViewModel.Instance.RefreshObjectVariable(item, temp);
+                        EditorStudioViewModel.Instance.RefreshObjectVariable(item, structure);
                     }
                 }
             }
@@ -489,13 +489,13 @@ namespace SelviRa.BasicComponents.ViewModels
         }
         public override void ClearSynchronousModel()
         {
-            EditorStudioViewModel.Instance.TotalEditorItems.ForEach(y =>
+            EditorStudioViewModel.Instance.TotalEditorItems.ForEach(item =>
             {
-                if(y.CanvasType == CanvasTypeEnum.Environment)
+                if(item.CanvasType == CanvasTypeEnum.Environment)
                 {
                     foreach(var key in OldSynchronousModel.Keys)
                     {
-                        y.SynchronousData(OldSynchronousModel[key]);
+                        item.SynchronousData(OldSynchronousModel[key]);
                     }
                 }
             });
@@ -521,11 +521,11 @@ namespace SelviRa.BasicComponents.ViewModels
         public override void ReplaceRelativeIds(Dictionary<string, string> map)
         {
             base.ReplaceRelativeIds(map);
-            foreach(var newId in map)
+            foreach(var pair in map)
             {
-                if(newId.Key == ObjectDefineGuid)
+                if(pair.Key == ObjectDefineGuid)
                 {
-                    ObjectDefineGuid = newId.Value;
+                    ObjectDefineGuid = pair.Value;
                     break;
                 }
             }
@@ -599,18 +599,18 @@ namespace SelviRa.BasicComponents.ViewModels
                 variableModel.VariableType = DataModel.GetProperty<VariableType>("VariableType");
                 if(variableModel.VariableType == VariableType.File)
                 {
-                    var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "os");
-                    LibResourceModels.Add(XLib);
+                    var lib = new LibResourceModel(LibTypeEnum.ThirdLib, "os");
+                    LibResourceModels.Add(lib);
                 }
                 else if(variableModel.VariableType == VariableType.Image)
                 {
-                    var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "PIL.Image");
-                    LibResourceModels.Add(XLib);
+                    var lib = new LibResourceModel(LibTypeEnum.ThirdLib, "PIL.Image");
+                    LibResourceModels.Add(lib);
                 }
                 else if(variableModel.VariableType == VariableType.DateTime)
                 {
-                    var XLib = new LibResourceModel(LibTypeEnum.ThirdLib, "datetime");
-                    LibResourceModels.Add(XLib);
+                    var lib = new LibResourceModel(LibTypeEnum.ThirdLib, "datetime");
+                    LibResourceModels.Add(lib);
                 }
                 DependentLibs = LibResourceModels.Select(lib => new PythonLibResource(lib)).ToList<LibResource>();
             }
