@@ -19,16 +19,16 @@ namespace SelviRa.BasicComponents
             var data = AssemblyHelper.GetAssemblyJson(assemblyName);
             if (!string.IsNullOrEmpty(data))
             {
-                var core = Core.Helpers.JsonHelper.DeserializeObject<AssemblyModel>(data);
+                var assemblyModel = Core.Helpers.JsonHelper.DeserializeObject<AssemblyModel>(data);
 
-                foreach (var c in core.Components)
+                foreach (var component in assemblyModel.Components)
                 {
-                    c.AssemblyName = assemblyName;
+                    component.AssemblyName = assemblyName;
 
-                    if (string.IsNullOrEmpty(c.FatherController))
-                        ComponentHelper.Components.Add(c);
+                    if (string.IsNullOrEmpty(component.FatherController))
+                        ComponentHelper.Components.Add(component);
                     else
-                        ComponentHelper.ControllerComponents.Add(c);
+                        ComponentHelper.ControllerComponents.Add(component);
                 }
             }
         }

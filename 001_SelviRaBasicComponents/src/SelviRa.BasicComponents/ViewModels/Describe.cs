@@ -33,9 +33,9 @@ namespace SelviRa.BasicComponents.ViewModels
                 SetProperty(ref _TextBox, value);
                 DispatcherHelper.UIInvoke(() =>
                 {
-                    if (oldTextBox != null) oldTextBox.PreviewKeyDown -= Value_KeyUp;
-                    _TextBox.PreviewKeyDown -= Value_KeyUp;
-                    _TextBox.PreviewKeyDown += Value_KeyUp;
+                    if (oldTextBox != null) oldTextBox.PreviewKeyDown -= TextBox_PreviewKeyDown;
+                    _TextBox.PreviewKeyDown -= TextBox_PreviewKeyDown;
+                    _TextBox.PreviewKeyDown += TextBox_PreviewKeyDown;
                 });
             }
         }
@@ -43,7 +43,7 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <summary>
         /// 键盘事件：附注内容已空时按 Delete 删除附注（在文本框处理按键前判断，删去最后一个字不删附注）
         /// </summary>
-        private void Value_KeyUp(object sender, KeyEventArgs e)
+        private void TextBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Delete && string.IsNullOrEmpty(DescribeText))
             {

@@ -181,11 +181,11 @@ namespace SelviRa.BasicComponents.ViewModels
         {
             base.ReplaceRelativeIds(map);
 
-            foreach (var maps in map)
+            foreach (var pair in map)
             {
-                if (maps.Key == ArrayModel?.Guid)
+                if (pair.Key == ArrayModel?.Guid)
                 {
-                    ArrayModel.Guid = maps.Value;
+                    ArrayModel.Guid = pair.Value;
                     break;
                 }
             }

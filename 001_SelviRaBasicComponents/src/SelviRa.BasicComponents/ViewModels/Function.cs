@@ -176,29 +176,29 @@ namespace SelviRa.BasicComponents.ViewModels
         public override void ReplaceRelativeIds(Dictionary<string, string> map)
         {
             base.ReplaceRelativeIds(map);
-            foreach (var item in map)
+            foreach (var pair in map)
             {
                 if (MemberDefines != null)
                 {
-                    foreach (var item1 in MemberDefines)
+                    foreach (var parameter in MemberDefines)
                     {
-                        if (item.Key == item1.ObjectDefineGuid)
+                        if (pair.Key == parameter.ObjectDefineGuid)
                         {
-                            item1.ObjectDefineGuid = item.Value;
+                            parameter.ObjectDefineGuid = pair.Value;
                         }
-                        if (item.Key == item1.ListVariableObjectDefineGuid)
+                        if (pair.Key == parameter.ListVariableObjectDefineGuid)
                         {
-                            item1.ListVariableObjectDefineGuid = item.Value;
+                            parameter.ListVariableObjectDefineGuid = pair.Value;
                         }
                     }
                 }
-                if (item.Key == OutputParameter.ObjectDefineGuid)
+                if (pair.Key == OutputParameter.ObjectDefineGuid)
                 {
-                    OutputParameter.ObjectDefineGuid = item.Value;
+                    OutputParameter.ObjectDefineGuid = pair.Value;
                 }
-                if (item.Key == OutputParameter.ListVariableObjectDefineGuid)
+                if (pair.Key == OutputParameter.ListVariableObjectDefineGuid)
                 {
-                    OutputParameter.ListVariableObjectDefineGuid = item.Value;
+                    OutputParameter.ListVariableObjectDefineGuid = pair.Value;
                 }
             }
 
@@ -235,23 +235,23 @@ namespace SelviRa.BasicComponents.ViewModels
         {
             var data = new FunctionModel();
             base.ExportProperties(data);
-            List<ParameterModel> pmList = new List<ParameterModel>();
+            List<ParameterModel> memberModels = new List<ParameterModel>();
             var memberDefines = MemberDefines;
             memberDefines?.ToList().ForEach(x =>
             {
-                ParameterModel pm = new ParameterModel();
-                pm.Guid = x.Guid;
-                pm.Name = x.Name;
-                pm.VariableType = x.VariableType;
-                pm.ListVariableType = x.ListVariableType;
-                pm.ObjectDefineGuid = x.ObjectDefineGuid;
-                pm.ListVariableObjectDefineGuid = x.ListVariableObjectDefineGuid;
-                pm.Mark = x.Mark;
-                pmList.Add(pm);
+                ParameterModel memberModel = new ParameterModel();
+                memberModel.Guid = x.Guid;
+                memberModel.Name = x.Name;
+                memberModel.VariableType = x.VariableType;
+                memberModel.ListVariableType = x.ListVariableType;
+                memberModel.ObjectDefineGuid = x.ObjectDefineGuid;
+                memberModel.ListVariableObjectDefineGuid = x.ListVariableObjectDefineGuid;
+                memberModel.Mark = x.Mark;
+                memberModels.Add(memberModel);
             });
 
 
-            data.MemberDefines = pmList;
+            data.MemberDefines = memberModels;
             ParameterModel parameterModel = new ParameterModel();
             parameterModel.Guid = OutputParameter.Guid;
             parameterModel.Name = OutputParameter.Name;
@@ -304,12 +304,12 @@ namespace SelviRa.BasicComponents.ViewModels
             {
                 case RefreshTypes.Internal_Variable:
                     {
-                        var tempItems =
+                        var getSelfItems =
                         LogicDesign.TotalInvItems.Where(x => x.Type == ComponentType.Get_Self.ToString());
-                        if (tempItems == null) break;
-                        tempItems.ToList().ForEach(y =>
+                        if (getSelfItems == null) break;
+                        getSelfItems.ToList().ForEach(item =>
                         {
-                            y.RefreshNotification(this);
+                            item.RefreshNotification(this);
                         });
                         break;
                     }
@@ -358,13 +358,13 @@ namespace SelviRa.BasicComponents.ViewModels
 
             public BlockResourceModel GetBlockResourceModel(ICodeManagementService varManageService)
             {
-                var obj = new FunctionBlockResourceModel(dataModel.Guid, dataModel.Name, null);
-                foreach (var item in dataModel.MemberDefines)
+                var block = new FunctionBlockResourceModel(dataModel.Guid, dataModel.Name, null);
+                foreach (var parameter in dataModel.MemberDefines)
                 {
-                    obj.ParamenterGuids.Add(item.Guid);
+                    block.ParamenterGuids.Add(parameter.Guid);
                 }
-                obj.ReturnVarGuid = dataModel.OutputParameter.Guid;
-                return obj;
+                block.ReturnVarGuid = dataModel.OutputParameter.Guid;
+                return block;
             }
 
             public string GetImportCodeSnippet(ICodeManagementService varManageService)

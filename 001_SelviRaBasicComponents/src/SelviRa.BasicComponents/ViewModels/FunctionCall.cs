@@ -122,17 +122,17 @@ namespace SelviRa.BasicComponents.ViewModels
             RaisePropertyChanged(nameof(OutputParameterVariableType));
 
 
-            ObservableCollection<ParameterInternalBaseModel> _parameterList = new ObservableCollection<ParameterInternalBaseModel>();
+            ObservableCollection<ParameterInternalBaseModel> parameterList = new ObservableCollection<ParameterInternalBaseModel>();
             MemberDefines?.ToList().ForEach(x =>
             {
-                var _member = new ParameterInternalBaseModel();
-                _member.Guid = x.Guid;
-                _member.Name = x.Name;
-                _member.VariableTypeStr = x.VariableType.ToString();
-                _parameterList.Add(_member);
+                var parameter = new ParameterInternalBaseModel();
+                parameter.Guid = x.Guid;
+                parameter.Name = x.Name;
+                parameter.VariableTypeStr = x.VariableType.ToString();
+                parameterList.Add(parameter);
             });
 
-            ParameterList = _parameterList;
+            ParameterList = parameterList;
         }
         #endregion
 
@@ -174,25 +174,25 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <returns></returns>
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            var _dataModel = new FunctionCallModel();
-            base.ExportProperties(_dataModel);
+            var model = new FunctionCallModel();
+            base.ExportProperties(model);
 
 
-            _dataModel.CorrelationFunctionGuid = CallComponent?.Guid;
-            var pbList = new List<ParameterBaseModel>();
+            model.CorrelationFunctionGuid = CallComponent?.Guid;
+            var parameters = new List<ParameterBaseModel>();
             ParameterList?.ToList().ForEach(x =>
             {
                 var parameterBase = new ParameterBaseModel();
                 parameterBase.Guid = x.Guid;
                 parameterBase.Name = x.Name;
                 parameterBase.ObjectDefineGuid = x.ObjectDefineGuid;
-                pbList.Add(parameterBase);
+                parameters.Add(parameterBase);
             });
-            _dataModel.ParameterList = pbList;
-            _dataModel.OutputGuid = OutPutGuid;
-            _dataModel.PythonCode = "";
+            model.ParameterList = parameters;
+            model.OutputGuid = OutPutGuid;
+            model.PythonCode = "";
 
-            return _dataModel;
+            return model;
         }
 
         public string OutPutGuid { get; set; }
@@ -377,18 +377,18 @@ namespace SelviRa.BasicComponents.ViewModels
             {
                 var model = new BlockResourceModel(dataModel.Guid, dataModel.Name);
 
-                var _para = "";
+                var arguments = "";
                 int i = 0;
-                foreach (var para in dataModel.ParameterList)
+                foreach (var parameter in dataModel.ParameterList)
                 {
-                    _para += varManageService.GetVarName(para.Guid);
+                    arguments += varManageService.GetVarName(parameter.Guid);
                     if (i != dataModel.ParameterList.Count - 1)
-                        _para += ", ";
+                        arguments += ", ";
                     i++;
                 }
 
                 var varName = varManageService.GetVarName(dataModel.OutputGuid);
-                string CodeSnippet = varManageService.GetTabSig(1) + varName + " = " + varManageService.GetFuncName(dataModel.CorrelationFunctionGuid) + "(" + _para + ")";
+                string CodeSnippet = varManageService.GetTabSig(1) + varName + " = " + varManageService.GetFuncName(dataModel.CorrelationFunctionGuid) + "(" + arguments + ")";
                 CodeSnippet += "\r\n" + varManageService.GetTabSig(1) + SelviRa.CodeGenerator.Core.CodeGeneratorCoreHelper.GetVariableModifiedNotifyFuncCode(dataModel.OutputGuid,varName);
 
                 model.CodeSnippet = CodeSnippet;

@@ -46,16 +46,16 @@ namespace SelviRa.BasicComponents.ViewModels
         /// <returns></returns>
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            var res = new IfElseModel();
-            var _dataModel = base.ExportProperties(res);
+            var model = new IfElseModel();
+            var data = base.ExportProperties(model);
 
-            res.CaseList = new List<CaseModel>();
+            model.CaseList = new List<CaseModel>();
             foreach (var item in CaseList)
             {
-                res.CaseList.Add(new CaseModel() { Guid = item.Guid, CaseValue = item.CaseValue, Index = item.Index, IsDefault = item.IsDefault, Tag = item.Tag });
+                model.CaseList.Add(new CaseModel() { Guid = item.Guid, CaseValue = item.CaseValue, Index = item.Index, IsDefault = item.IsDefault, Tag = item.Tag });
             }
 
-            return _dataModel;
+            return data;
         }
         #endregion
 

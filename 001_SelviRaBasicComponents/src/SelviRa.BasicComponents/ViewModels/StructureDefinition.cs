@@ -109,16 +109,16 @@ namespace SelviRa.BasicComponents.ViewModels
         public DelegateCommand<object> AddStructureModelCommand =>
             _AddStructureModelCommand ?? (_AddStructureModelCommand = new DelegateCommand<object>(ExecuteAddStructureModelCommand));
 
-        void ExecuteAddStructureModelCommand(object obj)
+        void ExecuteAddStructureModelCommand(object commandParameter)
         {
             if (MemberDefines == null)
                 MemberDefines = new ObservableCollection<VariableInfoModel>();
-            List<string> name = new List<string>();
+            List<string> names = new List<string>();
             foreach (var m in MemberDefines)
-                name.Add(m.VariableName);
+                names.Add(m.VariableName);
             string newName = "新成员1";
             int i = 0;
-            while (name.Contains(newName))
+            while (names.Contains(newName))
             {
                 i++;
                 newName = string.Format("新成员{0}", i);
@@ -131,7 +131,7 @@ namespace SelviRa.BasicComponents.ViewModels
             MemberDefines.Add(model);
             SelectedValue = model;
 
-            var textBox = obj as TextBox;
+            var textBox = commandParameter as TextBox;
             if (textBox != null)
             {
                 textBox.Focus();
@@ -140,7 +140,7 @@ namespace SelviRa.BasicComponents.ViewModels
             }
             try
             {
-                var found = FindChild<TextBox>(VisualTreeHelper.GetParent(VisualTreeHelper.GetParent((DependencyObject)obj)), "textbox");
+                var found = FindChild<TextBox>(VisualTreeHelper.GetParent(VisualTreeHelper.GetParent((DependencyObject)commandParameter)), "textbox");
                 if (found != null)
                 {
                     found.Focus();
@@ -152,11 +152,11 @@ namespace SelviRa.BasicComponents.ViewModels
             }
         }
 
-        public static T FindChild<T>(DependencyObject obj, string name) where T : FrameworkElement
+        public static T FindChild<T>(DependencyObject parent, string name) where T : FrameworkElement
         {
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(obj); i++)
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
             {
-                DependencyObject child = VisualTreeHelper.GetChild(obj, i);
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
                 if (child != null && child is T && (child as T).Name.Equals(name))
                     return (T)child;
                 T found = FindChild<T>(child, name);
