@@ -236,8 +236,7 @@ namespace SelviRa.BasicComponents.ViewModels
             var data = new FunctionModel();
             base.ExportProperties(data);
             List<ParameterModel> memberModels = new List<ParameterModel>();
-            var memberDefines = MemberDefines;
-            memberDefines?.ToList().ForEach(x =>
+            MemberDefines?.ToList().ForEach(x =>
             {
                 ParameterModel memberModel = new ParameterModel();
                 memberModel.Guid = x.Guid;

@@ -44,9 +44,7 @@ namespace SelviRa.BasicComponents.ViewModels
 
         public override bool Search(string Keyword)
         {
-            bool isSearch = base.Search(Keyword);
-
-            return isSearch;
+            return base.Search(Keyword);
         }
 
         public override bool CheckLinkTarget(ILogicDesignItem item)

@@ -46,8 +46,7 @@ namespace SelviRa.BasicComponents.ViewModels
         }
         public override Model.ExportModel.ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            ElementModel model = base.ExportProperties(dataModel);
-            return model;
+            return base.ExportProperties(dataModel);
         }
 
         public override bool Search(string Keyword)
