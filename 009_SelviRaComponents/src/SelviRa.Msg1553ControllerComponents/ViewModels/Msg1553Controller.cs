@@ -234,12 +234,11 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                         ConfigMsgs.Clear();
                         foreach (var item in ConfigMsgsViewModel)
                         { ConfigMsgs.Add(item.model); }
-                        string allFilesFileInfoFullName = @".\1553Project.json";
+                        string projectFilePath = @".\1553Project.json";
                         try
                         {
-                            FileInfo fi = new FileInfo(allFilesFileInfoFullName);
-                            string str = JsonConvert.SerializeObject(this);
-                            File.WriteAllText(allFilesFileInfoFullName, str, Encoding.UTF8);
+                            string projectJson = JsonConvert.SerializeObject(this);
+                            File.WriteAllText(projectFilePath, projectJson, Encoding.UTF8);
                         }
                         catch (Exception)
                         {
@@ -320,22 +319,22 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 try
                 {
                     ExportFilePath = dialog.FileName;
-                    var codeService = new ExportIcd();
-                    codeService.Icd.Arinc289Msgs = new List<Arinc289Msgs>();
+                    var exportIcd = new ExportIcd();
+                    exportIcd.Icd.Arinc289Msgs = new List<Arinc289Msgs>();
                     foreach (var item in ConfigMsgsViewModel)
                     {
-                        var arinc2891Msg = new Arinc289Msgs();
-                        arinc2891Msg.DstAddr = getIntFromRtAddr(item.model.dstAddr,item);
-                        arinc2891Msg.DstSubAddr = item.model.dstSubAddr;
-                        arinc2891Msg.SrcAddr = getIntFromRtAddr(item.model.srcAddr,item);
-                        arinc2891Msg.SrcSubAddr = item.model.srcSubAddr;
-                        arinc2891Msg.Cycle = item.model.cycle;
-                        arinc2891Msg.TransferKind = Convert.ToInt32(!item.model.isPeriod);
-                        arinc2891Msg.MsgStruct = item.model.msg;
-                        arinc2891Msg.Name = item.model.msg.Name;
-                        codeService.Icd.Arinc289Msgs.Add(arinc2891Msg);
+                        var arinc289Msg = new Arinc289Msgs();
+                        arinc289Msg.DstAddr = getIntFromRtAddr(item.model.dstAddr,item);
+                        arinc289Msg.DstSubAddr = item.model.dstSubAddr;
+                        arinc289Msg.SrcAddr = getIntFromRtAddr(item.model.srcAddr,item);
+                        arinc289Msg.SrcSubAddr = item.model.srcSubAddr;
+                        arinc289Msg.Cycle = item.model.cycle;
+                        arinc289Msg.TransferKind = Convert.ToInt32(!item.model.isPeriod);
+                        arinc289Msg.MsgStruct = item.model.msg;
+                        arinc289Msg.Name = item.model.msg.Name;
+                        exportIcd.Icd.Arinc289Msgs.Add(arinc289Msg);
                     }
-                    string data =  JsonConvert.SerializeObject(codeService);
+                    string data =  JsonConvert.SerializeObject(exportIcd);
                     File.WriteAllText(ExportFilePath, data);
                 }
                 catch (Exception)
@@ -375,33 +374,33 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                         return;
                     foreach (var msg in jo["Icd"]["Arinc289Msgs"])
                     {
-                        int srcAddr1 = msg["SrcAddr"].ToObject<int>();
-                        int srcAddr2 = msg["SrcSubAddr"].ToObject<int>();
-                        int dstAddr1 = msg["DstAddr"].ToObject<int>();
-                        int dstAddr2 = msg["DstSubAddr"].ToObject<int>();
+                        int srcAddr = msg["SrcAddr"].ToObject<int>();
+                        int srcSubAddr = msg["SrcSubAddr"].ToObject<int>();
+                        int dstAddr = msg["DstAddr"].ToObject<int>();
+                        int dstSubAddr = msg["DstSubAddr"].ToObject<int>();
                         int cycle = msg["Cycle"].ToObject<int>();
-                        int tranferKind = msg["TransferKind"].ToObject<int>();
-                        var msg1533 = new Msg1553();
+                        int transferKind = msg["TransferKind"].ToObject<int>();
+                        var msg1553 = new Msg1553();
 
-                        msg1533.srcAddr = getRtAddrFromInt(srcAddr1);
-                        msg1533.srcSubAddr = srcAddr2;
-                        msg1533.dstAddr = getRtAddrFromInt(dstAddr1);
-                        msg1533.dstSubAddr = dstAddr2;
-                        msg1533.cycle = cycle;
-                        if (tranferKind == 0)
+                        msg1553.srcAddr = getRtAddrFromInt(srcAddr);
+                        msg1553.srcSubAddr = srcSubAddr;
+                        msg1553.dstAddr = getRtAddrFromInt(dstAddr);
+                        msg1553.dstSubAddr = dstSubAddr;
+                        msg1553.cycle = cycle;
+                        if (transferKind == 0)
                         {
-                            msg1533.isPeriod = true;
+                            msg1553.isPeriod = true;
                         }
                         else
                         {
-                            msg1533.isPeriod = false;
+                            msg1553.isPeriod = false;
                         }
 
-                        var msgStrucr = msg["MsgStruct"].ToString();
-                        msg1533.msg = JsonConvert.DeserializeObject<MsgDataInfo>(msgStrucr);
-                        msg1533.msg.RefreshGuid();
-                        msg1533.msg.Name = msg["Name"].ToString();
-                        ConfigMsgsViewModel.Add(new Msg1553ViewModel(msg1533));
+                        var msgStruct = msg["MsgStruct"].ToString();
+                        msg1553.msg = JsonConvert.DeserializeObject<MsgDataInfo>(msgStruct);
+                        msg1553.msg.RefreshGuid();
+                        msg1553.msg.Name = msg["Name"].ToString();
+                        ConfigMsgsViewModel.Add(new Msg1553ViewModel(msg1553));
                     }
                     Growl.Success("导入完成");
                 }
@@ -524,13 +523,13 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            Msg1553ControllerModel dataModel1 = new Msg1553ControllerModel();
-            base.ExportProperties(dataModel1);
-            dataModel1.CardId = this.CardId;
-            dataModel1.ChannelId = this.ChannelId;
-            dataModel1.CardName = this.CardName;
-            dataModel1.ConfigMsgs = this.ConfigMsgs;
-            return dataModel1;
+            Msg1553ControllerModel model = new Msg1553ControllerModel();
+            base.ExportProperties(model);
+            model.CardId = this.CardId;
+            model.ChannelId = this.ChannelId;
+            model.CardName = this.CardName;
+            model.ConfigMsgs = this.ConfigMsgs;
+            return model;
         }
 
         public override List<string> GetVariableChangeList(List<string> Keys = null)
