@@ -81,11 +81,11 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                             if (item.msg.SignalInMsgs.Count > 0)
                             {
 
-                                var t = new MsgDataInfoViewModel(item.msg, this);
-                                msgs.Add(t);
+                                var msgViewModel = new MsgDataInfoViewModel(item.msg, this);
+                                msgs.Add(msgViewModel);
                                 if (selectMsgGuid == item.msg.Guid)
                                 {
-                                    SelectMsg = t;
+                                    SelectMsg = msgViewModel;
                                 }
                             }
                         }
@@ -189,19 +189,19 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
         public override List<string> GetVariableChangeList(List<string> Keys = null)
         {
-            var l = base.GetVariableChangeList(Keys);
+            var keys = base.GetVariableChangeList(Keys);
             if (!string.IsNullOrEmpty(selectMsgGuid))
             {
-                l.Add(selectMsgGuid);
+                keys.Add(selectMsgGuid);
             }
-            return l;
+            return keys;
         }
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            var resourceModeles = new List<ICodeResourceService>();
-            var resourceModel = new ResourceService(DataModel);
-            resourceModeles.Add(resourceModel);
-            return resourceModeles;
+            var services = new List<ICodeResourceService>();
+            var service = new ResourceService(DataModel);
+            services.Add(service);
+            return services;
         }
 
         public class ResourceService : IPyCodeResourceService, IEventExecuteComponent, IGetEventBlockResourceModel, IGetLibResourceModel
@@ -228,9 +228,9 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 {
                     return new EventBlockResourceModel(dataModel.Guid, dataModel.Name, null);
                 }
-                var e = varManageService.Indent(GetEventFunctionRegistCode(varManageService), 1);
-                    var s = varManageService.Indent(GetLogicCodeSnippet( varManageService), 1);
-                return new EventBlockResourceModel(dataModel.Guid, dataModel.Name, e, s);
+                var registCode = varManageService.Indent(GetEventFunctionRegistCode(varManageService), 1);
+                    var logicCode = varManageService.Indent(GetLogicCodeSnippet( varManageService), 1);
+                return new EventBlockResourceModel(dataModel.Guid, dataModel.Name, registCode, logicCode);
             }
 
             public string GetEventFunctionRegistCode(ICodeManagementService varManageService)
@@ -238,7 +238,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                 var tab = CodeSnippetSpaceStringHelper.tabSig;
                 var device_1553b = varManageService.GetVarName(dataModel.fatherGuid);
                 var code = "";
-                int m = 0;
+                int msgIndex = 0;
                 if (dataModel.VariableGuid != null)
                 {
                     foreach (var item in dataModel.ConfigMsgs)
@@ -249,11 +249,11 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                         }
                         else
                         {
-                            m++;
+                            msgIndex++;
                         }
                     }
                     var unpackMethod = varManageService.GetIcdUnpackMethodName(dataModel.selectMsgGuid);
-                    code = $"{device_1553b}.SetRecvMsg({m}, eventCall,{unpackMethod})";
+                    code = $"{device_1553b}.SetRecvMsg({msgIndex}, eventCall,{unpackMethod})";
                 }
 
 

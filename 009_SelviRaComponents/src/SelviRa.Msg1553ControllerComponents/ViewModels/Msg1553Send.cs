@@ -132,11 +132,11 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                         var msgDictName = msgDataBindingEditInfo.signalBindingInfoDictName;
                         msgDict.Clear();
                         msgDictName.Clear();
-                        foreach (var m in dataMsgEditorViewModel.SignalInMsgBindingViewModels)
+                        foreach (var signalBinding in dataMsgEditorViewModel.SignalInMsgBindingViewModels)
                         {
 
-                            msgDict[m.SignalInMsgViewModel.Guid] = m.SignalBindingInfoViewModel.signalBindingInfo;
-                            msgDictName[m.SignalBindingInfoViewModel.Name] = m.SignalBindingInfoViewModel.signalBindingInfo;
+                            msgDict[signalBinding.SignalInMsgViewModel.Guid] = signalBinding.SignalBindingInfoViewModel.signalBindingInfo;
+                            msgDictName[signalBinding.SignalBindingInfoViewModel.Name] = signalBinding.SignalBindingInfoViewModel.signalBindingInfo;
                         }
                         SelectMsgName = dataMsgEditorViewModel.SelectMsg?.Name;
                         if (wins != null)
@@ -218,19 +218,19 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
         public override List<string> GetVariableChangeList(List<string> Keys = null)
         {
-            var l = base.GetVariableChangeList(Keys);
+            var keys = base.GetVariableChangeList(Keys);
             if (!string.IsNullOrEmpty(msgDataBindingEditInfo.selectMsgGuid))
             {
-                l.Add(msgDataBindingEditInfo.selectMsgGuid);
+                keys.Add(msgDataBindingEditInfo.selectMsgGuid);
             }
-            return l;
+            return keys;
         }
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            var resourceModeles = new List<ICodeResourceService>();
-            var resourceModel = new ResourceService(DataModel);
-            resourceModeles.Add(resourceModel);
-            return resourceModeles;
+            var services = new List<ICodeResourceService>();
+            var service = new ResourceService(DataModel);
+            services.Add(service);
+            return services;
         }
         public class ResourceService : IPyCodeResourceService
         {
@@ -299,14 +299,14 @@ sendData=unhex(""{dataModel.msgDataBindingEditInfo.hexData}"")
                 {
                     var msgName = varManageService.GetVarName(msg.Guid);
                     var i = 0;
-                    string asingCode = "";
+                    string assignCode = "";
                     foreach (var signal in msg.SignalInMsgs)
                     {
                         var signalName = msgName + "." + CodeGeneratorCoreHelper.GetObjectMemberName(i);
-                        asingCode += CodeGeneratorCoreHelper.SetSignalValueCode(signal, signalName, dataModel.msgDataBindingEditInfo.signalBindingInfoDict);
+                        assignCode += CodeGeneratorCoreHelper.SetSignalValueCode(signal, signalName, dataModel.msgDataBindingEditInfo.signalBindingInfoDict);
                         i++;
                     }
-                    code += asingCode;
+                    code += assignCode;
 
 
                     code += $@"
