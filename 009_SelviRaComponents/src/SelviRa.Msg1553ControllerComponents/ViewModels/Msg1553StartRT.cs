@@ -63,9 +63,9 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
         {
             List<ICodeResourceService> codeResourceServices = new List<ICodeResourceService>();
 
-            ResourceService Servie = new ResourceService(DataModel);
+            ResourceService service = new ResourceService(DataModel);
 
-            codeResourceServices.Add(Servie);
+            codeResourceServices.Add(service);
 
             return codeResourceServices;
         }
@@ -87,14 +87,14 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
 
                 else
                 {
-                    string strshow = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
-                    return new BlockResourceModel(dataModel.Guid, dataModel.Name, strshow);
+                    string code = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
+                    return new BlockResourceModel(dataModel.Guid, dataModel.Name, code);
                 }
             }
 
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
-                string s = "configMsgs = List[RegBlock1553]()\r\n";
+                string code = "configMsgs = List[RegBlock1553]()\r\n";
                 int ID = 0;
                 int srcId, dstId;
                 foreach (var model in dataModel.ConfigMsgs)
@@ -109,14 +109,14 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                     else
                         dstId = int.Parse(model.dstAddr.Replace("RT", ""));
 
-                    s += string.Format("msg = RegBlock1553()\r\nmsg.SrcRa = {0}\r\nmsg.SrcSa = {1}\r\nmsg.DstRa = {2}\r\nmsg.DstSa = {3}\r\nmsg.WordCount = {4}\r\nmsg.period = {5}\r\nmsg.ID = {6}\r\nconfigMsgs.Add(msg)",
+                    code += string.Format("msg = RegBlock1553()\r\nmsg.SrcRa = {0}\r\nmsg.SrcSa = {1}\r\nmsg.DstRa = {2}\r\nmsg.DstSa = {3}\r\nmsg.WordCount = {4}\r\nmsg.period = {5}\r\nmsg.ID = {6}\r\nconfigMsgs.Add(msg)",
                         srcId, model.srcSubAddr, dstId, model.dstSubAddr, model.wordCount, model.cycle, ID) + "\r\n";
                     ID++;
                 }
-                var CardModelName = varManageService.GetVarName(dataModel.fatherGuid);
+                var cardVarName = varManageService.GetVarName(dataModel.fatherGuid);
                 int rtID = int.Parse(this.dataModel.RtAddr.Replace("RT", ""));
-                s += "\r\n" + $"{CardModelName}.StartRT({rtID},configMsgs)" + "\r\n";
-                return s;
+                code += "\r\n" + $"{cardVarName}.StartRT({rtID},configMsgs)" + "\r\n";
+                return code;
             }
         }
 

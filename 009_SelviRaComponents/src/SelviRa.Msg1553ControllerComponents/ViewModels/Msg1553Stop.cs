@@ -48,9 +48,9 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
         {
             List<ICodeResourceService> codeResourceServices = new List<ICodeResourceService>();
 
-            ResourceService Servie = new ResourceService(DataModel);
+            ResourceService service = new ResourceService(DataModel);
 
-            codeResourceServices.Add(Servie);
+            codeResourceServices.Add(service);
 
             return codeResourceServices;
         }
@@ -70,11 +70,11 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
                     return new BlockResourceModel(dataModel.Guid, dataModel.Name, null);
                 else
                 {
-                    string Indent = CodeSnippetSpaceStringHelper.tabSig;
-                    var CardModelName = varManageService.GetVarName(dataModel.fatherGuid);
-                    var str = Indent + CardModelName + ".Stop()";
+                    string tabSig = CodeSnippetSpaceStringHelper.tabSig;
+                    var cardVarName = varManageService.GetVarName(dataModel.fatherGuid);
+                    var code = tabSig + cardVarName + ".Stop()";
                  
-                    return new BlockResourceModel(dataModel.Guid, dataModel.Name, str ?? "");
+                    return new BlockResourceModel(dataModel.Guid, dataModel.Name, code ?? "");
                 }
             }
         }
