@@ -14,10 +14,10 @@ namespace SelviRa.Msg1553ControllerComponents
             var regionManager = containerProvider.Resolve<IRegionManager>();
 
             var assemblyName = "Msg1553ControllerAssembly";
-            var str = AssemblyHelper.GetAssemblyJson(assemblyName, null);
-            if (!string.IsNullOrEmpty(str))
+            var assemblyJson = AssemblyHelper.GetAssemblyJson(assemblyName, null);
+            if (!string.IsNullOrEmpty(assemblyJson))
             {
-                var componentModels = JsonHelper.DeserializeObject<AssemblyModel>(str).Components;
+                var componentModels = JsonHelper.DeserializeObject<AssemblyModel>(assemblyJson).Components;
                 foreach (var component in componentModels)
                 {
                     component.AssemblyName = assemblyName;

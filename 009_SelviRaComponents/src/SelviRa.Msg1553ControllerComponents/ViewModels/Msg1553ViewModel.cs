@@ -7,7 +7,7 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
     class Msg1553ViewModel: BindableBase
     {
         public Msg1553 model=new Msg1553();
-        private MsgDataInfoViewModel _MsgStuct;
+        private MsgDataInfoViewModel _MsgStruct;
 
         public Msg1553ViewModel(Msg1553 _model)
         {
@@ -114,18 +114,18 @@ namespace SelviRa.Msg1553ControllerComponents.ViewModels
         {
             get 
             {
-                if (_MsgStuct == null)
+                if (_MsgStruct == null)
                 {
-                    _MsgStuct = new MsgDataInfoViewModel(model.msg, this);
+                    _MsgStruct = new MsgDataInfoViewModel(model.msg, this);
                 }
-                return _MsgStuct;
+                return _MsgStruct;
             }
             set
             {
-                if (_MsgStuct != value)
+                if (_MsgStruct != value)
                 {
-                    _MsgStuct = value;
-                    model.msg = _MsgStuct.MsgDataInfo;
+                    _MsgStruct = value;
+                    model.msg = _MsgStruct.MsgDataInfo;
                     RaisePropertyChanged("MsgStruct");
                 }
             }
