@@ -59,14 +59,14 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 {
                     _SelectFilePath = new DelegateCommand<Window>((wins) =>
                     {
-                        using var OpenFileDialogTemp = new OpenFileDialog();
-                        OpenFileDialogTemp.Title = "请选择存放Garnonex数据文件";
-                        OpenFileDialogTemp.Filter = "json文件(*.json)|*.json";
-                        if (OpenFileDialogTemp.ShowDialog() == DialogResult.OK)
+                        using var openFileDialog = new OpenFileDialog();
+                        openFileDialog.Title = "请选择存放Garnonex数据文件";
+                        openFileDialog.Filter = "json文件(*.json)|*.json";
+                        if (openFileDialog.ShowDialog() == DialogResult.OK)
                         {
                             try
                             {
-                                FilePath = OpenFileDialogTemp.FileName;
+                                FilePath = openFileDialog.FileName;
                             }
                             catch (System.Exception)
                             {
@@ -259,11 +259,11 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 }
                 else
                 {
-                    string temp = name;
+                    string baseName = name;
                     while (varNames.Contains(name))
                     {
                         i++;
-                        name = string.Format("{0}_{1}", temp, i);
+                        name = string.Format("{0}_{1}", baseName, i);
                     }
                 }
                 HistoryVarName = name;
@@ -272,12 +272,12 @@ namespace SelviRa.FileOperationComponents.ViewModels
         }
         public override List<string> GetVariableChangeList(List<string> Keys = null)
         {
-            List<string> temp = base.GetVariableChangeList(Keys);
+            List<string> keys = base.GetVariableChangeList(Keys);
             if (!string.IsNullOrEmpty(SelectedVariableItem?.Guid))
             {
-                temp.Add(SelectedVariableItem?.Guid);
+                keys.Add(SelectedVariableItem?.Guid);
             }
-            return temp;
+            return keys;
         }
 
         /// <summary>
@@ -335,19 +335,19 @@ namespace SelviRa.FileOperationComponents.ViewModels
         /// <returns></returns>
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            var lst = new List<ICodeResourceService>();
-            var o = new ResourceService(DataModel);
+            var services = new List<ICodeResourceService>();
+            var service = new ResourceService(DataModel);
 
-            LibResourceModel lrm = new LibResourceModel(LibTypeEnum.AssemblyLib,
+            LibResourceModel lib = new LibResourceModel(LibTypeEnum.AssemblyLib,
                     "MessageCommand", //代码前缀，例如对应的是import EngGan;中的EngGan
                     ImportTypeEnum.ImportAs,
                     AssemblyName,
                     "WINDHOVER_MessageCommand");
-            o.DependentLibs.Add(new PythonLibResource(lrm));
+            service.DependentLibs.Add(new PythonLibResource(lib));
 
 
-            lst.Add(o);
-            return lst;
+            services.Add(service);
+            return services;
         }
 
         public class ResourceService : IPyCodeResourceService
@@ -404,7 +404,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 var varName = varManageService.GetVarName(dataModel.VariableGuid);
 
                 var filePath = "'" + dataModel.FilePath?.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
-                var tempStr = $@"
+                return $@"
 {varName} = []
 f = open({filePath}, 'r')
 temp= json.loads(f.read().decode('utf8','ignore'))
@@ -419,7 +419,6 @@ for emp in temp:
     
 
 ";
-                return tempStr;
             }
         }
     }

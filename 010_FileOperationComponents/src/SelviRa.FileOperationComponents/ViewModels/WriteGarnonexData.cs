@@ -185,18 +185,18 @@ namespace SelviRa.FileOperationComponents.ViewModels
         /// <returns></returns>
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            var lst = new List<ICodeResourceService>();
-            var o = new ResourceService(DataModel);
+            var services = new List<ICodeResourceService>();
+            var service = new ResourceService(DataModel);
 
-            LibResourceModel lrm = new LibResourceModel(LibTypeEnum.AssemblyLib,
+            LibResourceModel lib = new LibResourceModel(LibTypeEnum.AssemblyLib,
                     "MessageCommand", //代码前缀，例如对应的是import EngGan;中的EngGan
                     ImportTypeEnum.ImportAs,
                     AssemblyName,
                     "WINDHOVER_MessageCommand");
-            o.DependentLibs.Add(new PythonLibResource(lrm));
+            service.DependentLibs.Add(new PythonLibResource(lib));
 
-            lst.Add(o);
-            return lst;
+            services.Add(service);
+            return services;
         }
 
         public class ResourceService : IPyCodeResourceService
@@ -215,20 +215,20 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 dataModel.FilePath = ObjHelper.GetProperty<string>(DataModel, "FilePath");
                 dataModel.VariableGuid = ObjHelper.GetProperty<string>(DataModel, "VariableGuid");
 
-                LibResourceModel lrm1 = new LibResourceModel(LibTypeEnum.ThirdLib,
+                LibResourceModel json = new LibResourceModel(LibTypeEnum.ThirdLib,
                     "json", //代码前缀，例如对应的是import EngGan;中的EngGan
                     ImportTypeEnum.Import,
                     null,
                     null);
-                LibResourceModel lrm2 = new LibResourceModel(LibTypeEnum.ThirdLib,
+                LibResourceModel io = new LibResourceModel(LibTypeEnum.ThirdLib,
                     "io", //代码前缀，例如对应的是import EngGan;中的EngGan
                     ImportTypeEnum.Import,
                     null,
                     null);
-                this.LibResourceModels.Add(lrm1);
-                this.LibResourceModels.Add(lrm2);
-                this.DependentLibs.Add(new PythonLibResource(lrm1));
-                this.DependentLibs.Add(new PythonLibResource(lrm2));
+                this.LibResourceModels.Add(json);
+                this.LibResourceModels.Add(io);
+                this.DependentLibs.Add(new PythonLibResource(json));
+                this.DependentLibs.Add(new PythonLibResource(io));
             }
 
             public List<VariableInfoModel> InternalVariables => new List<VariableInfoModel>();
@@ -254,7 +254,7 @@ namespace SelviRa.FileOperationComponents.ViewModels
                 var varName = varManageService.GetVarName(dataModel.VariableGuid);
                 var filePath = "'" + dataModel.FilePath?.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
 
-                var tempStr = $@"
+                return $@"
 filename={filePath}
 insertarr = {varName}
 file_obj = open(filename,'w')
@@ -263,7 +263,6 @@ listallarr2=json.dumps(insertarr,ensure_ascii=False, cls=WINDHOVER_MessageComman
 listallarr3 = listallarr2
 file_obj.write(listallarr3)
 file_obj.close()";
-                return tempStr;
             }
         }
     }
