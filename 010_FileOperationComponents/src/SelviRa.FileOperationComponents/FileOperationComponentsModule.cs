@@ -17,16 +17,16 @@ namespace SelviRa.FileOperationComponents
         {
             var regionManager = containerProvider.Resolve<IRegionManager>();
 
-            string aName = "FileOperationAssembly";
+            string assemblyName = "FileOperationAssembly";
 
-            string assemblyModelStr = AssemblyHelper.GetAssemblyJson(aName, null);
+            string assemblyModelStr = AssemblyHelper.GetAssemblyJson(assemblyName, null);
             if (!string.IsNullOrEmpty(assemblyModelStr))
             {
                 AssemblyModel assemblyModel = JsonHelper.DeserializeObject<AssemblyModel>(assemblyModelStr);
                 var componentModels = assemblyModel.Components;
                 foreach (ComponentModel component in componentModels)
                 {
-                    component.AssemblyName = aName;
+                    component.AssemblyName = assemblyName;
                     if (string.IsNullOrEmpty(component.FatherController))
                     {
                         ComponentHelper.Components.Add(component);
