@@ -105,12 +105,12 @@ namespace SelviRa.UserOperationComponents.ViewModels
             }
             set
             {
-                var temp=GetVariableGuidByName(value);
-                if (temp != "")
+                var variableGuid=GetVariableGuidByName(value);
+                if (variableGuid != "")
                 {
-                    InputVariableInfo.VariableGuid = temp;
+                    InputVariableInfo.VariableGuid = variableGuid;
                     InputVariableInfo.VariableName = value;
-                    InputVariableInfo.VariableType = GetVariableTypeByGuid(temp);
+                    InputVariableInfo.VariableType = GetVariableTypeByGuid(variableGuid);
                     _variableName = value;
                 }
                 else

@@ -140,31 +140,31 @@ namespace SelviRa.UserOperationComponents.ViewModels
 
         public void AddMsgFunc()
         {
-            var tmpEnum = new InputVariableInfoViewModel(new InputVariableInfo()) { Id = ObservableInputVariableInfos.Count + 1 };
+            var inputVariable = new InputVariableInfoViewModel(new InputVariableInfo()) { Id = ObservableInputVariableInfos.Count + 1 };
 
-            ObservableInputVariableInfos.Add(tmpEnum);
+            ObservableInputVariableInfos.Add(inputVariable);
         }
 
         private DelegateCommand<DataGrid> _deleteEnumMeanningItem;
 
         [CloneParameter(CloneMode.None)]
         [JsonIgnore]
-        public DelegateCommand<DataGrid> DeleteEnumMeanningItem => _deleteEnumMeanningItem ?? (_deleteEnumMeanningItem = new DelegateCommand<DataGrid>(Msg =>
+        public DelegateCommand<DataGrid> DeleteEnumMeanningItem => _deleteEnumMeanningItem ?? (_deleteEnumMeanningItem = new DelegateCommand<DataGrid>(dataGrid =>
         {
-            var temp = new List<InputVariableInfoViewModel>();
-            foreach (InputVariableInfoViewModel model in Msg.SelectedItems)
+            var selectedItems = new List<InputVariableInfoViewModel>();
+            foreach (InputVariableInfoViewModel model in dataGrid.SelectedItems)
             {
-                temp.Add(model);
+                selectedItems.Add(model);
             }
 
-            foreach (InputVariableInfoViewModel enumMeanningViewModel in temp)
+            foreach (InputVariableInfoViewModel inputVariable in selectedItems)
             {
-                ObservableInputVariableInfos.Remove(enumMeanningViewModel);
+                ObservableInputVariableInfos.Remove(inputVariable);
             }
 
-            for (int item = 0; item < ObservableInputVariableInfos.Count; item++)
+            for (int index = 0; index < ObservableInputVariableInfos.Count; index++)
             {
-                ObservableInputVariableInfos[item].Id = item + 1;
+                ObservableInputVariableInfos[index].Id = index + 1;
             }
         }));
 
@@ -238,10 +238,10 @@ namespace SelviRa.UserOperationComponents.ViewModels
         /// <returns></returns>
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> aa = new List<ICodeResourceService>();
+            List<ICodeResourceService> resources = new List<ICodeResourceService>();
             ResourceService resourceService = new ResourceService(DataModel);
-            aa.Add(resourceService);
-            return aa;
+            resources.Add(resourceService);
+            return resources;
         }
 
 
@@ -301,9 +301,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
                     PythonString.Escape(dataModel.TipContent)) + "\r\n";
 
 
-                string rtnStr = $"{topVariableCode}RecvMsgData={varManageService.GetInputRequestFuncCode("SendMsgData")}";
-
-                return rtnStr;
+                return $"{topVariableCode}RecvMsgData={varManageService.GetInputRequestFuncCode("SendMsgData")}";
             }
         }
 

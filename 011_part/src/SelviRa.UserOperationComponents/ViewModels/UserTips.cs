@@ -131,10 +131,10 @@ namespace SelviRa.UserOperationComponents.ViewModels
         /// <returns></returns>
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> aa = new List<ICodeResourceService>();
+            List<ICodeResourceService> resources = new List<ICodeResourceService>();
             ResourceService resourceService = new ResourceService(DataModel);
-            aa.Add(resourceService);
-            return aa;
+            resources.Add(resourceService);
+            return resources;
         }
 
 
