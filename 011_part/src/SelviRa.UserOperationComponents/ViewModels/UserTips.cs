@@ -185,7 +185,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
                 topVariableCode += "\r\n";
                 string rtnStr = "";
 
-                if (dataModel.TipRunMode == 0)
+                if (dataModel.TipRunMode == (int)TipRunMode.弹窗)
                 {
                     rtnStr = topVariableCode + "RecvMsgData=" + varManageService.GetPopupMsgFuncCode("SendMsgData");
                 }
