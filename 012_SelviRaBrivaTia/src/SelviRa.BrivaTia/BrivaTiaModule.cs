@@ -26,9 +26,9 @@ namespace SelviRa.BrivaTia
 
             // 从 Json 文件中获取组件定义
             var assName = "GardatecAssembly";
-            var path = AssemblyHelper.GetAssemblyJson(assName);
-            if (string.IsNullOrEmpty(path)) return;
-            var model = JsonHelper.DeserializeObject<AssemblyModel>(path);
+            var json = AssemblyHelper.GetAssemblyJson(assName);
+            if (string.IsNullOrEmpty(json)) return;
+            var model = JsonHelper.DeserializeObject<AssemblyModel>(json);
             foreach (var item in model.Components)
             {
                 item.AssemblyName = assName;
