@@ -136,9 +136,7 @@ namespace SelviRa.BrivaTia.ViewModels
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
                 var controller = varManageService.GetVarName(dataModel.fatherGuid);
-                var strCodeValue = $"{controller}.SmitBOBCommand({dataModel.SelectCammandIndex})";
-                var spaceCount = CodeSnippetSpaceStringHelper.tabSig;
-                return strCodeValue;
+                return $"{controller}.SmitBOBCommand({dataModel.SelectCammandIndex})";
             }
         }
     }
