@@ -321,9 +321,9 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
 
                 string outputvarName = varManageService.GetVarName(_calculateangleModel.OutpuVariableGuid);
-                return GetCalculateDirectionCode(_calculateangleModel.Point1LonExpression, _calculateangleModel.Point1LatExpression, _calculateangleModel.Point2LonExpression, _calculateangleModel.Point2LatExpression, outputvarName);
+                return GetCalculateAngleCode(_calculateangleModel.Point1LonExpression, _calculateangleModel.Point1LatExpression, _calculateangleModel.Point2LonExpression, _calculateangleModel.Point2LatExpression, outputvarName);
             }
-            private string GetCalculateDirectionCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
+            private string GetCalculateAngleCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
             {
                 int tabsignal = CodeGeneratorCoreHelper.GetTabSignal(1);
                 return $@"

@@ -318,10 +318,10 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
                 var varoutputname = varManageService.GetVarName(_dataModel.OutpuVariableGuid);
-                return GetCalculateRelativeLocationtanceCode(_dataModel.Point1LonExpression, _dataModel.Point1LatExpression, _dataModel.Point1AltExpression, _dataModel.Point2LonExpression, _dataModel.Point2LatExpression, _dataModel.Point2AltExpression, varoutputname);
+                return GetCalculateDistanceCode(_dataModel.Point1LonExpression, _dataModel.Point1LatExpression, _dataModel.Point1AltExpression, _dataModel.Point2LonExpression, _dataModel.Point2LatExpression, _dataModel.Point2AltExpression, varoutputname);
             }
 
-            private string GetCalculateRelativeLocationtanceCode(string lonP1, string latP1, string altP1, string lonP2, string latP2, string altP2, string outputvarName)
+            private string GetCalculateDistanceCode(string lonP1, string latP1, string altP1, string lonP2, string latP2, string altP2, string outputvarName)
             {
                 var tabSingal = CodeGeneratorCoreHelper.GetTabSignal();
                 return $@"

@@ -417,10 +417,10 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
                 var outputvarName = varManageService.GetVarName(_dataModel.OutpuVariableGuid);
 
-                return GetCalculateDirectionCode(_dataModel.Point1LonExpression, _dataModel.Point1LatExpression, _dataModel.Point2LonExpression, _dataModel.Point2LatExpression,outputvarName);
+                return GetCalculatePlanarDistanceCode(_dataModel.Point1LonExpression, _dataModel.Point1LatExpression, _dataModel.Point2LonExpression, _dataModel.Point2LatExpression,outputvarName);
             }
 
-            private string GetCalculateDirectionCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
+            private string GetCalculatePlanarDistanceCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
             {
                 var ls = CodeGeneratorCoreHelper.GetTabSignal(1);
 
