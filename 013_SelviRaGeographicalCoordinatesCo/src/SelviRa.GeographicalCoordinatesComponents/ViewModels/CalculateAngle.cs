@@ -297,8 +297,8 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                         return new Interfaces.CodeGenerator.BlockResourceModel(_calculateangleModel.Guid, _calculateangleModel.Name);
                     }
 
-                    var str = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
-                    return new Interfaces.CodeGenerator.BlockResourceModel(_calculateangleModel.Guid, _calculateangleModel.Name, str);
+                    var code = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
+                    return new Interfaces.CodeGenerator.BlockResourceModel(_calculateangleModel.Guid, _calculateangleModel.Name, code);
                 }
             }
 

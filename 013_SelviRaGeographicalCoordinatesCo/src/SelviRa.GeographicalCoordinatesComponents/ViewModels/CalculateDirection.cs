@@ -237,12 +237,12 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         /// <returns>变量实时值列表</returns>
         public override List<string> GetVariableChangeList(List<string> Keys = null)
         {
-            List<string> value = base.GetVariableChangeList(Keys);
+            List<string> result = base.GetVariableChangeList(Keys);
             if (!string.IsNullOrEmpty(OutputVariableItem?.Guid))
             {
-                value.Add(OutputVariableItem?.Guid);
+                result.Add(OutputVariableItem?.Guid);
             }
-            return value;
+            return result;
         }
 
 

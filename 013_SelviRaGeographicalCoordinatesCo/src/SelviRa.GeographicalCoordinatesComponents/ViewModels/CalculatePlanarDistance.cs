@@ -183,24 +183,24 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         public void GetVariablesName()
         {
             varNames.Clear();
-            var newvarItem = EditorStudioViewModel.Instance.GetVariables(true, true);
+            var variables = EditorStudioViewModel.Instance.GetVariables(true, true);
             //其他组件内部变量列表
-            foreach (var varItem in newvarItem)
+            foreach (var varItem in variables)
             {
                 varNames.Add(varItem.VariableName);
             }
         }
         public override List<VarInfo> GetVariables(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
         {
-            List<VarInfo> var = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
+            List<VarInfo> variables = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if (isBuiltIncomponent)
             {
-                var.Add(new VarInfo { Guid = NewInterneVariableGuid(1), VariableName = GetVarNewName($"计算的地理坐标距离"), VariableValue = "", VariableType = VariableType.DynamicType, Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=this.FatherId,Description=this.DisplayName });
+                variables.Add(new VarInfo { Guid = NewInterneVariableGuid(1), VariableName = GetVarNewName($"计算的地理坐标距离"), VariableValue = "", VariableType = VariableType.DynamicType, Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=this.FatherId,Description=this.DisplayName });
 
 
 
             }
-            return var;
+            return variables;
         }
 
 
@@ -208,15 +208,15 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         {
             if (string.IsNullOrEmpty(HistoryVarName))
             {
-                int value = 0;
+                int count = 0;
 
                 if (varNames.Contains(name))
                 {
                     string newname = name;
                     while (varNames.Contains(newname))
                     {
-                        value++;
-                        newname = $"{name}_{value}";
+                        count++;
+                        newname = $"{name}_{count}";
                     }
                     name = newname;
                 }
@@ -392,9 +392,9 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                 }
 
 
-                var t1 = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
+                var code = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
 
-                return new BlockResourceModel(_dataModel.Guid, _dataModel.Name, t1);
+                return new BlockResourceModel(_dataModel.Guid, _dataModel.Name, code);
             }
 
             /// <summary>
