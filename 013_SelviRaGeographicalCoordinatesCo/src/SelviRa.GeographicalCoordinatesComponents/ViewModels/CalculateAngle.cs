@@ -197,8 +197,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
         public override bool Search(string Keyword)
         {
-            var status = base.Search(Keyword); ;
-            return status;
+            return base.Search(Keyword);
         }
 
 
@@ -213,9 +212,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         }
         public override bool SynchronousData(SynchronousModel DataModel)
         {
-            var status = base.SynchronousData(DataModel);
-
-            return status;
+            return base.SynchronousData(DataModel);
         }
 
         public override string CheckError(string ErrorText = null)
@@ -325,7 +322,6 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
             }
             private string GetCalculateAngleCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
             {
-                int tabsignal = CodeGeneratorCoreHelper.GetTabSignal(1);
                 return $@"
 lonP1 = float({lonP1str})
 latP1 = float({latP1str})

@@ -323,7 +323,6 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
             private string GetCalculateDistanceCode(string lonP1, string latP1, string altP1, string lonP2, string latP2, string altP2, string outputvarName)
             {
-                var tabSingal = CodeGeneratorCoreHelper.GetTabSignal();
                 return $@"
 latFrom = {latP1}
 lonFrom = {lonP1}

@@ -422,9 +422,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
             private string GetCalculatePlanarDistanceCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
             {
-                var ls = CodeGeneratorCoreHelper.GetTabSignal(1);
-
-                var temp1 = $@"
+                return $@"
 lonP1 = float({lonP1str})
 latP1 = float({latP1str})
 latP2 = float({latP2str})
@@ -436,9 +434,6 @@ d=math.sqrt(math.pow(temp1,2) + math.pow(temp2,2))
 #d= float('%.4f' % d)
 {outputvarName} = d
 ";
-
-
-                return temp1;
 
 
 
