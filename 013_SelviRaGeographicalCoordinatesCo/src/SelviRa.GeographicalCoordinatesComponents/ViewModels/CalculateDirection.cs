@@ -237,12 +237,12 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         /// <returns>变量实时值列表</returns>
         public override List<string> GetVariableChangeList(List<string> Keys = null)
         {
-            List<string> value = base.GetVariableChangeList(Keys);
+            List<string> result = base.GetVariableChangeList(Keys);
             if (!string.IsNullOrEmpty(OutputVariableItem?.Guid))
             {
-                value.Add(OutputVariableItem?.Guid);
+                result.Add(OutputVariableItem?.Guid);
             }
-            return value;
+            return result;
         }
 
 
@@ -323,7 +323,6 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
             private string GetCalculateDirectionCode(string lonP1, string latP1, string altP1, string lonP2, string latP2, string altP2, string outputvarName)
             {
-                var tabSingal = CodeGeneratorCoreHelper.GetTabSignal();
                 return $@"
 latFrom = {latP1}
 lonFrom = {lonP1}

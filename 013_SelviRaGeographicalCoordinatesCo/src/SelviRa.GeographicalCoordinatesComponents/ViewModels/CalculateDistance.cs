@@ -237,12 +237,12 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         /// <returns>变量实时值列表</returns>
         public override List<string> GetVariableChangeList(List<string> Keys = null)
         {
-            List<string> value = base.GetVariableChangeList(Keys);
+            List<string> result = base.GetVariableChangeList(Keys);
             if (!string.IsNullOrEmpty(OutputVariableItem?.Guid))
             {
-                value.Add(OutputVariableItem?.Guid);
+                result.Add(OutputVariableItem?.Guid);
             }
-            return value;
+            return result;
         }
 
 
@@ -318,12 +318,11 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
                 var varoutputname = varManageService.GetVarName(_dataModel.OutpuVariableGuid);
-                return GetCalculateRelativeLocationtanceCode(_dataModel.Point1LonExpression, _dataModel.Point1LatExpression, _dataModel.Point1AltExpression, _dataModel.Point2LonExpression, _dataModel.Point2LatExpression, _dataModel.Point2AltExpression, varoutputname);
+                return GetCalculateDistanceCode(_dataModel.Point1LonExpression, _dataModel.Point1LatExpression, _dataModel.Point1AltExpression, _dataModel.Point2LonExpression, _dataModel.Point2LatExpression, _dataModel.Point2AltExpression, varoutputname);
             }
 
-            private string GetCalculateRelativeLocationtanceCode(string lonP1, string latP1, string altP1, string lonP2, string latP2, string altP2, string outputvarName)
+            private string GetCalculateDistanceCode(string lonP1, string latP1, string altP1, string lonP2, string latP2, string altP2, string outputvarName)
             {
-                var tabSingal = CodeGeneratorCoreHelper.GetTabSignal();
                 return $@"
 latFrom = {latP1}
 lonFrom = {lonP1}

@@ -197,8 +197,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
         public override bool Search(string Keyword)
         {
-            var status = base.Search(Keyword); ;
-            return status;
+            return base.Search(Keyword);
         }
 
 
@@ -213,9 +212,7 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
         }
         public override bool SynchronousData(SynchronousModel DataModel)
         {
-            var status = base.SynchronousData(DataModel);
-
-            return status;
+            return base.SynchronousData(DataModel);
         }
 
         public override string CheckError(string ErrorText = null)
@@ -297,8 +294,8 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
                         return new Interfaces.CodeGenerator.BlockResourceModel(_calculateangleModel.Guid, _calculateangleModel.Name);
                     }
 
-                    var str = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
-                    return new Interfaces.CodeGenerator.BlockResourceModel(_calculateangleModel.Guid, _calculateangleModel.Name, str);
+                    var code = varManageService.Indent(GetLogicCodeSnippet(varManageService), 1);
+                    return new Interfaces.CodeGenerator.BlockResourceModel(_calculateangleModel.Guid, _calculateangleModel.Name, code);
                 }
             }
 
@@ -321,11 +318,10 @@ namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 
 
                 string outputvarName = varManageService.GetVarName(_calculateangleModel.OutpuVariableGuid);
-                return GetCalculateDirectionCode(_calculateangleModel.Point1LonExpression, _calculateangleModel.Point1LatExpression, _calculateangleModel.Point2LonExpression, _calculateangleModel.Point2LatExpression, outputvarName);
+                return GetCalculateAngleCode(_calculateangleModel.Point1LonExpression, _calculateangleModel.Point1LatExpression, _calculateangleModel.Point2LonExpression, _calculateangleModel.Point2LatExpression, outputvarName);
             }
-            private string GetCalculateDirectionCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
+            private string GetCalculateAngleCode(string lonP1str, string latP1str, string lonP2str, string latP2str, string outputvarName)
             {
-                int tabsignal = CodeGeneratorCoreHelper.GetTabSignal(1);
                 return $@"
 lonP1 = float({lonP1str})
 latP1 = float({latP1str})

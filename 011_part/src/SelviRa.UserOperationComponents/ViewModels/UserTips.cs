@@ -131,10 +131,10 @@ namespace SelviRa.UserOperationComponents.ViewModels
         /// <returns></returns>
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> aa = new List<ICodeResourceService>();
+            List<ICodeResourceService> resources = new List<ICodeResourceService>();
             ResourceService resourceService = new ResourceService(DataModel);
-            aa.Add(resourceService);
-            return aa;
+            resources.Add(resourceService);
+            return resources;
         }
 
 
@@ -185,7 +185,7 @@ namespace SelviRa.UserOperationComponents.ViewModels
                 topVariableCode += "\r\n";
                 string rtnStr = "";
 
-                if (dataModel.TipRunMode == 0)
+                if (dataModel.TipRunMode == (int)TipRunMode.弹窗)
                 {
                     rtnStr = topVariableCode + "RecvMsgData=" + varManageService.GetPopupMsgFuncCode("SendMsgData");
                 }
