@@ -72,29 +72,29 @@ namespace SelviRa.DranoLix.ViewModels
         {
             Init();
         }
-        public GarnoNexController(ComponentModel ComponentModel)
+        public GarnoNexController(ComponentModel componentModel)
         {
             Init();
-            InitDefaultData(ComponentModel);
-            List<ParameterModel> jsonObject = JsonHelper.DeserializeObject<List<ParameterModel>>(this.Parameter);
+            InitDefaultData(componentModel);
+            List<ParameterModel> parameters = JsonHelper.DeserializeObject<List<ParameterModel>>(this.Parameter);
 
-            if (jsonObject != null)
+            if (parameters != null)
             {
-                if (!string.IsNullOrEmpty(jsonObject[0].Value))
+                if (!string.IsNullOrEmpty(parameters[0].Value))
                 {
-                    this.GarnonexIP = jsonObject[0].Value;
+                    this.GarnonexIP = parameters[0].Value;
                 }
-                if (!string.IsNullOrEmpty(jsonObject[1].Value))
+                if (!string.IsNullOrEmpty(parameters[1].Value))
                 {
-                    this.SelectedFcicdPath = jsonObject[1].Value;
+                    this.SelectedFcicdPath = parameters[1].Value;
                 }
-                if (!string.IsNullOrEmpty(jsonObject[2].Value))
+                if (!string.IsNullOrEmpty(parameters[2].Value))
                 {
-                    this.SelectedTopicPath = jsonObject[2].Value;
+                    this.SelectedTopicPath = parameters[2].Value;
                 }
-                if (jsonObject.Count() >= 4 && !string.IsNullOrEmpty(jsonObject[3].Value))
+                if (parameters.Count() >= 4 && !string.IsNullOrEmpty(parameters[3].Value))
                 {
-                    this.SelectedCopyPath = jsonObject[3].Value;
+                    this.SelectedCopyPath = parameters[3].Value;
                 }
 
                 LoadFile();
@@ -118,35 +118,35 @@ namespace SelviRa.DranoLix.ViewModels
         /// </summary>
         public void LoadFile()
         {
-            bool flag = true;
+            bool pathsSelected = true;
             if (string.IsNullOrEmpty(SelectedFcicdPath))
             {
                 Growl.Error("未选择Fcicd.xml文件");
-                flag = false;
+                pathsSelected = false;
             }
             if (string.IsNullOrEmpty(SelectedTopicPath))
             {
                 Growl.Error("未选择topic.csv文件");
-                flag = false;
+                pathsSelected = false;
             }
-            if (flag)
+            if (pathsSelected)
             {
                 string absFcicdPath = ProjectHelper.Instance.GetProjectNodeFullPath(SelectedFcicdPath);
                 string absTopicPath = ProjectHelper.Instance.GetProjectNodeFullPath(SelectedTopicPath);
                 string absCopyPath = ProjectHelper.Instance.GetProjectNodeFullPath(SelectedCopyPath);
-                bool flag1 = true;
+                bool filesExist = true;
                 //判断文件是否存在
                 if (File.Exists(absFcicdPath) == false)
                 {
                     Growl.Error("资源中不存在Fcicd.xml文件");
-                    flag1 = false;
+                    filesExist = false;
                 }
                 if (File.Exists(absTopicPath) == false)
                 {
                     Growl.Error("资源中不存在topic.csv文件");
-                    flag1 = false;
+                    filesExist = false;
                 }
-                if (flag1)
+                if (filesExist)
                 {
                     XmlDocument xmlDoc = new XmlDocument();
                     try
@@ -165,37 +165,36 @@ namespace SelviRa.DranoLix.ViewModels
                             var topicCopyDic = ReadXlsHelper.LoadTopicCopyInfo(absCopyPath);
                             foreach (var msgDataInfo in msgDataInfos)
                             {
-                                var TempName = msgDataInfo.Name.Split('_');
-                                if (TempName.Count() > 0)
+                                var nameParts = msgDataInfo.Name.Split('_');
+                                if (nameParts.Count() > 0)
                                 {
-                                    if (topicCsvFileInfo.DeviceName2DeviceNumberDic.ContainsKey(TempName[0]))
+                                    if (topicCsvFileInfo.DeviceName2DeviceNumberDic.ContainsKey(nameParts[0]))
                                     {
-                                        msgDataInfo.Name = topicCsvFileInfo.DeviceName2DeviceNumberDic[TempName[0]] + "-" + msgDataInfo.Name;
+                                        msgDataInfo.Name = topicCsvFileInfo.DeviceName2DeviceNumberDic[nameParts[0]] + "-" + msgDataInfo.Name;
                                     }
                                 }
-                                if (topicCopyDic.TryGetValue(msgDataInfo.Name, out List<TopicCopyInfo> CopyList))
+                                if (topicCopyDic.TryGetValue(msgDataInfo.Name, out List<TopicCopyInfo> copyInfos))
                                 {
-                                    foreach (var item in CopyList)
+                                    foreach (var copyInfo in copyInfos)
                                     {
                                         SignalInMsg circleMsg = new SignalInMsg();
                                         circleMsg.EncodingMode = EncodingMode.Array;
-                                        circleMsg.ArrayLength = item.CircleCount;
+                                        circleMsg.ArrayLength = copyInfo.CircleCount;
                                         circleMsg.Name = msgDataInfo.Mark;
-                                        MsgDataInfo MsgData = new MsgDataInfo();
-                                        for (int i = 0; i < item.CircleCount; i++)
+                                        for (int i = 0; i < copyInfo.CircleCount; i++)
                                         {
-                                            SignalInMsg sg = new SignalInMsg();
-                                            sg.EncodingMode = EncodingMode.Container;
-                                            sg.Name = msgDataInfo.Mark + '_' + i;
-                                            var temp = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msgDataInfo.SignalInMsgs));
-                                            foreach (SignalInMsg item1 in temp)
+                                            SignalInMsg containerSignal = new SignalInMsg();
+                                            containerSignal.EncodingMode = EncodingMode.Container;
+                                            containerSignal.Name = msgDataInfo.Mark + '_' + i;
+                                            var copiedSignals = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msgDataInfo.SignalInMsgs));
+                                            foreach (SignalInMsg copiedSignal in copiedSignals)
                                             {
-                                                item1.Guid = System.Guid.NewGuid().ToString().Replace("-", "");
+                                                copiedSignal.Guid = System.Guid.NewGuid().ToString().Replace("-", "");
                                             }
-                                            sg.SignalInMsgs.AddRange(temp);
-                                            circleMsg.SignalInMsgs.Add(sg);
+                                            containerSignal.SignalInMsgs.AddRange(copiedSignals);
+                                            circleMsg.SignalInMsgs.Add(containerSignal);
                                         }
-                                        circleMsg.BitLength = msgDataInfo.GetBitLength() * item.CircleCount;
+                                        circleMsg.BitLength = msgDataInfo.GetBitLength() * copyInfo.CircleCount;
                                         msgDataInfo.SignalInMsgs.Clear();
                                         msgDataInfo.SignalInMsgs.Add(circleMsg);
                                     }
@@ -274,11 +273,11 @@ namespace SelviRa.DranoLix.ViewModels
         }
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            GarnonexControllerModel ComponentModel = new GarnonexControllerModel();
-            base.ExportProperties(ComponentModel);
-            ComponentModel.recvParameter = this.recvParameter;
-            ComponentModel.sendParameter = this.sendParameter;
-            return ComponentModel;
+            GarnonexControllerModel controllerModel = new GarnonexControllerModel();
+            base.ExportProperties(controllerModel);
+            controllerModel.recvParameter = this.recvParameter;
+            controllerModel.sendParameter = this.sendParameter;
+            return controllerModel;
         }
 
         #region 资源引用
@@ -315,24 +314,24 @@ namespace SelviRa.DranoLix.ViewModels
         }
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            var Component = new GarnonexControllerModel();
+            var controllerModel = new GarnonexControllerModel();
             foreach (var key in ((Dictionary<string, object>)DataModel).Keys)
             {
-                ObjHelper.SetProperty(Component, key, ((Dictionary<string, object>)DataModel)[key]);
+                ObjHelper.SetProperty(controllerModel, key, ((Dictionary<string, object>)DataModel)[key]);
             }
-            Component.recvParameter = ObjHelper.GetProperty<string>(DataModel, nameof(Component.recvParameter));
-            Component.sendParameter = ObjHelper.GetProperty<string>(DataModel, nameof(Component.sendParameter));
+            controllerModel.recvParameter = ObjHelper.GetProperty<string>(DataModel, nameof(controllerModel.recvParameter));
+            controllerModel.sendParameter = ObjHelper.GetProperty<string>(DataModel, nameof(controllerModel.sendParameter));
             #region 添加资源
             List<ICodeResourceService> codeResourceServices = new List<ICodeResourceService>();
             //添加库引用
 
-            LibResourceModel DDSController = new LibResourceModel(
+            LibResourceModel ddsControllerLib = new LibResourceModel(
                 LibTypeEnum.AssemblyLib
                 , "DDSController"
                 , ImportTypeEnum.ImportAs
                 , this.AssemblyName
                 , "WINDHOVER_DdsController");
-            LibResourceModel garnonexController = new LibResourceModel(
+            LibResourceModel garnonexControllerLib = new LibResourceModel(
                             LibTypeEnum.AssemblyLib
                             , "GarnonexControlCommand"
                             , ImportTypeEnum.ImportAs
@@ -340,26 +339,26 @@ namespace SelviRa.DranoLix.ViewModels
                             , "WINDHOVER_GarnonexController");
 
             ResourceService codeResourceService = new ResourceService();
-            codeResourceService.LibResourceModels.Add(DDSController);
-            codeResourceService.LibResourceModels.Add(garnonexController);
+            codeResourceService.LibResourceModels.Add(ddsControllerLib);
+            codeResourceService.LibResourceModels.Add(garnonexControllerLib);
 
 
-            codeResourceService.DependentLibs.Add(new PythonLibResource(DDSController));
-            codeResourceService.DependentLibs.Add(new PythonLibResource(garnonexController));
+            codeResourceService.DependentLibs.Add(new PythonLibResource(ddsControllerLib));
+            codeResourceService.DependentLibs.Add(new PythonLibResource(garnonexControllerLib));
 
             //Convert的变量通过控制器输出
             if (codeResourceService.ReadConvertConfig() == (int)ConvertCurrent.Garnonex)
             {
-                var List = codeResourceService.InternalVariables;
-                var Model = new VariableInfoModel
+                var internalVariables = codeResourceService.InternalVariables;
+                var ddsControllerVariable = new VariableInfoModel
                 {
-                    Guid = Component.Guid,
+                    Guid = controllerModel.Guid,
                     VariableType = VariableType.Object,
                     VariableName = "Dds控制器",
-                    VariableValue = "WINDHOVER_DdsController.DDSController(" + Component.recvParameter + "," + Component.sendParameter + ")"
+                    VariableValue = "WINDHOVER_DdsController.DDSController(" + controllerModel.recvParameter + "," + controllerModel.sendParameter + ")"
 
                 };
-                List.Add(Model);
+                internalVariables.Add(ddsControllerVariable);
             }
 
 
@@ -373,24 +372,24 @@ namespace SelviRa.DranoLix.ViewModels
             List<VariableInfoModel> varModels = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if (isBuiltIncomponent)
             {
-                List<string> recv = new List<string>();
-                List<string> send = new List<string>();
+                List<string> sendTopics = new List<string>();
+                List<string> recvTopics = new List<string>();
 
                 if (LogicDesign != null)
                 {
                     //Garnonex的输入输出服务
-                    var ListItem = this.LogicDesign.TotalInvItems.Where(w => w.RelevanceControllerGuid == Guid);
-                    if (ListItem != null)
+                    var childItems = this.LogicDesign.TotalInvItems.Where(w => w.RelevanceControllerGuid == Guid);
+                    if (childItems != null)
                     {
-                        foreach (var item in ListItem)
+                        foreach (var item in childItems)
                         {
                             if (item.Type == "GarnoNexStart")
                             {
-                                var Names = item.GetAttribute("SeleteTopicNameList") as List<string>;
-                                foreach (var item1 in Names)
+                                var topicNames = item.GetAttribute("SeleteTopicNameList") as List<string>;
+                                foreach (var topicName in topicNames)
                                 {
                                     //str添加引号
-                                    send.Add("'" + item1 + "'");
+                                    recvTopics.Add("'" + topicName + "'");
                                 }
                             }
                         }
@@ -398,8 +397,8 @@ namespace SelviRa.DranoLix.ViewModels
                 }
 
                 #region 导入规格书
-                sendParameter = "[" + string.Join(",", recv) + "]";
-                recvParameter = "[" + string.Join(",", send) + "]";
+                sendParameter = "[" + string.Join(",", sendTopics) + "]";
+                recvParameter = "[" + string.Join(",", recvTopics) + "]";
                 #endregion
             }
             return varModels;
