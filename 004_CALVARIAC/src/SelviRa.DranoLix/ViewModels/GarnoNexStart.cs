@@ -189,8 +189,8 @@ namespace SelviRa.DranoLix.ViewModels
                     }
                 }
             }
-            var NewDisplayFilterConiditions = DisplayFilterConiditions.OrderBy(x => x.TopicName);
-            DisplayFilterConiditions = new ObservableCollection<FilterConiditionDisplayViewModel>(NewDisplayFilterConiditions);
+            var sortedConiditions = DisplayFilterConiditions.OrderBy(x => x.TopicName);
+            DisplayFilterConiditions = new ObservableCollection<FilterConiditionDisplayViewModel>(sortedConiditions);
             if (DisplayFilterConiditions.Count > 0)
             {
                 if (DisplayFilterConiditions.All(x => x.IsCheck == true))
@@ -239,11 +239,11 @@ namespace SelviRa.DranoLix.ViewModels
         public bool UpdateSelectTopicNmaeList()
         {
             SeleteTopicNameList = new List<string>();
-            foreach (FilterConiditionDisplayViewModel selectFs in DisplayFilterConiditions)
+            foreach (FilterConiditionDisplayViewModel condition in DisplayFilterConiditions)
             {
-                if (selectFs.IsCheck)
+                if (condition.IsCheck)
                 {
-                    SeleteTopicNameList.Add(selectFs.TopicName);
+                    SeleteTopicNameList.Add(condition.TopicName);
                 }
             }
 
@@ -331,30 +331,30 @@ namespace SelviRa.DranoLix.ViewModels
                 }
 
                 _displayFilterConiditions = new ObservableCollection<FilterConiditionDisplayViewModel>();
-                foreach (var comboxSource in TopicDic)
+                foreach (var topic in TopicDic)
                 {
-                    if (comboxSource.Key != "topic")
+                    if (topic.Key != "topic")
                     {
-                        FilterConiditionDisplayViewModel tempFs = new FilterConiditionDisplayViewModel
+                        FilterConiditionDisplayViewModel condition = new FilterConiditionDisplayViewModel
                         {
-                            Key = comboxSource.Key,
-                            TopicName = comboxSource.Value
+                            Key = topic.Key,
+                            TopicName = topic.Value
                         };
-                        tempFs.Parent = this;
-                        _displayFilterConiditions.Add(tempFs);
+                        condition.Parent = this;
+                        _displayFilterConiditions.Add(condition);
                     }
                 }
 
                 foreach (string selectTopicName in SeleteTopicNameList)
                 {
-                    FilterConiditionDisplayViewModel selectFs = _displayFilterConiditions.Where(x => x.TopicName == selectTopicName).FirstOrDefault();
-                    if (selectFs != null)
+                    FilterConiditionDisplayViewModel selectedCondition = _displayFilterConiditions.Where(x => x.TopicName == selectTopicName).FirstOrDefault();
+                    if (selectedCondition != null)
                     {
-                        selectFs.IsCheck = true;
+                        selectedCondition.IsCheck = true;
                     }
                 }
-                var tempConiditions = _displayFilterConiditions.OrderBy(x => x.TopicName);
-                _displayFilterConiditions = new ObservableCollection<FilterConiditionDisplayViewModel>(tempConiditions);
+                var sortedConiditions = _displayFilterConiditions.OrderBy(x => x.TopicName);
+                _displayFilterConiditions = new ObservableCollection<FilterConiditionDisplayViewModel>(sortedConiditions);
                 AllFilterConiditionsList = _displayFilterConiditions.ToList();
                 if (AllFilterConiditionsList.All(x => x.IsCheck == true))
                 {
@@ -465,9 +465,9 @@ namespace SelviRa.DranoLix.ViewModels
                     _isAllTopicCheckCommand = new DelegateCommand(() =>
                     {
                         IsAllTopicCheckedClick = true;
-                        foreach (FilterConiditionDisplayViewModel displayFilterConiditions in DisplayFilterConiditions)
+                        foreach (FilterConiditionDisplayViewModel condition in DisplayFilterConiditions)
                         {
-                            displayFilterConiditions.IsCheck = IsAllTopicChecked;
+                            condition.IsCheck = IsAllTopicChecked;
                         }
                         IsAllTopicCheckedClick = false;
                     });
@@ -536,12 +536,12 @@ namespace SelviRa.DranoLix.ViewModels
         #region  获取资源文件
         public override List<Interfaces.ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<Interfaces.ICodeResourceService> _list = new List<ICodeResourceService>();
+            List<Interfaces.ICodeResourceService> codeResourceServices = new List<ICodeResourceService>();
 
-            ResourceService serivce = new ResourceService(DataModel);
-            _list.Add(serivce);
+            ResourceService service = new ResourceService(DataModel);
+            codeResourceServices.Add(service);
 
-            return _list;
+            return codeResourceServices;
         }
 
         #endregion
@@ -568,16 +568,16 @@ namespace SelviRa.DranoLix.ViewModels
 
            public int ReadConvertConfig()
             {
-                int config = 0;
+                int convertCurrentType = 0;
                 try
                 {
                     var lines = File.ReadAllLines("DdsConvertGarnonexConfig.txt");
-                    config = int.Parse(lines[3].ToString().Split('=')[1].Trim(' '));
+                    convertCurrentType = int.Parse(lines[3].ToString().Split('=')[1].Trim(' '));
                 }
                 catch (Exception)
                 {
                 }
-                return config;
+                return convertCurrentType;
 
             }
             #endregion
@@ -608,25 +608,25 @@ namespace SelviRa.DranoLix.ViewModels
 
             public string GetLogicCodeSnippet(Interfaces.CodeGenerator.ICodeManagementService varManageService)
             {
-                string configstr = JsonConvert.SerializeObject(dataModel.GarnoNexAnalysisorConfig);
-                string str = "'\\nGarnonex开始采集 \\n选择的主题:\\n";
-                foreach (string st in dataModel.SeleteTopicNameList)
+                string analysisorConfigJson = JsonConvert.SerializeObject(dataModel.GarnoNexAnalysisorConfig);
+                string startComment = "'\\nGarnonex开始采集 \\n选择的主题:\\n";
+                foreach (string topicName in dataModel.SeleteTopicNameList)
                 {
 
-                    str += st + "\\t";
+                    startComment += topicName + "\\t";
                 }
 
 
-                str += "'";
+                startComment += "'";
                 string codeStr = "";
 
-                string config = JsonConvert.SerializeObject(dataModel.TopicsBlockCodeDic);
+                string topicsBlockCodeJson = JsonConvert.SerializeObject(dataModel.TopicsBlockCodeDic);
 
-                int i = ReadConvertConfig();
+                int convertCurrentType = ReadConvertConfig();
 
-                if (i == 0 || i == 2)
+                if (convertCurrentType == (int)ConvertCurrent.Convert || convertCurrentType == (int)ConvertCurrent.Both)
                 {
-                    codeStr = "WINDHOVER_GarnonexController.StartCaptrue('" + dataModel.IP + "'," + "'" + configstr + "')\r\nWINDHOVER_GarnonexController.config=" + config;
+                    codeStr = "WINDHOVER_GarnonexController.StartCaptrue('" + dataModel.IP + "'," + "'" + analysisorConfigJson + "')\r\nWINDHOVER_GarnonexController.config=" + topicsBlockCodeJson;
                 }
                 else
                 {
@@ -637,7 +637,7 @@ namespace SelviRa.DranoLix.ViewModels
                     }
                     string topicstr= "[" + string.Join(",", topicList) + "]";
                     var cppReciver = varManageService.GetVarName(dataModel.fatherGuid);
-                    codeStr = cppReciver + ".StartMonitor(" + topicstr + ")" + "\r\n" + cppReciver + ".TopicsBlockCodeDic = " + config;
+                    codeStr = cppReciver + ".StartMonitor(" + topicstr + ")" + "\r\n" + cppReciver + ".TopicsBlockCodeDic = " + topicsBlockCodeJson;
                 }
                 return codeStr;
             }
