@@ -41,11 +41,11 @@ namespace SelviRa.DranoLix.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            GarnoNexEndModel variableModel = new GarnoNexEndModel();//该类型数据需要记录变量地址
+            GarnoNexEndModel endModel = new GarnoNexEndModel();//该类型数据需要记录变量地址
 
-            base.ExportProperties(variableModel);
-            variableModel.fatherGuid = RelevanceControllerGuid;
-            return variableModel;
+            base.ExportProperties(endModel);
+            endModel.fatherGuid = RelevanceControllerGuid;
+            return endModel;
         }
         #endregion
         #region 资源引用
@@ -104,16 +104,16 @@ namespace SelviRa.DranoLix.ViewModels
 
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
-                string jsonstr = JsonConvert.SerializeObject(new GarnoNexAnalysisorConfig()
+                string stopConfigJson = JsonConvert.SerializeObject(new GarnoNexAnalysisorConfig()
                 {
                     AutoTestAnalysisorOp = AutoTestAnalysisorOp.stop,
                     CaptureTopicNames = new List<string>()
                 });
                 string Content = "";
-                int flg = ReadConvertConfig();
-                if (flg == (int)ConvertCurrent.Convert || flg == (int)ConvertCurrent.Both)
+                int convertCurrentType = ReadConvertConfig();
+                if (convertCurrentType == (int)ConvertCurrent.Convert || convertCurrentType == (int)ConvertCurrent.Both)
                 {
-                    Content = "WINDHOVER_GarnonexController.StopCaptrue('" + jsonstr + "')" + "\r\n";
+                    Content = "WINDHOVER_GarnonexController.StopCaptrue('" + stopConfigJson + "')" + "\r\n";
                 }
                 else
                 {
