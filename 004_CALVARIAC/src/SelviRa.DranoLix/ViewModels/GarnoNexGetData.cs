@@ -15,6 +15,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SelviRa.DranoLix.Models.ExportModel;
+using SelviRa.Model.InnerModel.ControllerMsgModels;
 
 namespace SelviRa.DranoLix.ViewModels
 {
@@ -102,7 +103,7 @@ namespace SelviRa.DranoLix.ViewModels
         //自定义变量
         public override List<VariableInfoModel> GetVariables(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
         {
-            var FCDataDefine = GetStructures(false, true);
+            var structures = GetStructures(false, true);
             var varibles = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if (isBuiltIncomponent == true)
             {
@@ -112,7 +113,7 @@ namespace SelviRa.DranoLix.ViewModels
                     VariableName = GetVarNewName("采集的FC数据列表", ref varHistoryVarName),
                     VariableValue = "",
                     VariableType = Model.Enums.VariableType.Array,
-                    ObjectDefineGuid = FCDataDefine[0].Guid,
+                    ObjectDefineGuid = structures[0].Guid,
                     ArrayItemType = Model.Enums.VariableType.Object,
                     Region = Region,
                     VariableSource = Model.Enums.VariableSourceEnum.InnerVariable,
@@ -195,11 +196,11 @@ namespace SelviRa.DranoLix.ViewModels
                 if (varNames.Contains(name) == false) { name = name ?? ""; }
                 else
                 {
-                    string ziFuChuan = name;
+                    string baseName = name;
                     while (varNames.Contains(name))
                     {
                         j = j + 1;
-                        name = String.Format("{0}_{1}", ziFuChuan, j);
+                        name = String.Format("{0}_{1}", baseName, j);
                     }
                 }
                 HistoryVarName = name;
@@ -285,23 +286,23 @@ namespace SelviRa.DranoLix.ViewModels
             {
                 string tabsig = CodeSnippetSpaceStringHelper.tabSig;
                 string CodeResult = "";
-                string value0 = varManageService.GetVarName(dataModel.SourceMessageListVariableGuid);//garnonexReadMessageList
-                string value7 = varManageService.GetVarName(dataModel.ResultGuid);
+                string source = varManageService.GetVarName(dataModel.SourceMessageListVariableGuid);//garnonexReadMessageList
+                string result = varManageService.GetVarName(dataModel.ResultGuid);
 
                 int convertValue = ReadConvertConfig();
-                if (convertValue == 0 || convertValue == 2)
+                if (convertValue == (int)ConvertCurrent.Convert || convertValue == (int)ConvertCurrent.Both)
                 {
-                    CodeResult = value0 + $"=[]\r\n" + value0 + $"=WINDHOVER_GarnonexController.GetAnalysisRst('Interval')\r\n" + value7 + "=True\r\nfor key,value in  WINDHOVER_GarnonexController.config.items():\r\n"
-                                + @tabsig + "isTopicDataNull = False\r\n" + @tabsig + "for dataitem in " + value0 + ":\r\n" + @tabsig + @tabsig + "if(dataitem.s_0001 == key):\r\n" + @tabsig + @tabsig + @tabsig
-                                + "isTopicDataNull = True\r\n" + @tabsig + @tabsig + @tabsig + "break\r\n" + @tabsig + "if(isTopicDataNull is False):\r\n" + @tabsig + @tabsig + value7 + "=False\r\n" + @tabsig + @tabsig
+                    CodeResult = source + $"=[]\r\n" + source + $"=WINDHOVER_GarnonexController.GetAnalysisRst('Interval')\r\n" + result + "=True\r\nfor key,value in  WINDHOVER_GarnonexController.config.items():\r\n"
+                                + @tabsig + "isTopicDataNull = False\r\n" + @tabsig + "for dataitem in " + source + ":\r\n" + @tabsig + @tabsig + "if(dataitem.s_0001 == key):\r\n" + @tabsig + @tabsig + @tabsig
+                                + "isTopicDataNull = True\r\n" + @tabsig + @tabsig + @tabsig + "break\r\n" + @tabsig + "if(isTopicDataNull is False):\r\n" + @tabsig + @tabsig + result + "=False\r\n" + @tabsig + @tabsig
                                 + "print (\"主题\"+key +\" \"+ value + \"的数据长度为0\").decode('utf-8').encode('gbk')\r\n";
                 }
                 else
                 {
                     var fatherPy = varManageService.GetVarName(dataModel.fatherGuid);
-                    CodeResult = value0 + $"=[]\r\n" + value0 + $"="+ fatherPy + ".ReadAllTopicsData()\r\n" + value7 + "=True\r\nfor key,value in  " + fatherPy + ".TopicsBlockCodeDic.items():\r\n"
-                                + @tabsig + "isTopicDataNull = False\r\n" + @tabsig + "for dataitem in " + value0 + ":\r\n" + @tabsig + @tabsig + "if(dataitem.s_0001 == key):\r\n" + @tabsig + @tabsig + @tabsig
-                                + "isTopicDataNull = True\r\n" + @tabsig + @tabsig + @tabsig + "break\r\n" + @tabsig + "if(isTopicDataNull is False):\r\n" + @tabsig + @tabsig + value7 + "=False\r\n" + @tabsig + @tabsig
+                    CodeResult = source + $"=[]\r\n" + source + $"="+ fatherPy + ".ReadAllTopicsData()\r\n" + result + "=True\r\nfor key,value in  " + fatherPy + ".TopicsBlockCodeDic.items():\r\n"
+                                + @tabsig + "isTopicDataNull = False\r\n" + @tabsig + "for dataitem in " + source + ":\r\n" + @tabsig + @tabsig + "if(dataitem.s_0001 == key):\r\n" + @tabsig + @tabsig + @tabsig
+                                + "isTopicDataNull = True\r\n" + @tabsig + @tabsig + @tabsig + "break\r\n" + @tabsig + "if(isTopicDataNull is False):\r\n" + @tabsig + @tabsig + result + "=False\r\n" + @tabsig + @tabsig
                                 + "print (\"主题 \"+key +\" \"+ value+ \"的数据长度为0\").decode('utf-8').encode('gbk')";
                 }
 
