@@ -18,6 +18,7 @@ using SelviRa.Interfaces;
 using SelviRa.Model.ExportModel;
 using System.IO;
 using SelviRa.DranoLix.Models.ExportModel;
+using SelviRa.Model.InnerModel.ControllerMsgModels;
 
 namespace SelviRa.DranoLix.ViewModels
 {
@@ -153,19 +154,19 @@ namespace SelviRa.DranoLix.ViewModels
             if (isBuiltIncomponent)
             {
                 //状态结构
-                var vairableStructure = new StructureInfoModel();
-                vairableStructure.Guid = NewInterneStructureGuid(1);
-                vairableStructure.StructureName = "采集的实时的FC数据结构";
-                vairableStructure.Region = Region;
-                vairableStructure.VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable;
-                vairableStructure.FatherId = FatherId;
-                vairableStructure.Description = DisplayName;
-                vairableStructure.MemberDefines = new List<VariableInfoModel>();
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "主题名", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间戳", VariableType = SelviRa.Model.Enums.VariableType.Int, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
-                vairableStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "数据", VariableType = SelviRa.Model.Enums.VariableType.Bytes, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
-                structures.Add(vairableStructure);
+                var fcDataStructure = new StructureInfoModel();
+                fcDataStructure.Guid = NewInterneStructureGuid(1);
+                fcDataStructure.StructureName = "采集的实时的FC数据结构";
+                fcDataStructure.Region = Region;
+                fcDataStructure.VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable;
+                fcDataStructure.FatherId = FatherId;
+                fcDataStructure.Description = DisplayName;
+                fcDataStructure.MemberDefines = new List<VariableInfoModel>();
+                fcDataStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "主题名", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
+                fcDataStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间戳", VariableType = SelviRa.Model.Enums.VariableType.Int, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
+                fcDataStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "时间", VariableType = SelviRa.Model.Enums.VariableType.String, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
+                fcDataStructure.MemberDefines.Add(new VariableInfoModel { Guid = IdHelper.NewGuid(), VariableName = "数据", VariableType = SelviRa.Model.Enums.VariableType.Bytes, Region = Region, VariableSource = SelviRa.Model.Enums.VariableSourceEnum.InnerVariable, FatherId = FatherId });
+                structures.Add(fcDataStructure);
             }
             return structures;
         }
@@ -181,11 +182,11 @@ namespace SelviRa.DranoLix.ViewModels
                 }
                 else
                 {
-                    var str = name;
+                    var baseName = name;
                     while (varNames.Contains(name))
                     {
                         i++;
-                        name = String.Format("{0}_{1}", str, i);
+                        name = String.Format("{0}_{1}", baseName, i);
                     }
                 }
                 HistoryVarName = name;
@@ -206,12 +207,12 @@ namespace SelviRa.DranoLix.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            GarnoNexGetRealTimeDataModel dataModel2 = new GarnoNexGetRealTimeDataModel();
-            base.ExportProperties(dataModel2);
-            dataModel2.SourceMessageListVariableGuid = this.SelectedVariableItem?.Guid;
-            dataModel2.ResultGuid = this.ResultVariableItem?.Guid;
-            dataModel2.fatherGuid = this.RelevanceControllerGuid;
-            return dataModel2;
+            GarnoNexGetRealTimeDataModel realTimeDataModel = new GarnoNexGetRealTimeDataModel();
+            base.ExportProperties(realTimeDataModel);
+            realTimeDataModel.SourceMessageListVariableGuid = this.SelectedVariableItem?.Guid;
+            realTimeDataModel.ResultGuid = this.ResultVariableItem?.Guid;
+            realTimeDataModel.fatherGuid = this.RelevanceControllerGuid;
+            return realTimeDataModel;
         }
 
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
@@ -250,19 +251,19 @@ namespace SelviRa.DranoLix.ViewModels
             /// </summary>
             public int ReadConvertConfig()
             {
-                int TopicMatchRange = 0;
+                int convertCurrentType = 0;
                 try
                 {
                     //尝试读取dds读取配置
                     string filePath = @"DdsConvertGarnonexConfig.txt";
                     string[] lines = File.ReadAllLines(filePath);
-                    TopicMatchRange = int.Parse(lines[3].ToString().Split('=')[1].Trim(' '));
+                    convertCurrentType = int.Parse(lines[3].ToString().Split('=')[1].Trim(' '));
                 }
                 catch (Exception EX)
                 {
 
                 }
-                return TopicMatchRange;
+                return convertCurrentType;
             }
 
             public BlockResourceModel GetBlockResourceModel(ICodeManagementService varManageService)
@@ -289,15 +290,15 @@ namespace SelviRa.DranoLix.ViewModels
             {
 
                 var tabSig = CodeSnippetSpaceStringHelper.tabSig;
-                string comm = "";
+                string code = "";
 
                 var source = varManageService.GetVarName(dataModel.SourceMessageListVariableGuid);
                 var Result = varManageService.GetVarName(dataModel.ResultGuid);
 
-                int ConfigepParameters = ReadConvertConfig();
-                if (ConfigepParameters == 0 || ConfigepParameters == 2)
+                int convertCurrentType = ReadConvertConfig();
+                if (convertCurrentType == (int)ConvertCurrent.Convert || convertCurrentType == (int)ConvertCurrent.Both)
                 {
-                    comm = $@"{source}=[]
+                    code = $@"{source}=[]
 {source}=WINDHOVER_GarnonexController.GetAnalysisRst('RealTime')
 {Result}=True
 for key,value in  WINDHOVER_GarnonexController.config.items():
@@ -311,11 +312,11 @@ for key,value in  WINDHOVER_GarnonexController.config.items():
 {tabSig}{tabSig}print (""主题""+key +"" ""+ value + ""的数据长度为0"").decode('utf-8').encode('gbk')";
                 }
                 else {
-                    var Ddsservice = varManageService.GetVarName(dataModel.fatherGuid);
-                    comm = $@"{source}=[]
-{source}={Ddsservice}.RetchAllTopicsData()
+                    var ddsController = varManageService.GetVarName(dataModel.fatherGuid);
+                    code = $@"{source}=[]
+{source}={ddsController}.RetchAllTopicsData()
 {Result}=True
-for key,value in  {Ddsservice}.TopicsBlockCodeDic.items():
+for key,value in  {ddsController}.TopicsBlockCodeDic.items():
 {tabSig}isTopicDataNull = False
 {tabSig}for dataitem in {source}:
 {tabSig}{tabSig}if(dataitem.s_0001 == key):
@@ -327,7 +328,7 @@ for key,value in  {Ddsservice}.TopicsBlockCodeDic.items():
 ";
                 }
 
-                return comm;
+                return code;
             }
         }
     }
