@@ -22,14 +22,14 @@ namespace SelviRa.DranoLix.Views
 
         private void StackPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            FilterConiditionDisplayViewModel nh = (sender as FrameworkElement).DataContext as FilterConiditionDisplayViewModel;
-            nh.IsCheck = nh.IsCheck ? false: true;
+            FilterConiditionDisplayViewModel condition = (sender as FrameworkElement).DataContext as FilterConiditionDisplayViewModel;
+            condition.IsCheck = condition.IsCheck ? false: true;
         }
 
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
-            FilterConiditionDisplayViewModel nh = (sender as FrameworkElement).DataContext as FilterConiditionDisplayViewModel;
-            nh.UpdateSelectTopicNmaeList();
+            FilterConiditionDisplayViewModel condition = (sender as FrameworkElement).DataContext as FilterConiditionDisplayViewModel;
+            condition.UpdateSelectTopicNmaeList();
         }
     }
 }
