@@ -43,12 +43,12 @@ namespace SelviRa.SelveZa.ViewModels
                 TopicCsvFileInfo topicCsvFileInfo = ReadXlsHelper.LoadTopicInfo(".\\topic.csv");
                 foreach (var msgDataInfo in msgDataInfos)
                 {
-                    var list = msgDataInfo.Name.Split("_".ToCharArray());
-                    if (list.Count() > 0)
+                    var nameParts = msgDataInfo.Name.Split("_".ToCharArray());
+                    if (nameParts.Count() > 0)
                     {
-                        if (topicCsvFileInfo.DeviceName2DeviceNumberDic.ContainsKey(list[0]))
+                        if (topicCsvFileInfo.DeviceName2DeviceNumberDic.ContainsKey(nameParts[0]))
                         {
-                            msgDataInfo.Name = topicCsvFileInfo.DeviceName2DeviceNumberDic[list[0]]+"-"+ msgDataInfo.Name;
+                            msgDataInfo.Name = topicCsvFileInfo.DeviceName2DeviceNumberDic[nameParts[0]]+"-"+ msgDataInfo.Name;
                         }
                     }
                 }
@@ -72,14 +72,14 @@ namespace SelviRa.SelveZa.ViewModels
         {
             try
             {
-                Dictionary<string, List<TopicCopyInfo>> dics = ReadXlsHelper.LoadTopicCopyInfo(".\\copy.csv");
+                Dictionary<string, List<TopicCopyInfo>> topicCopyDic = ReadXlsHelper.LoadTopicCopyInfo(".\\copy.csv");
                 foreach (var msg in msgDataInfos)
                 {
-                    List<TopicCopyInfo> list;
-                    dics.TryGetValue(msg.Name, out list);
-                    if (list != null)
+                    List<TopicCopyInfo> copyInfos;
+                    topicCopyDic.TryGetValue(msg.Name, out copyInfos);
+                    if (copyInfos != null)
                     {
-                        foreach (var copy in list)
+                        foreach (var copy in copyInfos)
                         {
                             SignalInMsg signalInMsg = new SignalInMsg();
                             signalInMsg.EncodingMode = EncodingMode.Array;
@@ -90,12 +90,12 @@ namespace SelviRa.SelveZa.ViewModels
                                 SignalInMsg childSignalInMsg = new SignalInMsg();
                                 childSignalInMsg.EncodingMode = EncodingMode.Container;
                                 childSignalInMsg.Name = msg.Mark + "_" + i;
-                                List<SignalInMsg> SignalInMsgs = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msg.SignalInMsgs));
-                                foreach (var item in SignalInMsgs)
+                                List<SignalInMsg> copiedSignals = JsonConvert.DeserializeObject<List<SignalInMsg>>(JsonConvert.SerializeObject(msg.SignalInMsgs));
+                                foreach (var copiedSignal in copiedSignals)
                                 {
-                                    item.Guid = System.Guid.NewGuid().ToString().Replace("-", "");
+                                    copiedSignal.Guid = System.Guid.NewGuid().ToString().Replace("-", "");
                                 }
-                                childSignalInMsg.SignalInMsgs.AddRange(SignalInMsgs);
+                                childSignalInMsg.SignalInMsgs.AddRange(copiedSignals);
                                 signalInMsg.SignalInMsgs.Add(childSignalInMsg);
                             }
                             signalInMsg.BitLength = msg.GetBitLength() * copy.CircleCount;
@@ -244,16 +244,16 @@ namespace SelviRa.SelveZa.ViewModels
 
         public override ElementModel ExportProperties(ElementModel dataModel = null)
         {
-            CompareDataModel CompareDataModel = new CompareDataModel();
+            CompareDataModel compareDataModel = new CompareDataModel();
 
-            base.ExportProperties(CompareDataModel);
-            CompareDataModel.InputVarGuid = InputVariableItem?.Guid;
-            CompareDataModel.ListVarGuid = ListVariableItem?.Guid;
-            CompareDataModel.ResultVarGuid = ResultVariableItem?.Guid;
-            CompareDataModel.topicDatas = topicDatas;
-            CompareDataModel.msgDataInfos = msgDataInfos;
-            CompareDataModel.TopicDic = TopicDic;
-            return CompareDataModel;
+            base.ExportProperties(compareDataModel);
+            compareDataModel.InputVarGuid = InputVariableItem?.Guid;
+            compareDataModel.ListVarGuid = ListVariableItem?.Guid;
+            compareDataModel.ResultVarGuid = ResultVariableItem?.Guid;
+            compareDataModel.topicDatas = topicDatas;
+            compareDataModel.msgDataInfos = msgDataInfos;
+            compareDataModel.TopicDic = TopicDic;
+            return compareDataModel;
         }
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
@@ -281,19 +281,19 @@ namespace SelviRa.SelveZa.ViewModels
             public ResourceService(ElementModel DataModel)
             {
                 dataModel = new CompareDataModel();
-                foreach (var item in DataModel.Keys)
+                foreach (var key in DataModel.Keys)
                 {
-                    ObjHelper.SetProperty(dataModel, item, DataModel[item]);
+                    ObjHelper.SetProperty(dataModel, key, DataModel[key]);
                 }
-                LibResourceModel model = new LibResourceModel(LibTypeEnum.ThirdLib, "copy", ImportTypeEnum.Import);
-                LibResourceModels.Add(model);
-                DependentLibs.Add(new PythonLibResource(model));
-                foreach (var item in dataModel.msgDataInfos)
+                LibResourceModel copyLib = new LibResourceModel(LibTypeEnum.ThirdLib, "copy", ImportTypeEnum.Import);
+                LibResourceModels.Add(copyLib);
+                DependentLibs.Add(new PythonLibResource(copyLib));
+                foreach (var msgDataInfo in dataModel.msgDataInfos)
                 {
-                    if (dataModel.TopicDic.ContainsKey(item.Guid))
+                    if (dataModel.TopicDic.ContainsKey(msgDataInfo.Guid))
                     {
-                        ImportCodeSnippet += CodeGeneratorCoreHelper.GenMsgDataInfoDefineCode(item) + "\r\n";
-                        ImportCodeSnippet += CodeGeneratorCoreHelper.GetIcdVarName(item.Guid) + " = " + CodeGeneratorCoreHelper.GetClassName(item.Guid) + "()" + "\r\n"; ;
+                        ImportCodeSnippet += CodeGeneratorCoreHelper.GenMsgDataInfoDefineCode(msgDataInfo) + "\r\n";
+                        ImportCodeSnippet += CodeGeneratorCoreHelper.GetIcdVarName(msgDataInfo.Guid) + " = " + CodeGeneratorCoreHelper.GetClassName(msgDataInfo.Guid) + "()" + "\r\n"; ;
                     }
                 }
             }
@@ -317,14 +317,14 @@ namespace SelviRa.SelveZa.ViewModels
 
             public string GetResultStr()
             {
-                string str = "if(";
+                string condition = "if(";
                 for (int i = 0; i < 9; i++)
                 {
-                    str += string.Format("TmpResult{0} == True and ", i);
+                    condition += string.Format("TmpResult{0} == True and ", i);
                 }
-                str = str.TrimEnd("and ".ToCharArray());
-                str += "):";
-                return str;
+                condition = condition.TrimEnd("and ".ToCharArray());
+                condition += "):";
+                return condition;
             }
 
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
@@ -332,20 +332,20 @@ namespace SelviRa.SelveZa.ViewModels
                 InputVar = varManageService.GetVarName(dataModel.InputVarGuid);
                 ListVar = varManageService.GetVarName(dataModel.ListVarGuid);
                 ResultVar = varManageService.GetVarName(dataModel.ResultVarGuid);
-                string CodeSnippet1 = "";
+                string specialPointCode = "";
                 string ResultStr = GetResultStr();
-                string CodeSnippet2 = "";
-                string CodeSnippet3 = "";
-                CodeSnippet1 += getValueStr("teshudian", "信息类型", "s_0002", varManageService, 0);
-                CodeSnippet1 += getValueStr("teshudian", "接收平台站号", "s_0003", varManageService, 1);
-                CodeSnippet1 += getValueStr("teshudian", "到达时间", "s_0004", varManageService, 2);
-                CodeSnippet1 += getValueStr("teshudian", "报文流水号", "s_0005", varManageService, 3);
-                CodeSnippet1 += getValueStr("teshudian", "特殊点类型", "s_0006", varManageService, 4);
-                CodeSnippet1 += getValueStr("teshudian", "经度", "s_0007", varManageService, 5);
-                CodeSnippet1 += getValueStr("teshudian", "纬度", "s_0008", varManageService, 6);
-                CodeSnippet1 += getValueStr("teshudian", "到达时间", "s_0009", varManageService, 7, 1);
-                CodeSnippet1 += getValueStr("teshudian", "范围", "s_0010", varManageService, 8);
-                return "if(" + InputVar + ".s_0001 == 'teshudian'):\r\n" + tabSig + ResultVar + "=False\r\n" + CodeSnippet1 + "\r\n" + tabSig + ResultStr + "\r\n" + tabSig + tabSig + ResultVar + "=True" + "\r\n" + "if(" + InputVar + ".s_0001 == 'gongji'):" + "\r\n" + tabSig + ResultVar + "=False" + "\r\n" + tabSig + CodeSnippet2 + "\r\n" + "if(" + InputVar + ".s_0001 == 'fanhang'):" + "\r\n" + tabSig + ResultVar + "=False" + "\r\n" + tabSig + CodeSnippet3 + "\r\n";
+                string attackCode = "";
+                string returnCommandCode = "";
+                specialPointCode += getValueStr("teshudian", "信息类型", "s_0002", varManageService, 0);
+                specialPointCode += getValueStr("teshudian", "接收平台站号", "s_0003", varManageService, 1);
+                specialPointCode += getValueStr("teshudian", "到达时间", "s_0004", varManageService, 2);
+                specialPointCode += getValueStr("teshudian", "报文流水号", "s_0005", varManageService, 3);
+                specialPointCode += getValueStr("teshudian", "特殊点类型", "s_0006", varManageService, 4);
+                specialPointCode += getValueStr("teshudian", "经度", "s_0007", varManageService, 5);
+                specialPointCode += getValueStr("teshudian", "纬度", "s_0008", varManageService, 6);
+                specialPointCode += getValueStr("teshudian", "到达时间", "s_0009", varManageService, 7, 1);
+                specialPointCode += getValueStr("teshudian", "范围", "s_0010", varManageService, 8);
+                return "if(" + InputVar + ".s_0001 == 'teshudian'):\r\n" + tabSig + ResultVar + "=False\r\n" + specialPointCode + "\r\n" + tabSig + ResultStr + "\r\n" + tabSig + tabSig + ResultVar + "=True" + "\r\n" + "if(" + InputVar + ".s_0001 == 'gongji'):" + "\r\n" + tabSig + ResultVar + "=False" + "\r\n" + tabSig + attackCode + "\r\n" + "if(" + InputVar + ".s_0001 == 'fanhang'):" + "\r\n" + tabSig + ResultVar + "=False" + "\r\n" + tabSig + returnCommandCode + "\r\n";
 
             }
             /// <summary>
@@ -412,11 +412,11 @@ namespace SelviRa.SelveZa.ViewModels
                 }
                 return returnDic;
             }
-            public string getValueStr(string msgType, string signalName, string idx, ICodeManagementService varManageService, int resultIdx, int sameIdx = 0, int type = 0, int arrayIdx = 0)
+            public string getValueStr(string msgType, string signalName, string inputMember, ICodeManagementService varManageService, int resultIdx, int sameIdx = 0, int type = 0, int arrayIdx = 0)
             {
                 string tabSig = CodeSnippetSpaceStringHelper.tabSig;
                 string CodeSnippet = $"{tabSig}TmpResult{resultIdx}= True" + "\r\n";
-                string rtnGuid = "";
+                string topicGuid = "";
                 string topicName = "";
                 string singnalInStruct = "";
                 StructureInfoModel structureInfoModel = new StructureInfoModel();
@@ -425,10 +425,10 @@ namespace SelviRa.SelveZa.ViewModels
                 {
                     if (item.DataType == msgType && item.SingnalName == signalName && item.TopicGuid != null && item.SameIdx == sameIdx.ToString())
                     {
-                        rtnGuid = item.TopicGuid;
+                        topicGuid = item.TopicGuid;
                         topicName = item.TopicName;
                         singnalInStruct = item.SingnalInStruct;
-                        structureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == rtnGuid).First();
+                        structureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == topicGuid).First();
                         if (singnalInStruct.Contains("."))
                         {
                             if (singnalInStruct.Contains("[") && singnalInStruct.Contains("]"))
@@ -447,36 +447,36 @@ namespace SelviRa.SelveZa.ViewModels
                         }
                         if (type == 1)
                         {
-                            Dictionary<string, string> icdMenberstrs = GetAllMemberStrFromStruct(structureInfoModel, "", "", varManageService.GetAllStructureInfoModels());
+                            Dictionary<string, string> icdMemberStrs = GetAllMemberStrFromStruct(structureInfoModel, "", "", varManageService.GetAllStructureInfoModels());
                             singnalInStruct = singnalInStruct.Replace(".", "");
-                            foreach (var item1 in icdMenberstrs.Keys)
+                            foreach (var memberKey in icdMemberStrs.Keys)
                             {
-                                if (singnalInStruct == item1)
+                                if (singnalInStruct == memberKey)
                                 {
-                                    pyGet = icdMenberstrs[item1];
+                                    pyGet = icdMemberStrs[memberKey];
                                 }
                             }
                             break;
                         }
                         else if (type == 2)
                         {
-                            foreach (var item1 in dataModel.msgDataInfos)
+                            foreach (var msgDataInfo in dataModel.msgDataInfos)
                             {
-                                if (item1.Guid == rtnGuid)
+                                if (msgDataInfo.Guid == topicGuid)
                                 {
-                                    if (item1.SignalInMsgs.Count <= 0)
+                                    if (msgDataInfo.SignalInMsgs.Count <= 0)
                                     {
                                         break;
                                     }
-                                    string childGuid = item1.SignalInMsgs[0].SignalInMsgs[arrayIdx].Guid;
+                                    string childGuid = msgDataInfo.SignalInMsgs[0].SignalInMsgs[arrayIdx].Guid;
                                     StructureInfoModel childstructureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == childGuid).First();
-                                    Dictionary<string, string> icdMenberstrs = GetAllMemberStrFromStruct(childstructureInfoModel, childstructureInfoModel.StructureName, "", varManageService.GetAllStructureInfoModels());
+                                    Dictionary<string, string> icdMemberStrs = GetAllMemberStrFromStruct(childstructureInfoModel, childstructureInfoModel.StructureName, "", varManageService.GetAllStructureInfoModels());
                                     singnalInStruct = singnalInStruct.Replace("[N].", string.Format("_{0}", arrayIdx));
-                                    foreach (var item2 in icdMenberstrs.Keys)
+                                    foreach (var memberKey in icdMemberStrs.Keys)
                                     {
-                                        if (singnalInStruct == item2)
+                                        if (singnalInStruct == memberKey)
                                         {
-                                            pyGet = string.Format("s_0001.s_0001[{0}].", arrayIdx) + icdMenberstrs[item2];
+                                            pyGet = string.Format("s_0001.s_0001[{0}].", arrayIdx) + icdMemberStrs[memberKey];
                                         }
                                     }
                                     break;
@@ -500,52 +500,52 @@ namespace SelviRa.SelveZa.ViewModels
                     "\r\n" + "{12}{13}{14}if(Tmplen > 0):" + "\r\n" + "{15}{16}{17}{18}for num in range(Tmplen):" +
                     "\r\n" + "{19}{20}{21}{22}{23}item.s_0004=item.s_0004+b'\\x00'" + "\r\n" + "{24}{25}{26}tmpMsg.unpack(item.s_0004[0:len(tmpMsg)])" +
                     "\r\n" + "{27}{28}{29}if(abs({30}.{31} - tmpMsg.{32})<0.001):" + "\r\n" + "{33}{34}{35}{36}TmpResult{37} = True" +
-                    "\r\n" + "{38}{39}{40}break" + "\r\n", new object[41] { tabSig, resultIdx, tabSig, varManageService.GetIcdVarName(rtnGuid), tabSig, ListVar, tabSig, tabSig, topicName, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, InputVar, idx, pyGet, tabSig, tabSig, tabSig, tabSig, resultIdx, tabSig, tabSig, tabSig });
+                    "\r\n" + "{38}{39}{40}break" + "\r\n", tabSig, resultIdx, tabSig, varManageService.GetIcdVarName(topicGuid), tabSig, ListVar, tabSig, tabSig, topicName, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, tabSig, InputVar, inputMember, pyGet, tabSig, tabSig, tabSig, tabSig, resultIdx, tabSig, tabSig, tabSig);
                 return CodeSnippet;
             }
 
-            public string getArrayValueStr(string msgType, string signalName, string idx, ICodeManagementService varManageService, int type = 0, int ObjectIdx = 0)
+            public string getArrayValueStr(string msgType, string signalName, string inputMember, ICodeManagementService varManageService, int type = 0, int ObjectIdx = 0)
             {
                 string tabSig = CodeSnippetSpaceStringHelper.tabSig;
                 string CodeSnippet = "";
-                string rtnGuid = "";
+                string topicGuid = "";
                 string topicName = "";
                 string singnalInStruct = "";
                 string condition = "";
-                string idxTmp = idx;
+                string inputMemberPrefix = inputMember;
                 StructureInfoModel structureInfoModel = new StructureInfoModel();
                 string pyGet = "";
                 foreach (var item in dataModel.topicDatas)
                 {
                     if (item.DataType == msgType && item.SingnalName == signalName && item.TopicGuid != null)
                     {
-                        rtnGuid = item.TopicGuid;
+                        topicGuid = item.TopicGuid;
                         topicName = item.TopicName;
                         singnalInStruct = item.SingnalInStruct;
-                        structureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == rtnGuid).First();
+                        structureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == topicGuid).First();
                         if (type == 2)
                         {
-                            foreach (var item1 in dataModel.msgDataInfos)
+                            foreach (var msgDataInfo in dataModel.msgDataInfos)
                             {
-                                if (item1.Guid == rtnGuid)
+                                if (msgDataInfo.Guid == topicGuid)
                                 {
-                                    if (item1.SignalInMsgs.Count <= 0)
+                                    if (msgDataInfo.SignalInMsgs.Count <= 0)
                                     {
                                         break;
                                     }
-                                    for (int i = 0; i < item1.SignalInMsgs[0].SignalInMsgs.Count; ++i)
+                                    for (int i = 0; i < msgDataInfo.SignalInMsgs[0].SignalInMsgs.Count; ++i)
                                     {
-                                        string childGuid = item1.SignalInMsgs[0].SignalInMsgs[i].Guid;
+                                        string childGuid = msgDataInfo.SignalInMsgs[0].SignalInMsgs[i].Guid;
                                         StructureInfoModel childstructureInfoModel = varManageService.GetAllStructureInfoModels().Where(x => x.Guid == childGuid).First();
-                                        Dictionary<string, string> icdMenberstrs = GetAllMemberStrFromStruct(childstructureInfoModel, childstructureInfoModel.StructureName, "", varManageService.GetAllStructureInfoModels());
-                                        string singnalInStruct1 = singnalInStruct.Replace("[N].", string.Format("_{0}", i));
-                                        foreach (var item2 in icdMenberstrs.Keys)
+                                        Dictionary<string, string> icdMemberStrs = GetAllMemberStrFromStruct(childstructureInfoModel, childstructureInfoModel.StructureName, "", varManageService.GetAllStructureInfoModels());
+                                        string arraySignalInStruct = singnalInStruct.Replace("[N].", string.Format("_{0}", i));
+                                        foreach (var memberKey in icdMemberStrs.Keys)
                                         {
-                                            if (singnalInStruct1 == item2)
+                                            if (arraySignalInStruct == memberKey)
                                             {
-                                                pyGet = string.Format("s_0001.s_0001[{0}].", i) + icdMenberstrs[item2];
-                                                idx = idxTmp + string.Format("[{0}].s_000{1}", i, ObjectIdx);
-                                                condition += "\r\n" + tabSig + tabSig + tabSig + "if(abs(" + InputVar + "." + idx + " - tmpMsg." + pyGet + ")>0.001):" + "\r\n" + tabSig + tabSig + tabSig + tabSig + "TmpResult =False";
+                                                pyGet = string.Format("s_0001.s_0001[{0}].", i) + icdMemberStrs[memberKey];
+                                                inputMember = inputMemberPrefix + string.Format("[{0}].s_000{1}", i, ObjectIdx);
+                                                condition += "\r\n" + tabSig + tabSig + tabSig + "if(abs(" + InputVar + "." + inputMember + " - tmpMsg." + pyGet + ")>0.001):" + "\r\n" + tabSig + tabSig + tabSig + tabSig + "TmpResult =False";
                                             }
                                         }
                                     }
@@ -561,7 +561,7 @@ namespace SelviRa.SelveZa.ViewModels
                 {
                     return CodeSnippet;
                 }
-                CodeSnippet = "\r\n" + tabSig + "tmpMsg=copy.deepcopy(" + varManageService.GetIcdVarName(rtnGuid) + ")" + "\r\n" + tabSig + "for item in " + ListVar + ": " +
+                CodeSnippet = "\r\n" + tabSig + "tmpMsg=copy.deepcopy(" + varManageService.GetIcdVarName(topicGuid) + ")" + "\r\n" + tabSig + "for item in " + ListVar + ": " +
                     "\r\n" + tabSig + tabSig + "if(item.s_0001 == '" + topicName + "'):" + "\r\n" + tabSig + tabSig + tabSig + "Tmplen = len(tmpMsg) - len(item.s_0004)" +
                     "\r\n" + tabSig + tabSig + tabSig + "if(Tmplen > 0):" + "\r\n" + tabSig + tabSig + tabSig + tabSig + "for num in range(Tmplen):" +
                     "\r\n" + tabSig + tabSig + tabSig + tabSig + tabSig + "item.s_0004=item.s_0004+b'\\x00'" + "\r\n" + tabSig + tabSig + tabSig + "tmpMsg.unpack(item.s_0004[0:len(tmpMsg)])" +
