@@ -79,10 +79,10 @@ namespace SelviRa.SelveZa.Helper
                         symbolValue = symbolNode.Value.ToString();
                         signal.IsBnrHasSymbol = (symbolValue == "true" ? true : false);
                     }
-                    XmlNode scaleNode = signalNode.Attributes.GetNamedItem("msb");
-                    if (scaleNode != null)
+                    XmlNode msbNode = signalNode.Attributes.GetNamedItem("msb");
+                    if (msbNode != null)
                     {
-                        string scaleValue = scaleNode.Value.ToString().Replace("π", PI);
+                        string scaleValue = msbNode.Value.ToString().Replace("π", PI);
                         if (scaleValue.Contains("PI"))
                         {
                             scaleValue = scaleValue.Replace("PI", PI);
@@ -107,10 +107,10 @@ namespace SelviRa.SelveZa.Helper
                     }
                     else
                     {
-                        XmlNode screenNode = signalNode.Attributes.GetNamedItem("lsb");
-                        if (screenNode != null)
+                        XmlNode lsbNode = signalNode.Attributes.GetNamedItem("lsb");
+                        if (lsbNode != null)
                         {
-                            string scaleValue = screenNode.Value.ToString();
+                            string scaleValue = lsbNode.Value.ToString();
                             scaleValue = scaleValue.Replace("π", PI);
                             if (scaleValue.Contains("PI"))
                             {
@@ -136,11 +136,11 @@ namespace SelviRa.SelveZa.Helper
                             }
                             catch (Exception exception)
                             {
-                                Core.Helpers.LogHelper.Error($"信号{signal.Name}的lsb无法计算：{screenNode.Value}，{exception.Message}");
+                                Core.Helpers.LogHelper.Error($"信号{signal.Name}的lsb无法计算：{lsbNode.Value}，{exception.Message}");
                             }
                             if (signal.IsBnrHasSymbol == true)
                             {
-                                if (screenNode.Value.ToString().Contains(".") == true)
+                                if (lsbNode.Value.ToString().Contains(".") == true)
                                 {
                                     signal.DataType = DataType.DOUBLE;
                                 }
@@ -151,7 +151,7 @@ namespace SelviRa.SelveZa.Helper
                             }
                             else
                             {
-                                if (screenNode.Value.ToString().Contains(".") == true)
+                                if (lsbNode.Value.ToString().Contains(".") == true)
                                 {
                                     signal.DataType = DataType.DOUBLE;
                                 }
@@ -162,18 +162,18 @@ namespace SelviRa.SelveZa.Helper
                             }
                         }
                     }
-                    XmlNode enumNode = signalNode.Attributes.GetNamedItem("falseValueMeaning");
-                    XmlNode enumNode1 = signalNode.Attributes.GetNamedItem("trueValueMeaning");
-                    if (enumNode != null && enumNode1 != null)
+                    XmlNode falseMeaningNode = signalNode.Attributes.GetNamedItem("falseValueMeaning");
+                    XmlNode trueMeaningNode = signalNode.Attributes.GetNamedItem("trueValueMeaning");
+                    if (falseMeaningNode != null && trueMeaningNode != null)
                     {
-                        signal.EnumMeannings.Add(new EnumMeanning() { Enum = 0, Meanning = enumNode.Value.ToString() });
-                        signal.EnumMeannings.Add(new EnumMeanning() { Enum = 1, Meanning = enumNode1.Value.ToString() });
+                        signal.EnumMeannings.Add(new EnumMeanning() { Enum = 0, Meanning = falseMeaningNode.Value.ToString() });
+                        signal.EnumMeannings.Add(new EnumMeanning() { Enum = 1, Meanning = trueMeaningNode.Value.ToString() });
                     }
                     else
                     {
-                        foreach (XmlNode enumNode2 in signalNode.ChildNodes)
+                        foreach (XmlNode enumValueNode in signalNode.ChildNodes)
                         {
-                            signal.EnumMeannings.Add(new EnumMeanning() { Enum = signal.EnumMeannings.Count(), Meanning = enumNode2.Attributes.GetNamedItem("value").Value.ToString() });
+                            signal.EnumMeannings.Add(new EnumMeanning() { Enum = signal.EnumMeannings.Count(), Meanning = enumValueNode.Attributes.GetNamedItem("value").Value.ToString() });
                         }
                     }
                     signalsInEcr.SignalInMsgs.Insert(0, signal);
@@ -214,14 +214,14 @@ namespace SelviRa.SelveZa.Helper
                         StartBit = needAddInfo.Key,
                         BitLength = needAddInfo.Value
                     };
-                    int rsd1 = signalsInEcr.SignalInMsgs.FindIndex(x => x.StartBit == (needAddInfo.Key + needAddInfo.Value));
-                    if(rsd1 == -1)
+                    int nextSignalIndex = signalsInEcr.SignalInMsgs.FindIndex(x => x.StartBit == (needAddInfo.Key + needAddInfo.Value));
+                    if(nextSignalIndex == -1)
                     {
                         signalsInEcr.SignalInMsgs.Add(signal);
                     }
                     else
                     {
-                        signalsInEcr.SignalInMsgs.Insert(rsd1, signal);
+                        signalsInEcr.SignalInMsgs.Insert(nextSignalIndex, signal);
                     }
                     index++;
                 }
