@@ -13,94 +13,94 @@ namespace SelviRa.SelveZa.Helper
         //读TopicCopyInfo
         public static Dictionary<string, List<TopicCopyInfo>> LoadTopicCopyInfo(string fileName)
         {
-            Dictionary<string, List<TopicCopyInfo>> dic = new Dictionary<string, List<TopicCopyInfo>>();
-            Dictionary<string, List<TopicCopyInfo>> dic_sort = new Dictionary<string, List<TopicCopyInfo>>();
+            Dictionary<string, List<TopicCopyInfo>> copyInfosByMessage = new Dictionary<string, List<TopicCopyInfo>>();
+            Dictionary<string, List<TopicCopyInfo>> sortedCopyInfos = new Dictionary<string, List<TopicCopyInfo>>();
             try {
-                using StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
-                string str = "";
+                using StreamReader reader = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
+                string line = "";
                 bool isFirst = true;
-                while ((str = sr.ReadLine()) != null)
+                while ((line = reader.ReadLine()) != null)
                 {
                     if (isFirst) { isFirst = false; continue; }
-                    string[] strs = str.Split(',');
-                    if (strs.All(x => x.Trim() != ""))
+                    string[] columns = line.Split(',');
+                    if (columns.All(x => x.Trim() != ""))
                     {
                         TopicCopyInfo topicCopyInfo = new TopicCopyInfo();
-                        topicCopyInfo.MessageNumber = strs[0];
-                        topicCopyInfo.StartByte = Convert.ToInt32(strs[1].Trim());
-                        topicCopyInfo.EndByte = Convert.ToInt32(strs[2].Trim());
-                        topicCopyInfo.CircleCount = Convert.ToInt32(strs[3].Trim());
-                        if (!dic.Keys.Contains(topicCopyInfo.MessageNumber))
+                        topicCopyInfo.MessageNumber = columns[0];
+                        topicCopyInfo.StartByte = Convert.ToInt32(columns[1].Trim());
+                        topicCopyInfo.EndByte = Convert.ToInt32(columns[2].Trim());
+                        topicCopyInfo.CircleCount = Convert.ToInt32(columns[3].Trim());
+                        if (!copyInfosByMessage.Keys.Contains(topicCopyInfo.MessageNumber))
                         {
-                            dic.Add(topicCopyInfo.MessageNumber, new List<TopicCopyInfo>());
+                            copyInfosByMessage.Add(topicCopyInfo.MessageNumber, new List<TopicCopyInfo>());
                         }
-                        dic[topicCopyInfo.MessageNumber].Add(topicCopyInfo);
+                        copyInfosByMessage[topicCopyInfo.MessageNumber].Add(topicCopyInfo);
                     } 
                 }
-                foreach (var messageNumber in dic.Keys)
+                foreach (var messageNumber in copyInfosByMessage.Keys)
                 {
-                    List<TopicCopyInfo> sortList = dic[messageNumber].OrderBy(x => x.StartByte).ToList();
-                    dic_sort.Add(messageNumber, sortList);
+                    List<TopicCopyInfo> sortList = copyInfosByMessage[messageNumber].OrderBy(x => x.StartByte).ToList();
+                    sortedCopyInfos.Add(messageNumber, sortList);
                 }
             }
             catch (Exception ex)
             { }
-            return dic_sort;
+            return sortedCopyInfos;
         }
 
         //读Topic
         public static TopicCsvFileInfo LoadTopicInfo(string fileName)
         {
             TopicCsvFileInfo topicCsvFileInfo = new TopicCsvFileInfo();
-            List<TopicContrastInfo> lst_TopicContrastInfo = new List<TopicContrastInfo>();
-            using StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
-            string str = "";
+            List<TopicContrastInfo> topicContrastInfos = new List<TopicContrastInfo>();
+            using StreamReader reader = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
+            string line = "";
 
             bool isFirst = true;
-            while ((str = sr.ReadLine()) != null)
+            while ((line = reader.ReadLine()) != null)
             {
                 if (isFirst) { isFirst = false; continue; }
-                string[] strs = str.Split(',');
-                string[] topins = strs[0].Trim().Split(' ');
-                foreach (var topic in topins)
+                string[] columns = line.Split(',');
+                string[] topicNames = columns[0].Trim().Split(' ');
+                foreach (var topic in topicNames)
                 {
                     if (topic.Trim() != "")
                     {
                         TopicContrastInfo topicContrastInfo = new TopicContrastInfo();
                         topicContrastInfo.DDSTopicName = topic.Trim();
-                        topicContrastInfo.MessageNumber = strs[1];
-                        lst_TopicContrastInfo.Add(topicContrastInfo);
-                        if (topic == topins.FirstOrDefault() && !topicCsvFileInfo.topicName2topicNamesDic.Keys.Contains(topicContrastInfo.DDSTopicName))
+                        topicContrastInfo.MessageNumber = columns[1];
+                        topicContrastInfos.Add(topicContrastInfo);
+                        if (topic == topicNames.FirstOrDefault() && !topicCsvFileInfo.topicName2topicNamesDic.Keys.Contains(topicContrastInfo.DDSTopicName))
                         {
                             topicCsvFileInfo.topicName2topicNamesDic[topicContrastInfo.DDSTopicName] = new List<string>();
                         }
 
-                        if (!topicCsvFileInfo.topicName2topicNamesDic[topins.FirstOrDefault()].Contains(topicContrastInfo.DDSTopicName))
+                        if (!topicCsvFileInfo.topicName2topicNamesDic[topicNames.FirstOrDefault()].Contains(topicContrastInfo.DDSTopicName))
                         {
-                            topicCsvFileInfo.topicName2topicNamesDic[topins.FirstOrDefault()].Add(topicContrastInfo.DDSTopicName);
+                            topicCsvFileInfo.topicName2topicNamesDic[topicNames.FirstOrDefault()].Add(topicContrastInfo.DDSTopicName);
                         }
                         int planeIndex = topicContrastInfo.DDSTopicName.IndexOf("-");
-                        int deveiceIndex = topicContrastInfo.DDSTopicName.IndexOf("_");
-                        if (planeIndex > 0 && deveiceIndex > 0)
+                        int deviceIndex = topicContrastInfo.DDSTopicName.IndexOf("_");
+                        if (planeIndex > 0 && deviceIndex > 0)
                         {
                             string planeNo = topicContrastInfo.DDSTopicName.Substring(0, planeIndex);
-                            string deveice = topicContrastInfo.DDSTopicName.Substring(planeIndex + 1, deveiceIndex - planeIndex - 1);
-                            if (!topicCsvFileInfo.DeviceName2DeviceNumberDic.Keys.Contains(deveice)) topicCsvFileInfo.DeviceName2DeviceNumberDic[deveice] = planeNo;
+                            string device = topicContrastInfo.DDSTopicName.Substring(planeIndex + 1, deviceIndex - planeIndex - 1);
+                            if (!topicCsvFileInfo.DeviceName2DeviceNumberDic.Keys.Contains(device)) topicCsvFileInfo.DeviceName2DeviceNumberDic[device] = planeNo;
                         }
                     }
                 }
             }
 
-            Dictionary<string, string> dic = new Dictionary<string, string>();
-            foreach (var topic_ in lst_TopicContrastInfo)
+            Dictionary<string, string> messageNumbers = new Dictionary<string, string>();
+            foreach (var contrastInfo in topicContrastInfos)
             {
-                if (!dic.Keys.Contains(topic_.DDSTopicName))
+                if (!messageNumbers.Keys.Contains(contrastInfo.DDSTopicName))
                 {
-                    dic.Add(topic_.DDSTopicName, topic_.MessageNumber);
+                    messageNumbers.Add(contrastInfo.DDSTopicName, contrastInfo.MessageNumber);
                 }
             }
 
-            topicCsvFileInfo.topicName2messageNumberDic = dic;
+            topicCsvFileInfo.topicName2messageNumberDic = messageNumbers;
             return topicCsvFileInfo;
         }
 
@@ -108,31 +108,31 @@ namespace SelviRa.SelveZa.Helper
         public static List<TopicData> LoadTopic_SignalInfo(string fileName)
         {
 
-            List<TopicData> lst = new List<TopicData>();
+            List<TopicData> topicDatas = new List<TopicData>();
             try
             {
-                using StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
-                string str = "";
+                using StreamReader reader = new StreamReader(new FileStream(fileName, FileMode.Open, System.IO.FileAccess.Read), Encoding.GetEncoding("GB2312"));
+                string line = "";
                 bool isFirst = true;
-                while ((str = sr.ReadLine()) != null)
+                while ((line = reader.ReadLine()) != null)
                 {
                     if (isFirst) { isFirst = false; continue; }
-                    string[] strs = str.Split(',');
+                    string[] columns = line.Split(',');
                     TopicData topicData = new TopicData();
-                    topicData.DataType = strs[0];//数据类型
-                    topicData.SingnalName = strs[1];//信号名
-                    topicData.TopicName = strs[2];
-                    topicData.SingnalInStruct = strs[3];
-                    topicData.SameIdx = strs[6];
-                    lst.Add(topicData);
+                    topicData.DataType = columns[0];//数据类型
+                    topicData.SingnalName = columns[1];//信号名
+                    topicData.TopicName = columns[2];
+                    topicData.SingnalInStruct = columns[3];
+                    topicData.SameIdx = columns[6];
+                    topicDatas.Add(topicData);
                 }
             }
             catch (Exception ex)
             {
                 LogHelper.Error(ex.ToString() ?? "", true);
-                return lst;
+                return topicDatas;
             }
-            return lst;
+            return topicDatas;
         }
     }
 }
