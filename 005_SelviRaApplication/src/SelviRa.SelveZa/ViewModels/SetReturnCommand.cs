@@ -48,9 +48,9 @@ namespace SelviRa.SelveZa.ViewModels
         public void GetVariablesName()
         {
             varNames.Clear();
-            foreach (VariableInfoModel var in Toolkit.ViewMdoels.EditorStudioViewModel.Instance.GetVariables())
+            foreach (VariableInfoModel variable in Toolkit.ViewMdoels.EditorStudioViewModel.Instance.GetVariables())
             {
-                varNames.Add(var.VariableName);
+                varNames.Add(variable.VariableName);
             }
         }
         private SelviRa.SelveZa.Models.AirPorts _AirPort = SelviRa.SelveZa.Models.AirPorts.首都机场;
@@ -132,9 +132,9 @@ namespace SelviRa.SelveZa.ViewModels
         {
             if (string.IsNullOrEmpty(HistoryVarName))
             {
-                int Index = 0;
+                int index = 0;
                 if (!varNames.Contains(name)) name = name ?? "";
-                else { var Name = name; while (varNames.Contains(name)) { Index++; name = $"{Name}_{Index}"; } }
+                else { var baseName = name; while (varNames.Contains(name)) { index++; name = $"{baseName}_{index}"; } }
                 HistoryVarName = name;
             }
             return HistoryVarName;
@@ -213,7 +213,7 @@ namespace SelviRa.SelveZa.ViewModels
 
             if (isBuiltIncomponent)
             {
-                var StudioGuid = new StructureInfoModel()
+                var airPortStructure = new StructureInfoModel()
                 {
                     Guid = NewInterneStructureGuid(1),
                     StructureName = "机场数据结构",
@@ -240,7 +240,7 @@ namespace SelviRa.SelveZa.ViewModels
                                             Region = Region, VariableSource = VariableSourceEnum.InnerVariable,FatherId=FatherId}
                     }
                 };
-                structureModels.Add(StudioGuid);
+                structureModels.Add(airPortStructure);
             }
 
             return structureModels;
@@ -302,8 +302,8 @@ namespace SelviRa.SelveZa.ViewModels
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
             var CodeServices = new List<ICodeResourceService>();
-            var versionModel = new ResourceService(DataModel);
-            CodeServices.Add(versionModel);
+            var codeResourceService = new ResourceService(DataModel);
+            CodeServices.Add(codeResourceService);
             return CodeServices;
         }
 
