@@ -55,10 +55,10 @@ namespace SelviRa.SelveZa.ViewModels
 
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> rt = new List<ICodeResourceService>();
+            List<ICodeResourceService> codeResourceServices = new List<ICodeResourceService>();
             ResourceService codeGeneratorService = new ResourceService(DataModel);
-            rt.Add(codeGeneratorService);
-            return rt;
+            codeResourceServices.Add(codeGeneratorService);
+            return codeResourceServices;
         }
         #region 子类
         public class ResourceService : IPyCodeResourceService

@@ -189,8 +189,8 @@ namespace SelviRa.SelveZa.ViewModels
             var varList = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if (isBuiltIncomponent)
             {
-                ObservableCollection<StructureInfoModel> structureInfoModels1 = new ObservableCollection<StructureInfoModel>();
-                structureInfoModels1.Add(structureInfoModels[0]);
+                ObservableCollection<StructureInfoModel> objectValues = new ObservableCollection<StructureInfoModel>();
+                objectValues.Add(structureInfoModels[0]);
                 varList.Add(new VariableInfoModel()
                 {
                     Guid = NewInterneVariableGuid(1),
@@ -198,7 +198,7 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableValue = "",
                     VariableType = VariableType.Object,
                     ObjectDefineGuid = structureInfoModels[0].Guid,
-                    ObjectValues = structureInfoModels1,
+                    ObjectValues = objectValues,
                     Region = this.Region,
                     VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
@@ -309,10 +309,10 @@ namespace SelviRa.SelveZa.ViewModels
         #endregion
         public override List<ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
-            List<ICodeResourceService> rt = new List<ICodeResourceService>();
+            List<ICodeResourceService> codeResourceServices = new List<ICodeResourceService>();
             ResourceService codeGeneratorService = new ResourceService(DataModel);
-            rt.Add(codeGeneratorService);
-            return rt;
+            codeResourceServices.Add(codeGeneratorService);
+            return codeResourceServices;
         }
         #region 子类
         public class ResourceService : IPyCodeResourceService
@@ -360,11 +360,11 @@ namespace SelviRa.SelveZa.ViewModels
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
                 //获取变量名称
-                string s = "";
-                s += varManageService.GetVarName(dataModel.TargetGuid);
+                string target = "";
+                target += varManageService.GetVarName(dataModel.TargetGuid);
                 //返回控制指令
-                return "\r\n" + s + ".s_0001= 'gongji'\r\n" + s + ".s_0002=" + dataModel.TargetLon + "\r\n" + s + ".s_0003=" + dataModel.TargetLat + "\r\n" +
-                    s + ".s_0004=" + dataModel.TargetAlt + "\r\n" + s + ".s_0005=" + dataModel.TargetSpeed + "\r\n" + s + ".s_0006=" + dataModel.TargetHeading + "\r\n";
+                return "\r\n" + target + ".s_0001= 'gongji'\r\n" + target + ".s_0002=" + dataModel.TargetLon + "\r\n" + target + ".s_0003=" + dataModel.TargetLat + "\r\n" +
+                    target + ".s_0004=" + dataModel.TargetAlt + "\r\n" + target + ".s_0005=" + dataModel.TargetSpeed + "\r\n" + target + ".s_0006=" + dataModel.TargetHeading + "\r\n";
             }
         }
         #endregion
