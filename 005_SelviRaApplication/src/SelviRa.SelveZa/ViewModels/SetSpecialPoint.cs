@@ -50,8 +50,8 @@ namespace SelviRa.SelveZa.ViewModels
         public void GetVariablesName()
         {
             varNames.Clear();
-            var tars= EditorStudioViewModel.Instance.GetVariables(true, true);
-            foreach (var item in tars)
+            var variables= EditorStudioViewModel.Instance.GetVariables(true, true);
+            foreach (var item in variables)
             {
                 varNames.Add(item.VariableName);
             }
@@ -236,9 +236,9 @@ namespace SelviRa.SelveZa.ViewModels
         private DelegateCommand<object> _AddArrivePointCommand;
         [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
-        public DelegateCommand<object> AddArrivePointCommand => _AddArrivePointCommand ?? (_AddArrivePointCommand = new DelegateCommand<object>(ExecuteAddStructureModelCommand));
+        public DelegateCommand<object> AddArrivePointCommand => _AddArrivePointCommand ?? (_AddArrivePointCommand = new DelegateCommand<object>(ExecuteAddArrivePointCommand));
 
-        private void ExecuteAddStructureModelCommand(object obj)
+        private void ExecuteAddArrivePointCommand(object obj)
         {
             var nameList = new List<string>();
             foreach(var arrive in ArrivePoints)
@@ -267,8 +267,8 @@ namespace SelviRa.SelveZa.ViewModels
 
         [CloneParameter(CloneMode.None, 0)]
         [JsonIgnore]
-        public DelegateCommand<string> DeleteArrivePointCommand => _DeleteArrivePointCommand ?? (_DeleteArrivePointCommand = new DelegateCommand<string>(ExecuteDeleteStructureModelCommand));
-        public void ExecuteDeleteStructureModelCommand(string Guid)
+        public DelegateCommand<string> DeleteArrivePointCommand => _DeleteArrivePointCommand ?? (_DeleteArrivePointCommand = new DelegateCommand<string>(ExecuteDeleteArrivePointCommand));
+        public void ExecuteDeleteArrivePointCommand(string Guid)
         {
             if (this._SelectedArrivePoint != null)
             {
@@ -298,7 +298,7 @@ namespace SelviRa.SelveZa.ViewModels
             }
             return HistoryVarName;
         }
-        private VariableInfoModel SepcialVariable = new VariableInfoModel();
+        private VariableInfoModel SpecialPointVariable = new VariableInfoModel();
 
 
         public override List<VariableInfoModel> GetVariables(bool IsSelfBuilt = true, bool isBuiltIncomponent = true)
@@ -307,8 +307,8 @@ namespace SelviRa.SelveZa.ViewModels
             var result = base.GetVariables(IsSelfBuilt, isBuiltIncomponent);
             if (isBuiltIncomponent)
             {
-                ObservableCollection<StructureInfoModel> point = new ObservableCollection<StructureInfoModel>();
-                 point.Add(Structures[2]);
+                ObservableCollection<StructureInfoModel> objectValues = new ObservableCollection<StructureInfoModel>();
+                 objectValues.Add(Structures[2]);
                  result.Add(new VariableInfoModel()
                 {
                     Guid = this.NewInterneVariableGuid(1),
@@ -316,13 +316,13 @@ namespace SelviRa.SelveZa.ViewModels
                     VariableValue = "",
                     VariableType = VariableType.Object,
                     ObjectDefineGuid= Structures[2].Guid,
-                    ObjectValues= point,
+                    ObjectValues= objectValues,
                     Region = this.Region,
                     VariableSource = VariableSourceEnum.InnerVariable,
                     FatherId = this.FatherId,
                     Description = this.DisplayName
                 });
-                SepcialVariable= result[0];
+                SpecialPointVariable= result[0];
             }
             return result;
         }
@@ -527,7 +527,7 @@ namespace SelviRa.SelveZa.ViewModels
         {
             var result = new SetSpecialPointModel();
             base.ExportProperties(result);
-            result.VarGuid = SepcialVariable?.Guid;
+            result.VarGuid = SpecialPointVariable?.Guid;
             result.InfoType = this.InfoType;
             result.RecvId = this.RecvId;
             result.Time1 = this.Time1;
@@ -543,8 +543,8 @@ namespace SelviRa.SelveZa.ViewModels
        public override List<SelviRa.Interfaces.ICodeResourceService> GetCodeResourceServices(ElementModel DataModel)
         {
             var result = new List<SelviRa.Interfaces.ICodeResourceService>();
-            SetSpecialPoint.ResourceService ResourceService = new SetSpecialPoint.ResourceService(DataModel);
-            result.Add(ResourceService);
+            SetSpecialPoint.ResourceService resourceService = new SetSpecialPoint.ResourceService(DataModel);
+            result.Add(resourceService);
             return result;
         }
         public class ResourceService : SelviRa.Interfaces.IPyCodeResourceService
@@ -593,8 +593,8 @@ namespace SelviRa.SelveZa.ViewModels
 
             public string GetLogicCodeSnippet(ICodeManagementService varManageService)
             {
-                var str = "";
-                str += varManageService.GetVarName(this.dataModel.VarGuid);
+                var specialPoint = "";
+                specialPoint += varManageService.GetVarName(this.dataModel.VarGuid);
                 if(string.IsNullOrEmpty(this.dataModel.InfoType))
                 {
                     this.dataModel.InfoType = "0";
@@ -638,8 +638,8 @@ namespace SelviRa.SelveZa.ViewModels
                         "\r\n{13}.s_0008={14}"+
                         "\r\n{15}.s_0009={16}"+
                         "\r\n{17}.s_0010={18}"+"\r\n"
-                    , str, str, this.dataModel.InfoType, str, this.dataModel.RecvId, str, this.dataModel.Time1
-                    , str, this.dataModel.MsgId, str, (int)this.dataModel.SpecialType, str, this.dataModel.Lon, str, this.dataModel.Lat, str, this.dataModel.Time2, str, this.dataModel.Range);
+                    , specialPoint, specialPoint, this.dataModel.InfoType, specialPoint, this.dataModel.RecvId, specialPoint, this.dataModel.Time1
+                    , specialPoint, this.dataModel.MsgId, specialPoint, (int)this.dataModel.SpecialType, specialPoint, this.dataModel.Lon, specialPoint, this.dataModel.Lat, specialPoint, this.dataModel.Time2, specialPoint, this.dataModel.Range);
             }
         }
     }
