@@ -19,16 +19,16 @@ namespace SelviRa.SelveZa
             if (!string.IsNullOrEmpty(assemblyJson))
             {
                 var model = JsonHelper.DeserializeObject<SelviRa.Model.InnerModel.Assembly.AssemblyModel>(assemblyJson);
-                foreach (var com in model.Components)
+                foreach (var component in model.Components)
                 {
-                    com.AssemblyName = assemblyName;
-                    if (string.IsNullOrEmpty(com.FatherController))
+                    component.AssemblyName = assemblyName;
+                    if (string.IsNullOrEmpty(component.FatherController))
                     {
-                        ComponentHelper.Components.Add(com);
+                        ComponentHelper.Components.Add(component);
                     }
                     else
                     {
-                        ComponentHelper.ControllerComponents.Add(com);
+                        ComponentHelper.ControllerComponents.Add(component);
                     }
                 }
             }
