@@ -13,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SelviRa.Model.CodeGeneratorModels;
-using SelviRa.CodeGenerator.Core;
 using SelviRa.GeographicalCoordinatesComponents.Models.ExportModel;
 
 namespace SelviRa.GeographicalCoordinatesComponents.ViewModels

@@ -1,5 +1,4 @@
 using SelviRa.Core.Helpers;
-using SelviRa.CodeGenerator.Core;
 using SelviRa.GeographicalCoordinatesComponents.Models.ExportModel;
 using SelviRa.Interfaces;
 using SelviRa.Interfaces.CodeGenerator;

@@ -17,7 +17,6 @@ using System.Windows;
 using System.Windows.Controls;
 using VarInfo = SelviRa.Model.InnerModel.VariableModel.VariableInfoModel;
 using SelviRa.Toolkit.Interfaces;
-using SelviRa.CodeGenerator.Core;
 
 namespace SelviRa.GeographicalCoordinatesComponents.ViewModels
 {
